@@ -12,7 +12,6 @@ using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.project.DataAccess;
 
 namespace jallaza.project.jyq
 {

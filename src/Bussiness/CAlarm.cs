@@ -6,7 +6,6 @@ using jallaza.project.jyq.Models;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Tools;
 using System.Globalization;
-using jallaza.project.jyq.Api;
 
 namespace jallaza.project.jyq.Bussiness
 {

@@ -114,7 +114,7 @@ namespace jallaza.project.jyq.Bussiness
                 {
                     // Every 500 ms the icon alternates between Resources.alpha and Resources.jyq,
                     // which makes it blink.
-                    FormFactory.getMainForm().notifyIcon1.Icon = s_bNotifyIconShow ? Resources.alpha : Resources.jyq;
+                    FormFactory.getMainForm().notifyIcon1.Icon = s_bNotifyIconShow ? Properties.Resources.alpha : Properties.Resources.jyq;
                     s_bNotifyIconShow = !s_bNotifyIconShow;
                 };
                 s_timerIcon.Interval = 500;
@@ -131,7 +131,7 @@ namespace jallaza.project.jyq.Bussiness
             {
                 s_timerIcon.Stop();
             }
-            FormFactory.getMainForm().notifyIcon1.Icon = Resources.jyq;
+            FormFactory.getMainForm().notifyIcon1.Icon = Properties.Resources.jyq;
         }
     }
 }

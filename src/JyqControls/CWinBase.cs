@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.Common;
-using jallaza.project.jyq.Controls;
 using System.Drawing.Drawing2D;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using jallaza.project.jyq.Bussiness;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.Tuoluo;
 
 namespace jallaza.project.jyq.JyqControls
 {

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using jallaza.project.jyq.Bussiness;
 using jallaza.project.jyq.Models;
-using jallaza.project.jyq.Controls;
 using jallaza.project.jyq.Tools;
 
 namespace jallaza.project.jyq.JyqControls

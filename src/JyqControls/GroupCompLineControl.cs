@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Resources;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.Common;
 using System.Runtime.InteropServices;
 using System.Linq;
 using jallaza.project.jyq.Models.Group;

@@ -8,10 +8,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using jallaza.project.jyq.Models;
-using jallaza.project.jyq.Models.GroupEditor;
 using System.IO;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.Models.CustomEventArgs;
 using jallaza.project.jyq.Models.Group;
 using jallaza.project.jyq.JyqControls.group;
 

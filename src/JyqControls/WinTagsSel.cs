@@ -51,7 +51,7 @@ namespace jallaza.project.jyq.JyqControls
                 lbl = new CLabel();
                 lbl.Width = 90;
                 lbl.Height = 35;
-                lbl.BackgroundImage = Resources.button_sure;
+                lbl.BackgroundImage = Properties.Resources.button_sure;
                 lbl.setShowBgImgOnly();
                 // Buttons are placed from Width and Height, so those must be set first.
                 lbl.Location = new Point(this.Width - 90, this.Height - m_padding.Bottom - 25);
@@ -62,7 +62,7 @@ namespace jallaza.project.jyq.JyqControls
                 lbl = new CLabel();
                 lbl.Width = 90;
                 lbl.Height = 35;
-                lbl.BackgroundImage = Resources.button_cancel;
+                lbl.BackgroundImage = Properties.Resources.button_cancel;
                 lbl.setShowBgImgOnly();
                 lbl.Location = new Point(this.Width - 180, this.Height - m_padding.Bottom - 25);
                 this.Controls.Add(lbl);

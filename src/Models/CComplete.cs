@@ -1,7 +1,5 @@
 using jallaza.project.jyq.JyqControls;
-using jallaza.project.jyq.Managers;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.Window;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using jallaza.project.jyq.Controls;
-using jallaza.project.jyq.Interface;
 using jallaza.project.jyq.Tools;
 using Newtonsoft.Json;
 using System;

@@ -1,6 +1,4 @@
 using jallaza.project.jyq.Bussiness;
-using jallaza.project.jyq.Controls;
-using jallaza.project.jyq.Interface;
 using jallaza.project.jyq.Tools;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
-using jallaza.project.jyq.JyqControls.tools;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
-using jallaza.project.jyq.Models.website;
 using jallaza.project.jyq.Tools;
-using jallaza.project.jyq.WindowsForms.logs;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

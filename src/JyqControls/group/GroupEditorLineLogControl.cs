@@ -4,16 +4,10 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 
-using jallaza.project.jyq.JyqControls.dlg;
-using jallaza.project.jyq.Forms;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Tools;
 
-using jallaza.project.jyq.JyqControls.layout;
-using jallaza.project.jyq.Forms.dlg;
 using jallaza.project.jyq.Models.Group;
-using jallaza.project.jyq.Models.ReqDatas;
-using jallaza.project.jyq.Tools.QuickWindow;
 
 namespace jallaza.project.jyq.JyqControls.group
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using jallaza.project.jyq.Controls;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
 

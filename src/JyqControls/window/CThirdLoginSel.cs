@@ -13,7 +13,6 @@ using jallaza.project.jyq.Tools;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Bussiness;
 
-using jallaza.project.jyq.Bussiness.manager;
 
 
 

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using jallaza.project.jyq.Data;
-using jallaza.project.jyq.Helpers;
-using jallaza.project.jyq.Forms.Note;
-using jallaza.project.jyq.Forms.main;
 using jallaza.project.jyq.Tools;
 
 namespace jallaza.project.jyq.Models.Group {
