@@ -15,7 +15,7 @@ namespace jallaza.project.jyq.JyqControls
         private static MainForm m_MainForm;
 
         //大窗口
-        public static int s_nDialogStep = 0;   //dialog步骤数
+        public static ulong s_nDialogStep = 0;   //dialog步骤数
         public static FormLogDateLine s_FormLogDateLine = null;
         public static FormSetting s_FormSetting = null;
         public static FormRegistor s_FormRegistor = null;

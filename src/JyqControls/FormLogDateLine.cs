@@ -1,6 +1,5 @@
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Tools;
-using CTimeAxis = jallaza.project.jyq.Models.CTimeAxis;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

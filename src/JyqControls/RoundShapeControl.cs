@@ -12,9 +12,9 @@ using jallaza.project.jyq.Resources;
 
 namespace jallaza.project.jyq.JyqControls
 {
-	class CTimeAxis : Panel
+	class CTimeAxisLine : Panel
 	{
-		public CTimeAxis()
+		public CTimeAxisLine()
 		{
 			BackColor = Color.Transparent;
 		}
