@@ -27,10 +27,6 @@ namespace jallaza.project.jyq.Models
         {
             throw new NotImplementedException();
         }
-        public static void updateSetting(EStatusSetting status)
-        {
-            throw new NotImplementedException();
-        }
         public static void setData(CSetting setting, int nType)
         {
             throw new NotImplementedException();

@@ -112,7 +112,7 @@ namespace jallaza.project.jyq.JyqControls.window
         */
         protected override void OnPaint(PaintEventArgs e)
         {
-            int pad = CStaticData.winPadding;
+            int pad = CStaticData.winPadding.All;
 
             Graphics g = e.Graphics;
 
