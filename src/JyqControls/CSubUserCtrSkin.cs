@@ -1,21 +1,21 @@
-using System;
 using System.Windows.Forms;
 
 namespace jallaza.project.jyq.JyqControls
 {
     /// <summary>
-    /// Base of the small pop-up controls that follow the skin.
+    /// Base of the small pop-up controls that follow the skin: they take the skin's menu colour,
+    /// for an image skin too.
     /// </summary>
     public class CSubUserCtrSkin : UserControl, IChangeSkin
     {
         public void setBColor(CSColorSkin cSColorSkin)
         {
-            throw new NotImplementedException();
+            BackColor = cSColorSkin.colorMenuBack;
         }
 
         public void setBImg(CImgSkin cImgSkin)
         {
-            throw new NotImplementedException();
+            BackColor = cImgSkin.colorMenuBack;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -9,9 +8,15 @@ namespace jallaza.project.jyq.JyqControls
     /// </summary>
     public class CTextBox : TextBox
     {
+        /// <summary>
+        /// A completed text is struck through in grey and can no longer be edited; otherwise it
+        /// takes colorText again.
+        /// </summary>
         public void setComplete(bool bComplete, Color colorText)
         {
-            throw new NotImplementedException();
+            Font = new Font(Font, bComplete ? FontStyle.Strikeout : FontStyle.Regular);
+            ForeColor = bComplete ? Color.Gray : colorText;
+            ReadOnly = bComplete;
         }
     }
 }

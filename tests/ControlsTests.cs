@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using jallaza.project.jyq.Bussiness;
+using jallaza.project.jyq.JyqControls;
+using jallaza.project.jyq.Models;
+using jallaza.project.jyq.Tools;
+using Xunit;
+
+namespace jallaza.project.jyq.Tests
+{
+    public class ControlsTests
+    {
+        /// <summary>
+        /// Raises a control's input event the way the window would (the On... methods are protected).
+        /// </summary>
+        static void raise(Control ctr, string strMethod, EventArgs e)
+        {
+            typeof(Control).GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctr, new object[] { e });
+        }
+
+        /// <summary>
+        /// A fresh data folder, the local user, and one tag holding the given lines.
+        /// </summary>
+        static ModelTagAndData notesWith(params DataLine[] lines)
+        {
+            CSerialize.s_dataRoot = Path.Combine(Path.GetTempPath(), "jyq-controls-" + Guid.NewGuid().ToString("N"));
+            ModelData.userConf = new CUserConf();
+            ModelData.appConf = new CAppConf();
+            var tag = new ModelTagAndData() { tag = new ModelTag() { text = "工作" }, data = new DataMainEditor() };
+            tag.data.listLines.AddRange(lines);
+            ModelData.modelMain = new ModelMain();
+            ModelData.modelMain.data.Add(tag);
+            return tag;
+        }
+
+        static DataLine lineRemindedAt(string text, DateTime dt)
+        {
+            return new DataLine()
+            {
+                text = text,
+                remindSetting = new CRetMainContentTimer() { remindRealDateTime = dt.ToString(), remindDateTime = dt.ToString(), remindTimeNotOutdate = dt.ToString() }
+            };
+        }
+
+        static List<CLineSearch> rowsOf(Control ctr)
+        {
+            return ctr.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<CLineSearch>().ToList();
+        }
+
+        [Fact]
+        public void ComboSelectsByTheTextOfItsKeysAndKeepsTheKeyType()
+        {
+            var cb = new CComboBox();
+            var changed = new List<string>();
+            cb.itmeChanged += changed.Add;
+            cb.setData(new Dictionary<int, string>() { { 0, "永不" }, { 1, "按天" }, { 3, "按月" } });
+            Assert.Equal(0, (int)cb.SelectedValue);
+
+            // FormAddTimer sets "0" and later reads (int)SelectedValue.
+            cb.SelectedValue = "3";
+            Assert.Equal(3, (int)cb.SelectedValue);
+            Assert.Equal("按月", cb.SelectedText);
+            cb.SelectedValue = "9";
+            Assert.Equal(3, (int)cb.SelectedValue);
+            Assert.Empty(changed);
+
+            // New items keep the selected key while they hold it, else start at the first.
+            cb.setData(new Dictionary<int, string>() { { 1, "按天" }, { 3, "按月" } });
+            Assert.Equal(3, (int)cb.SelectedValue);
+            cb.setData(new Dictionary<int, string>() { { 1, "按天" } });
+            Assert.Equal(1, (int)cb.SelectedValue);
+        }
+
+        [Fact]
+        public void PickingFromTheListRaisesItmeChangedWithTheKey()
+        {
+            var cb = new CComboBox() { Size = new Size(100, 25) };
+            var changed = new List<string>();
+            cb.itmeChanged += changed.Add;
+            cb.setData(new Dictionary<int, string>() { { 0, "按条件查看" }, { 2, "只查看修改" } });
+
+            ((IButtonControl)cb.Controls[0]).PerformClick();
+            var menu = (CFormMenuDown<ListBox>)CComboBox.s_menuLast;
+            Assert.True(menu.Visible);
+
+            menu.ctrChild().SelectedIndex = 1;
+            raise(menu.ctrChild(), "OnClick", EventArgs.Empty);
+            Assert.Equal(new List<string>() { "2" }, changed);
+            Assert.Equal(2, (int)cb.SelectedValue);
+            Assert.False(menu.Visible);
+            menu.Dispose();
+        }
+
+        [Fact]
+        public void CalendarMovesByMonthNotBeforeThisMonthAndKeepsTheTime()
+        {
+            var cal = new CCalendar();
+            var events = new List<CCalendar.EN_Type>();
+            cal.eventSel += events.Add;
+            var dtStart = new DateTime(DateTime.Now.Year + 1, 5, 31, 9, 30, 0);
+            cal.setData(dtStart, 0);
+
+            // One notch up goes on a month: June has no 31st, so the last day of June.
+            raise(cal, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
+            Assert.Equal(new DateTime(dtStart.Year, 6, 30, 9, 30, 0), cal.dtMonthStart);
+
+            // The hour box sets the hour; an hour past 23 is cut back to its first digit.
+            var boxes = cal.Controls.OfType<Panel>().Single().Controls.OfType<TextBox>().OrderBy(m => m.Left).ToList();
+            boxes[0].Text = "14";
+            Assert.Equal(14, cal.dtMonthStart.Hour);
+            boxes[0].Text = "25";
+            Assert.Equal("2", boxes[0].Text);
+            Assert.Equal(14, cal.dtMonthStart.Hour);
+
+            // Today keeps the time; going back from this month stays in it.
+            var buttons = cal.Controls.OfType<Panel>().Single().Controls.OfType<Button>().OrderBy(m => m.Left).ToList();
+            buttons[1].PerformClick();
+            Assert.Equal(DateTime.Today.AddHours(14).AddMinutes(30), cal.dtMonthStart);
+            cal.setData(cal.dtMonthStart, 0);
+            raise(cal, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+            Assert.Equal(DateTime.Today.AddHours(14).AddMinutes(30), cal.dtMonthStart);
+
+            buttons[2].PerformClick();
+            buttons[0].PerformClick();
+            Assert.Equal(new List<CCalendar.EN_Type>() { CCalendar.EN_Type.Sure, CCalendar.EN_Type.Clear }, events);
+        }
+
+        [Fact]
+        public void LunarCalendarDrawsTallerRowsWithTheLunarDays()
+        {
+            var cal = new CCalendar();
+            cal.setData(new DateTime(2023, 3, 22), 0);
+            int nHeightSolar = cal.Height;
+            cal.setData(new DateTime(2023, 3, 22), 1);
+            Assert.Equal(nHeightSolar + 6 * 15, cal.Height);
+
+            using (var bmp = new Bitmap(cal.Width, cal.Height))
+            {
+                cal.DrawToBitmap(bmp, new Rectangle(Point.Empty, cal.Size));
+            }
+        }
+
+        [Fact]
+        public void MessagePanelListsTheRemindersThatCameDue()
+        {
+            var lineDue = lineRemindedAt("交报告", DateTime.Now.AddHours(-1));
+            var lineLater = lineRemindedAt("开会", DateTime.Now.AddHours(5));
+            var tag = notesWith(lineDue, lineLater, lineRemindedAt("买票", DateTime.Now.AddMinutes(-5)));
+            var msg = new CMsg();
+            FormFactory.s_CMsg = msg;
+            try
+            {
+                msg.init();
+                var rows = rowsOf(msg);
+                Assert.Equal(new[] { "买票", "交报告" }.OrderBy(m => m), rows.Select(m => ((FormSearch.CSearchResult)m.Tag).text).OrderBy(m => m));
+
+                CUpdateWinNoMain.contentChanged(new Dictionary<string, string>() { { lineDue.id, "交周报" } });
+                Assert.Contains(rowsOf(msg), m => ((FormSearch.CSearchResult)m.Tag).text == "交周报");
+
+                CUpdateWinNoMain.removeByIds(new List<string>() { lineDue.id });
+                Assert.Single(rowsOf(msg));
+
+                // A reminder moved into the past comes due at once.
+                lineLater.remindSetting.remindRealDateTime = DateTime.Now.AddMinutes(-1).ToString();
+                CUpdateWinNoMain.reminderChanged(new CUpdateWinNoMain.CRemider(lineLater, tag.tag.id, tag.tag.text));
+                Assert.Equal(2, rowsOf(msg).Count);
+
+                CUpdateWinNoMain.removeByClassId(tag.tag.id);
+                Assert.Empty(rowsOf(msg));
+            }
+            finally
+            {
+                FormFactory.s_CMsg = null;
+            }
+        }
+    }
+}
