@@ -86,6 +86,7 @@ namespace jallaza.project.jyq.JyqControls
             // 更多工具项  
             m_toolsSubControl = new CFormMenuDown<ToolsSubControl>(CFormMenu<ToolsSubControl>.shadowFlag.no);
             m_toolsSubControl.ctrChild().initComponent();
+            m_toolsSubControl.VisibleChanged += toolsSubControl_VisibleChanged;
 
             m_toolItemMore = new CToolBarItem();
             m_toolItemMore.Size = new Size(32, MainForm.toolsHeight);
