@@ -7,23 +7,24 @@ using System.Runtime.Serialization;
 namespace jallaza.project.jyq.Tools
 {
     /// <summary>
-    /// 本地保存数据时DataContractJsonSerializer使用的类型替代
+    /// 本地保存数据时DataContractJsonSerializer使用的类型替代。
+    /// 各类型按原样保存：Color、Point、Size等按其字段保存，读回时还原为原类型
     /// </summary>
     public class CTypeSurrogate : IDataContractSurrogate
     {
         public Type GetDataContractType(Type type)
         {
-            throw new NotImplementedException();
+            return type;
         }
 
         public object GetObjectToSerialize(object obj, Type targetType)
         {
-            throw new NotImplementedException();
+            return obj;
         }
 
         public object GetDeserializedObject(object obj, Type targetType)
         {
-            throw new NotImplementedException();
+            return obj;
         }
 
         public object GetCustomDataToExport(MemberInfo memberInfo, Type dataContractType)

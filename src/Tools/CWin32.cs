@@ -23,15 +23,18 @@ namespace jallaza.project.jyq.Tools
         [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
         public static extern int SetWindowLong(IntPtr hWnd, GWLParameter nIndex, int dwNewLong);
 
+        [DllImport("user32.dll", EntryPoint = "FindWindow")]
+        static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+
         [DllImport("user32.dll", EntryPoint = "SetWindowPos")]
         public static extern bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int X, int Y, int cx, int cy, int uFlags);
 
         /// <summary>
-        /// 桌面窗口的句柄
+        /// 桌面窗口（Progman）的句柄，没有时为0
         /// </summary>
         public static IntPtr GetDesktopPtr()
         {
-            throw new NotImplementedException();
+            return FindWindow("Progman", null);
         }
     }
 }

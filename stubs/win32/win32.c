@@ -16,6 +16,8 @@ int UnregisterHotKey(HWND hWnd, int id) { return 1; }
 void SwitchToThisWindow(HWND hWnd, int fAltTab) { }
 int MoveWindow(HWND hWnd, int x, int y, int width, int height, int repaint) { return 1; }
 int SetWindowLong(HWND hWnd, int nIndex, int dwNewLong) { return 0; }
+HWND FindWindow(const char *className, const char *windowName) { return 0; }
+int GetWindowRect(HWND hWnd, void *rect) { return 0; }
 
 /* gdi32 */
 int SetTextCharacterExtra(void *hdc, int nCharExtra) { return 0; }
