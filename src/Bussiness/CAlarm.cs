@@ -389,7 +389,7 @@ namespace jallaza.project.jyq.Bussiness
 
                         // 按月重复的话，赋值为当前日期天数
                         case 3:
-                            remindCycleSpecific = dtStart.Day.ToString();
+                            remindCycleSpecific = (remindDateType == 1 ? cal.GetDayOfMonth(dtStart) : dtStart.Day).ToString();
                             break;
                     }
                 }

@@ -103,6 +103,12 @@ namespace jallaza.project.jyq.Bussiness
         }
         public void init()
         {
+            if (client == null)
+            {
+                client = new WlanClient();
+                foreach (var wlanIface in client.Interfaces)
+                    wlanIface.WlanConnectionNotification += WlanInterface_WlanConnectionNotification;
+            }
             foreach (var item in ModelData.modelMain.data)
             {
                 var dat = item.data.listLines.Where(m => m.remindSetting != null && !string.IsNullOrEmpty(m.remindSetting.connectWifiIds) && m.remindSetting.actionType != 3).ToList();

@@ -312,11 +312,9 @@ namespace jallaza.project.jyq.JyqControls.group
                         break;
                     }
                 }
-                // Unlike delLine, this records the change in modelMain.listAlterIds, adding each
-                // id once.
-                if (bFindLast > 0 && !Models.ModelData.modelMain.listAlterIds.Contains(data[bFindLast].cId))
+                if (bFindLast > 0)
                 {
-                    Models.ModelData.modelMain.listAlterIds.Add(data[bFindLast].cId);
+                    Models.ModelData.modelGroupData.addAltId(data[bFindLast].cId);
                 }
 
                 // focusPre chooses the previous entry; otherwise the entry that moved into the
