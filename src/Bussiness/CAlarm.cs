@@ -682,7 +682,7 @@ namespace jallaza.project.jyq.Bussiness
                                 // 有的话，直接取出
                                 else
                                 {
-                                    dt = CDateTime.lunisolarAddMonths(dtCur, listCycleSpecific[i], cal);
+                                    dt = CDateTime.lunisolarAddYears(dtCur, 0, cal, listCycleSpecific[i]);
                                     dt = CDateTime.lunisolarGetSpecificDay(dt, nextDay, cal);
                                 }
                             }
