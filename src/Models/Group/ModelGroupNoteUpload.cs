@@ -165,7 +165,7 @@ namespace jallaza.project.jyq.Models.Group {
             dd<int, string, List<ModelGroupNoteUploadItem>> param = new dd<int, string, List<ModelGroupNoteUploadItem>>(teamId, version, toUpParam(teamId, out listDel));
             if(param.notes != null && param.notes.Count > 0) {
                 strRet = CSerialize.jsonObjToString(param);
-                List<string> listRet = CHttp.HttpPostToServer(@"team/noteSave", strRet);
+                List<string> listRet = CHttp.HttpPostToServer(@"/team/noteSave", strRet);
                 retData = CRetData<CRetUpload>.getData(listRet);
                 Log.Debug("Group setDataToServ upload " + teamId, strRet);
                 if(Log.LOG_LEVENL != 0) {
