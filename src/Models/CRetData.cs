@@ -57,7 +57,8 @@ namespace jallaza.project.jyq.Models
 
                             if (typeof(T) != typeof(string))
                             {
-                                cRetDataR.data = JsonConvert.DeserializeObject<T>(strWtd);
+                                // An empty list or object as plain data reads here as an empty string.
+                                cRetDataR.data = string.IsNullOrEmpty(strWtd) ? JsonConvert.DeserializeObject<CRetData<T>>(strData[0]).data : JsonConvert.DeserializeObject<T>(strWtd);
                             }
                             else
                             {
