@@ -72,6 +72,162 @@ namespace jallaza.project.jyq.Tests
             }
         }
 
+        /// <summary>
+        /// One tag of the signed-in user with these lines, all waiting for upload.
+        /// </summary>
+        private static ModelMain notes(params string[] texts)
+        {
+            var model = new ModelMain() { bTagAlter = true };
+            ModelData.modelMain = model;
+            var tag = new ModelTagAndData() { tag = new ModelTag() { text = "工作" }, data = new DataMainEditor() };
+            model.data.Add(tag);
+            foreach (var text in texts)
+            {
+                var line = new DataLine() { text = text };
+                tag.data.listLines.Add(line);
+                model.listAlterIds.Add(line.id);
+            }
+            return model;
+        }
+
+        private static ModelMain syncedCopy()
+        {
+            var copy = new ModelMain();
+            ModelData.modelMain = copy;
+            copy.updateSync(false);
+            return copy;
+        }
+
+        [Fact]
+        public void ANoteUploadedReachesASecondCopyWithTheSettings()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                var model = notes("买牛奶\r\n两瓶");
+                model.Upload();
+                var line = model.data[0].data.listLines[0];
+                Assert.False(CCommon.isTempId(model.data[0].tag.id));
+                Assert.False(CCommon.isTempId(line.id));
+                Assert.Equal("1", model.version);
+                CSetting.setSettingToServ(new CSetting() { contentFontSize = 14 });
+                Assert.Equal("2", model.version);
+
+                server.signIn("li", "123456");
+                var copy = syncedCopy();
+                Assert.Equal("工作", copy.data.Single().tag.text);
+                Assert.Equal(line.id, copy.data[0].data.listLines.Single().id);
+                Assert.Equal("买牛奶\r\n两瓶", copy.data[0].data.listLines[0].text);
+                Assert.Equal(14, ModelData.setting.contentFontSize);
+                Assert.Equal("2", copy.version);
+            }
+        }
+
+        [Fact]
+        public void ChangesSinceTheCopysVersionReachItAndTheHistory()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                var model = notes("买牛奶", "开会");
+                model.Upload();
+                var copy = syncedCopy();
+
+                ModelData.modelMain = model;
+                var lines = model.data[0].data.listLines;
+                var gone = lines[1];
+                lines[0].text = "买两瓶牛奶";
+                lines[0].AddCompleteItem();
+                lines.Remove(gone);
+                model.listAlterIds.Add(lines[0].id);
+                model.listDelIds.Add(gone.id);
+                model.Upload();
+
+                ModelData.modelMain = copy;
+                var reply = copy.getDataFromServ(0);
+                Assert.Equal(new[] { 2, 3 }, reply.data.syncContentResult.datas.Select(m => m.actionType));
+                Assert.Empty(reply.data.syncClassResult.datas);
+                copy.combinServ(reply);
+                Assert.Equal(new[] { "买两瓶牛奶" }, copy.data[0].data.listLines.Select(m => m.text));
+                Assert.Equal("2", copy.version);
+
+                var timeAxis = new CTimeAxis();
+                Assert.True(timeAxis.combinServ());
+                Assert.Equal(new[] { 3, 2, 1, 1 }, timeAxis.datas.Select(m => m.actionType));
+                Assert.Equal("买牛奶", timeAxis.datas[1].difference.oldContent);
+                var completes = new CCompleteData();
+                Assert.True(completes.combinServ());
+                Assert.Equal("买两瓶牛奶", completes.datas.Single().content);
+            }
+        }
+
+        [Fact]
+        public void AnUploadSentAgainAfterALostReplyMakesNothingTwice()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                var model = notes("买牛奶");
+                // The server takes this one, but its reply never reaches the client.
+                CHttp.HttpPostToServer("/user/data/upload", CSerialize.jsonObjToString(model.toUpParam()));
+                model.Upload();
+
+                var copy = syncedCopy();
+                Assert.Equal(model.data[0].tag.id, copy.data.Single().tag.id);
+                Assert.Equal(model.data[0].data.listLines[0].id, copy.data[0].data.listLines.Single().id);
+            }
+        }
+
+        [Fact]
+        public void SearchFindsTheUsersLines()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                notes("买牛奶", "开会", "牛奶钱").Upload();
+
+                var found = CServFun.searchContent("牛奶");
+                Assert.Equal(new[] { "买牛奶", "牛奶钱" }, found.data.datas.Select(m => m.content));
+
+                server.signIn("wang", "654321");
+                Assert.Empty(CServFun.searchContent("牛奶").data.datas);
+            }
+        }
+
+        [Fact]
+        public void ATeamsNoteReachesTheOtherMemberAndItsCompletionTheLog()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                ModelData.modelGroupData = new ModelGroupData();
+                ModelData.modelGroupData.update(CRetTeams.getServData().data.datas.ConvertAll(m => new CRetVerTeamItem(m)));
+                ModelData.modelGroupData.m_index = 0;
+                var note = new CRetTeamAltContentItemDetail() { content = "周会" };
+                ModelData.modelGroupData.getEditorData().Add(note);
+                ModelData.modelGroupData.addAltId(note.cId);
+                ModelGroupNoteUpload.UploadTeam(7);
+                Assert.False(CCommon.isTempId(note.cId));
+
+                server.signIn("wang", "654321");
+                ModelData.modelGroupData = new ModelGroupData();
+                ModelData.modelGroupData.update(CRetVer.getServData().data.teamVersions);
+                ModelData.modelGroupData.m_index = 0;
+                var seen = ModelData.modelGroupData.getEditorData().Single();
+                Assert.Equal("周会", seen.content);
+                seen.status = 1;
+                ModelData.modelGroupData.addAltId(seen.cId);
+                ModelGroupNoteUpload.UploadTeam(7);
+
+                server.signIn("li", "123456");
+                var comp = new ModelCompSave().getDataFromServ(7, string.Empty);
+                Assert.Equal("王五", comp.datas.Single().userRealName);
+                Assert.Equal("李四", comp.datas[0].createUserRealName);
+                var log = new ModelLogSave().getDataFromServ(7, string.Empty);
+                Assert.Equal(new[] { 4, 1 }, log.datas.Select(m => m.actionType));
+            }
+        }
+
         [Fact]
         public void OnlyMembersReachATeam()
         {

@@ -39,11 +39,13 @@ namespace jallaza.project.jyq.Tests
             CSerialize.s_dataRoot = dataRoot;
             ModelData.appConf.userKey = string.Empty;
             ModelData.appConf.accessToken = string.Empty;
+            ModelData.appConf.userId = string.Empty;
+            ModelData.appConf.bLogin = false;
         }
 
         /// <summary>
-        /// Signs in through the client's login and keeps the keys in appConf, as the client does, so
-        /// that the next requests carry them.
+        /// Signs in through the client's login and keeps what the client keeps of a sign-in: the keys
+        /// in appConf, which the next requests carry, and the user's info.
         /// </summary>
         public CRetData<CRetLogin> signIn(string userName, string pwd)
         {
@@ -52,6 +54,8 @@ namespace jallaza.project.jyq.Tests
             {
                 ModelData.appConf.userKey = ret.data.userKey;
                 ModelData.appConf.accessToken = ret.data.accessToken;
+                ModelData.appConf.bLogin = true;
+                ModelData.userConf = new CUserConf() { cRetUserInfo = CServFun.getUserInfo().data };
             }
             return ret;
         }
