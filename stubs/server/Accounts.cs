@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace NotesServer
@@ -18,6 +17,7 @@ namespace NotesServer
         private Dictionary<string, string> m_vCodes = new Dictionary<string, string>();
         private Dictionary<string, string> m_oauthTempIds = new Dictionary<string, string>();
         private JObject m_notice = new JObject { ["notice"] = string.Empty, ["noticeUrl"] = string.Empty };
+        private List<JObject> m_feedback = new List<JObject>();
         private Random m_random = new Random();
 
         private static readonly string[] s_infoModifiable = { "nick", "lockScreenPassword", "isDefaultLockScreen",
@@ -248,7 +248,6 @@ namespace NotesServer
             m_feedback.Add(r.p);
             return new { result = true };
         }
-        private List<JObject> m_feedback = new List<JObject>();
 
         /// <summary>
         /// The CSetting fields the client sends; a sync hands them to the user's other copies.
