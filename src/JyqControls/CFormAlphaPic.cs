@@ -5,9 +5,8 @@ using System.Windows.Forms;
 namespace jallaza.project.jyq.JyqControls
 {
     /// <summary>
-    /// Dialog that shows its BackgroundImage, a picture with transparency, over the window that
-    /// opens it. Black is the transparency key, so the clear parts of the picture (drawn on black)
-    /// show what lies below. A click closes it.
+    /// Dialog that shows its BackgroundImage, a picture with transparency, on black over the middle
+    /// of the window that opens it. A click closes it.
     /// </summary>
     public class CFormAlphaPic : Form
     {
@@ -15,10 +14,22 @@ namespace jallaza.project.jyq.JyqControls
         {
             FormBorderStyle = FormBorderStyle.None;
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.Manual;
             BackgroundImageLayout = ImageLayout.Stretch;
             BackColor = Color.Black;
-            TransparencyKey = Color.Black;
+        }
+
+        /// <summary>
+        /// Opened without an owner, it goes over the window that was active.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Form form = Owner ?? ActiveForm;
+            if (form != null && form != this)
+            {
+                Location = new Point(form.Left + (form.Width - Width) / 2, form.Top + (form.Height - Height) / 2);
+            }
         }
 
         protected override void OnClick(EventArgs e)
