@@ -148,7 +148,10 @@ namespace jallaza.project.jyq.Tests
         [Fact]
         public void MessagePanelListsTheRemindersThatCameDue()
         {
-            var lineDue = lineRemindedAt("交报告", DateTime.Now.AddHours(-1));
+            var dtDue = DateTime.Now.AddHours(-1);
+            var lineDue = lineRemindedAt("交报告", dtDue);
+            lineDue.remindSetting.remindCycleType = 1;
+            lineDue.remindSetting.remindCycleInterval = 1;
             var lineLater = lineRemindedAt("开会", DateTime.Now.AddHours(5));
             var tag = notesWith(lineDue, lineLater, lineRemindedAt("买票", DateTime.Now.AddMinutes(-5)));
             var msg = new CMsg();
@@ -158,6 +161,8 @@ namespace jallaza.project.jyq.Tests
                 msg.init();
                 var rows = rowsOf(msg);
                 Assert.Equal(new[] { "买票", "交报告" }.OrderBy(m => m), rows.Select(m => ((FormSearch.CSearchResult)m.Tag).text).OrderBy(m => m));
+                // A daily reminder is listed at the time it came due, not at its next time.
+                Assert.Contains(rows, m => ((FormSearch.CSearchResult)m.Tag).createTime == dtDue.ToString("yyyy-MM-dd HH:mm:ss"));
 
                 CUpdateWinNoMain.contentChanged(new Dictionary<string, string>() { { lineDue.id, "交周报" } });
                 Assert.Contains(rowsOf(msg), m => ((FormSearch.CSearchResult)m.Tag).text == "交周报");

@@ -164,6 +164,7 @@ namespace jallaza.project.jyq.Bussiness
 
                 // 1.计算下一个提醒时间
                 DateTime dtNextRemind = DateTime.MinValue;
+                DateTime dtClock = item.dtTimer;
 
                 // 最近1条超时了
                 DateTime dtRealDateTime;
@@ -202,7 +203,7 @@ namespace jallaza.project.jyq.Bussiness
                 }
 
                 // 添加事件到发送列表
-                listRemindEvent.Add(new CRemindEvent(item.id, item.idClass,item.text,item.textClass, item.dtTimer, dtNextRemind));
+                listRemindEvent.Add(new CRemindEvent(item.id, item.idClass,item.text,item.textClass, dtClock, dtNextRemind));
 
                 // 最近的1条处理完后，删除【注意：删除放到最后，以后提醒事件里面取当前设置时，要么已删除，要么不是当前设置（因为已经设置下次的了）】
                 listdata.RemoveAt(listdata.Count() - 1);

@@ -177,10 +177,10 @@ namespace jallaza.project.jyq.JyqControls
                 remove(m => m.id == remindEvent.id);
                 CLineSearch lineCtr = new CLineSearch();
                 lineCtr.Width = Width;
-                lineCtr.Tag = new FormSearch.CSearchResult(remindEvent.id, remindEvent.idClass, remindEvent.text);
-                lineCtr.setData((FormSearch.CSearchResult)lineCtr.Tag, null);
-                // A one-off reminder comes without its time (CAlarm no longer holds it).
-                lineCtr.setTime((remindEvent.dtClock == DateTime.MinValue ? string.Empty : remindEvent.dtClock.ToString("yyyy-MM-dd HH:mm") + "  ") + remindEvent.textClass);
+                FormSearch.CSearchResult result = new FormSearch.CSearchResult(remindEvent.id, remindEvent.idClass, remindEvent.text, remindEvent.dtClock.ToString());
+                lineCtr.Tag = result;
+                lineCtr.setData(result, null);
+                lineCtr.setTime(result.createTime + "  " + remindEvent.textClass);
                 lineCtr.Click += (sender, e) => removeById(remindEvent.id, false);
                 m_panel.Controls.Add(lineCtr);
                 m_panel.Controls.SetChildIndex(lineCtr, 0);
