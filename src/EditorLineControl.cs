@@ -389,12 +389,11 @@ namespace jallaza.project.jyq
 
         void commit()
         {
-            string strPre = m_textLostFocus;
             m_textLostFocus = Text;
             MainEditorControl editor = getEditor();
             if (data != null && editor != null)
             {
-                editor.commitLine(data, strPre);
+                editor.commitLine(data);
             }
         }
 

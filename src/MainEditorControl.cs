@@ -131,26 +131,21 @@ namespace jallaza.project.jyq
         }
 
         /// <summary>
-        /// Empty lines are not sent; each line with text carries the id of the next one and the
-        /// number of empty lines after it. A line added, removed or moved below index therefore
-        /// changes the nearest line with text at or above index, which is marked altered.
+        /// Each line is sent with the id of the line after it (ModelMain.toUpParam), so a line
+        /// added, removed or moved below the line at index changes that line too.
         /// </summary>
-        void altPreContent(int index)
+        void altPreLine(int index)
         {
-            for (int i = index; i >= 0; i--)
+            if (index >= 0 && index < data.Count())
             {
-                if (!string.IsNullOrEmpty(data[i].text))
-                {
-                    addAltId(data[i].id);
-                    break;
-                }
+                addAltId(data[index].id);
             }
         }
 
         /// <summary>
         /// Writes a line's text into the data while it is typed. A row past the end gets its line
-        /// only once it holds text; the gap above it is filled with empty lines. Returns the line,
-        /// or null when there is none.
+        /// only once it holds text; the gap above it is filled with empty lines, which are new
+        /// lines too. Returns the line, or null when there is none.
         /// </summary>
         public DataLine setLineText(int index, string text)
         {
@@ -163,10 +158,12 @@ namespace jallaza.project.jyq
             {
                 return null;
             }
+            altPreLine(data.Count() - 1);
             // 不能跳过行
             while (data.Count() < index)
             {
                 data.Add(new DataLine());
+                addAltId(data.Last().id);
             }
             DataLine line = new DataLine() { text = text };
             data.Add(line);
@@ -175,43 +172,23 @@ namespace jallaza.project.jyq
         }
 
         /// <summary>
-        /// Commits the edit of a line (its focus left it, or CMEIntervalSave found it altered);
-        /// strPre is its text at the last commit. A line emptied keeps its row under a new
-        /// temporary id, and the id the server knows is deleted with its reminder.
+        /// Commits the edit of a line (its focus left it, or CMEIntervalSave found it altered). A
+        /// line emptied stays a line, with no text.
         /// </summary>
-        public void commitLine(DataLine line, string strPre)
+        public void commitLine(DataLine line)
         {
-            int index = data.IndexOf(line);
-            if (index < 0)
-            {
-                return;
-            }
-            List<CItemAlter> listAlter = new List<CItemAlter>();
-            // A line that starts or stops holding text changes the line with text above it.
-            if (string.IsNullOrEmpty(strPre) != string.IsNullOrEmpty(line.text))
-            {
-                altPreContent(index - 1);
-            }
-            if (string.IsNullOrEmpty(line.text))
-            {
-                addDelId(line);
-                listAlter.Add(new CItemAlter() { type = (int)OPTYPE.DELETE, id = line.id, data = strPre });
-                line.id = CCommon.CreateId();
-                line.remindSetting = null;
-                line.strTimer = string.Empty;
-            }
-            else
+            if (data.Contains(line))
             {
                 addAltId(line.id);
-                listAlter.Add(new CItemAlter() { type = 1, id = line.id, data = line.text });
+                itemsAltered(new List<CItemAlter>() { new CItemAlter() { type = 1, id = line.id, data = line.text } });
             }
-            itemsAltered(listAlter);
         }
 
         /// <summary>
         /// Enter: the text after pos goes to a new line below and the caret to its start. At pos 0
         /// an empty line goes above instead, so the text keeps its id. Past the last line there is
-        /// nothing to split and the caret moves to the next row.
+        /// nothing to split and the caret moves to the next row. The new line, even empty, and the
+        /// line above it are changed.
         /// </summary>
         public void splitLine(int index, int pos)
         {
@@ -227,7 +204,7 @@ namespace jallaza.project.jyq
                 if (pos <= 0)
                 {
                     data.Insert(index, lineNew);
-                    altPreContent(index - 1);
+                    altPreLine(index - 1);
                 }
                 else
                 {
@@ -236,12 +213,9 @@ namespace jallaza.project.jyq
                     data.Insert(index + 1, lineNew);
                     addAltId(line.id);
                     listAlter.Add(new CItemAlter() { type = 1, id = line.id, data = line.text });
-                    if (!string.IsNullOrEmpty(lineNew.text))
-                    {
-                        addAltId(lineNew.id);
-                        listAlter.Add(new CItemAlter() { type = 1, id = lineNew.id, data = lineNew.text });
-                    }
                 }
+                addAltId(lineNew.id);
+                listAlter.Add(new CItemAlter() { type = 1, id = lineNew.id, data = lineNew.text });
                 itemsAltered(listAlter);
             }
             dataForcusIndex = index + 1;
@@ -266,7 +240,8 @@ namespace jallaza.project.jyq
             {
                 data.RemoveAt(index - 1);
                 addDelId(pre);
-                altPreContent(index - 2);
+                listAlter.Add(new CItemAlter() { type = (int)OPTYPE.DELETE, id = pre.id, data = pre.text });
+                altPreLine(index - 2);
                 dataForcusStart = 0;
             }
             else
@@ -295,7 +270,7 @@ namespace jallaza.project.jyq
                 DataLine line = data[indexInData];
                 data.RemoveAt(indexInData);
                 addDelId(line);
-                altPreContent(indexInData - 1);
+                altPreLine(indexInData - 1);
 
                 if (focusPre && indexInData > 0)
                 {
@@ -313,8 +288,8 @@ namespace jallaza.project.jyq
         }
 
         /// <summary>
-        /// Moves a line to indexTo (a position in the list as it is before the move). The line and
-        /// the lines with text above its old and its new place change their next line.
+        /// Moves a line to indexTo. The line and the lines above its old and its new place change
+        /// their next line.
         /// </summary>
         public void moveLine(int index, int indexTo)
         {
@@ -324,13 +299,10 @@ namespace jallaza.project.jyq
             }
             DataLine line = data[index];
             data.RemoveAt(index);
-            altPreContent(index - 1);
+            altPreLine(index - 1);
             data.Insert(indexTo, line);
-            altPreContent(indexTo - 1);
-            if (!string.IsNullOrEmpty(line.text))
-            {
-                addAltId(line.id);
-            }
+            altPreLine(indexTo - 1);
+            addAltId(line.id);
             dataForcusIndex = indexTo;
             dataForcusStart = 0;
             itemsAltered(null);
@@ -482,7 +454,7 @@ namespace jallaza.project.jyq
                         data.RemoveAt(i);
                         bNextExit = true;
                     }
-                    else if (bNextExit && !string.IsNullOrEmpty(data[i].text))
+                    else if (bNextExit)
                     {
                         addAltId(data[i].id);
                         bNextExit = false;
