@@ -21,6 +21,8 @@ namespace jallaza.project.jyq.Tests
         static MainForm start(params string[] lines)
         {
             CSerialize.s_dataRoot = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            // Signed out, so that no upload takes the changes away while a test reads them.
+            ModelData.appConf.bLogin = false;
             ModelData.setting = new CSetting();
             ModelData.modelGroupData = null;
             ModelData.modelMain = new ModelMain();
@@ -155,6 +157,26 @@ namespace jallaza.project.jyq.Tests
             Assert.Equal(new[] { "", "新的" }, texts(editor));
             Assert.Equal(new[] { "S0" }, ModelData.modelMain.listAlterIds);
             Assert.Empty(ModelData.modelMain.listDelIds);
+        }
+
+        [Fact]
+        public void ALineTypedIntoATagReachesTheServer()
+        {
+            using (var server = new TestServer(@"{""accounts"": [{""userName"": ""li"", ""pwd"": ""123456""}]}"))
+            {
+                var editor = start().mainEditor;
+                server.signIn("li", "123456");
+                ModelData.modelMain.data[0].tag.id = CCommon.CreateId();
+                ModelData.modelMain.bTagAlter = true;
+
+                line(editor, 0).Controls[0].Text = "明天交报告";
+                line(editor, 0).Ctr_LostFocus(null, null);
+                ModelData.modelMain.setDataToServLock();
+
+                var fromServer = new ModelMain();
+                fromServer.combinServ(fromServer.getDataFromServ(1));
+                Assert.Equal("明天交报告", fromServer.data.Single(m => m.tag.text == "工作").data.listLines.Single().text);
+            }
         }
 
         [Fact]
