@@ -59,10 +59,6 @@ namespace jallaza.project.jyq
         /// </summary>
         string m_textLostFocus = string.Empty;
         bool m_bPreEmpty = true;
-        /// <summary>
-        /// Set while the reminder window is open for this line; showDtButton clears it.
-        /// </summary>
-        bool m_bDtButtonHide;
         Rectangle m_rectDtButton;
 
         /// <summary>
@@ -105,6 +101,8 @@ namespace jallaza.project.jyq
             m_textBox.MouseClick += new MouseEventHandler(textBox_MouseClick);
             m_textBox.MouseWheel += Ctr_MouseWheel;
             m_textBox.ImeModeChanged += textBox1_ImeModeChanged;
+            // Mono gives a text box its own menu, which would come before this one.
+            m_textBox.ContextMenu = null;
             m_textBox.ContextMenuStrip = contextMenuStrip1;
             this.ImeModeChanged += ctr_ImeModeChanged;
             this.Enter += new EventHandler(Ctr_Enter);
@@ -293,7 +291,7 @@ namespace jallaza.project.jyq
                 return;
             }
             // 提醒按钮: a small clock, for lines with text while reminders can be set
-            if (!string.IsNullOrEmpty(data.text) && !m_bDtButtonHide && getEditor() != null && getEditor().m_bSetEnable)
+            if (!string.IsNullOrEmpty(data.text) && getEditor() != null && getEditor().m_bSetEnable)
             {
                 Pen penClock = new Pen(Color.FromArgb(158, 157, 155), 1.5f);
                 g.DrawEllipse(penClock, m_rectDtButton);
@@ -431,11 +429,10 @@ namespace jallaza.project.jyq
         }
 
         /// <summary>
-        /// Brings the reminder button back once the reminder window is closed.
+        /// Draws the reminder button again once the reminder window is closed.
         /// </summary>
         public void showDtButton()
         {
-            m_bDtButtonHide = false;
             Invalidate();
         }
 
@@ -459,8 +456,6 @@ namespace jallaza.project.jyq
             FormFactory.s_FormAddTimer.Location = new Point((mainForm.Width - FormFactory.s_FormAddTimer.Width) / 2, 0);
             FormFactory.s_FormAddTimer.Show();
             FormFactory.s_FormAddTimer.BringToFront();
-            m_bDtButtonHide = true;
-            Invalidate();
         }
 
         private void this_MouseDown(Object sender, MouseEventArgs e)

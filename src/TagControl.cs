@@ -246,15 +246,23 @@ namespace jallaza.project.jyq
         }
 
         /// <summary>
-        /// The edit ends when the focus has gone elsewhere than the editor and the colours; it is
-        /// checked once the focus change is over, since a swatch takes the focus for a moment.
+        /// The edit ends when the focus has gone elsewhere than the editor, checked once the focus
+        /// change is over. A swatch of the colours only takes it for a moment: it goes back to the
+        /// editor.
         /// </summary>
         void tagEditor_LostFocus(object sender, EventArgs e)
         {
             BeginInvoke(new Action(() =>
             {
-                if (m_bEdit && !m_tagEditor.Focused
-                    && !(FormFactory.s_FormTagColors != null && FormFactory.s_FormTagColors.ContainsFocus))
+                if (!m_bEdit || m_tagEditor.Focused)
+                {
+                    return;
+                }
+                if (FormFactory.s_FormTagColors != null && FormFactory.s_FormTagColors.ContainsFocus)
+                {
+                    m_tagEditor.Focus();
+                }
+                else
                 {
                     endEdit();
                 }
