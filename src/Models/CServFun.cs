@@ -202,6 +202,15 @@ namespace jallaza.project.jyq.Models
             List<string> retVal = CHttp.HttpPostToServer("/tool/sendVCode", strParam);
             return CRetData<CRetResult>.getData(retVal);
         }
+        /// <summary>
+        /// A new account; on success the reply signs in like login.
+        /// </summary>
+        public static CRetData<CRetLogin> register(string userName, string pwd, string vCode)
+        {
+            string strParam = CSerialize.jsonObjToString(new { userName = userName, pwd = pwd, vCode = vCode });
+            List<string> retVal = CHttp.HttpPostToServer("/user/register", strParam);
+            return CRetData<CRetLogin>.getData(retVal);
+        }
         public static CRetData<CRetRetVer> SysSetTimePushModify(ModelSetting.SysSetModifyPost post)
         {
             string strParam = CSerialize.jsonObjToString(post);

@@ -7,6 +7,8 @@ namespace jallaza.project.jyq.Models
         /// </summary>
         public class SendVCodePost
         {
+            public string account { get; set; }
+            public int type { get; set; }
         }
     }
 }
