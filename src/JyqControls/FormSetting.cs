@@ -183,10 +183,7 @@ namespace jallaza.project.jyq.JyqControls
         private void saveSetting()
         {
             CSetting.setSettingToFile(ModelData.setting, true);
-            if (ModelData.appConf.isLogin())
-            {
-                CSetting.setSettingToServ(ModelData.setting);
-            }
+            CSetting.setSettingToServ(ModelData.setting);
         }
 
         #region 基本设置
