@@ -48,12 +48,6 @@ namespace jallaza.project.jyq.JyqControls
 
             cInputName.KeyDown += new KeyEventHandler(Ctr_KeyDown);
             cInputPwd.KeyDown += new KeyEventHandler(Ctr_KeyDown);
-            // Signing in automatically keeps the password, so choosing it also ticks the remember
-            // box.
-            checkAutoLogin.CheckedChanged += (sender, e) =>
-            {
-                if (checkAutoLogin.Checked) checkRemindPwd.Checked = true;
-            };
 
             ModelData.setting.setBackColor(this);
 
@@ -98,7 +92,7 @@ namespace jallaza.project.jyq.JyqControls
         public void autoLanding()
         {
             CAppConf.CInfoNoLogin info = getInfoNoLogin(ModelData.appConf.lastLoginName);
-            if (info == null)
+            if (info == null || !info.bAutoLanding)
             {
                 setEnable(true);
                 return;

@@ -91,8 +91,8 @@ namespace jallaza.project.jyq.JyqControls
             {
                 m_dicFontSize.Add(i, i + "px");
             }
-            m_dicShortcutOperation.Add(0, "Enter新条目，Ctrl+Enter换行");
-            m_dicShortcutOperation.Add(1, "Ctrl+Enter新条目，Enter换行");
+            m_dicShortcutOperation.Add(0, "Enter新建条目");
+            m_dicShortcutOperation.Add(1, "Ctrl+Enter新建条目");
             foreach (int i in new int[] { 1, 2, 4, 8, 12, 24 })
             {
                 m_dicWifiInterval.Add(i, i + "小时内不重复");
@@ -240,11 +240,12 @@ namespace jallaza.project.jyq.JyqControls
                     line.height = 0;
                 }
             }
-            int index = ModelData.getCurTagIndex();
-            if (index != -1)
+            MainEditorControl mainEditor = FormFactory.getMainForm().mainEditor;
+            foreach (EditorLineControl lineCtr in mainEditor.Controls.OfType<EditorLineControl>())
             {
-                FormFactory.getMainForm().mainEditor.setData(ModelData.modelMain.data[index].data);
+                lineCtr.setContentFontSize(ModelData.setting.contentFontSize);
             }
+            mainEditor.invalidAllLine();
             if (FormFactory.s_GroupControl != null && FormFactory.s_GroupControl.m_GroupEditorControl != null)
             {
                 FormFactory.s_GroupControl.m_GroupEditorControl.setContentFontSize();
