@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using jallaza.project.jyq.Bussiness;
 using jallaza.project.jyq.JyqControls.window;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Tools;
