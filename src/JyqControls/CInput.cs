@@ -34,7 +34,7 @@ namespace jallaza.project.jyq.JyqControls
             m_labelTip.Cursor = Cursors.IBeam;
             Controls.Add(m_labelTip);
             m_labelTip.BringToFront();
-            m_labelTip.Click += labelTip_Click;
+            m_labelTip.MouseDown += labelTip_MouseDown;
 
             BackColor = Color.White;
             textBox.TextChanged += textBox_TextChanged;
@@ -156,7 +156,7 @@ namespace jallaza.project.jyq.JyqControls
             m_labelTip.Visible = !string.IsNullOrEmpty(m_labelTip.Text) && string.IsNullOrEmpty(textBox.Text) && !textBox.Focused;
         }
 
-        void labelTip_Click(object sender, EventArgs e)
+        void labelTip_MouseDown(object sender, MouseEventArgs e)
         {
             textBox.Focus();
         }
