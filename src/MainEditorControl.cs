@@ -59,6 +59,14 @@ namespace jallaza.project.jyq
             }
             m_dataEditor = dataIn;
             m_bSetEnable = true;
+            // The lines were made before the user's settings were read.
+            if (ModelData.setting != null)
+            {
+                foreach (EditorLineControl lineCtr in listCtrLine)
+                {
+                    lineCtr.setContentFontSize(ModelData.setting.contentFontSize);
+                }
+            }
 
             nDisTop = 0;
             // A stored position past the end (lines removed since) starts from the top.
