@@ -39,9 +39,9 @@ namespace jallaza.project.jyq.JyqControls {
 			// With no attached tag, clicks do nothing.
 			if(m_tag!=null){
                 m_tag.BackColor = ctr.getBackColor();
-                // Saves the color into the note data at the tag's index, so the choice is stored
-                // with that note.
-                ModelData.modelMain.data[m_tag.getIndex()].tag.bgColor = m_tag.getBackColor();
+                // Saves the color into the note data at the tag's index past the team tags, so the
+                // choice is stored with that note.
+                ModelData.modelMain.data[m_tag.getIndex() - FormFactory.getMainForm().tagsControl.getGroupTagCount()].tag.bgColor = m_tag.getBackColor();
             }
 		}
 
