@@ -73,7 +73,7 @@ namespace jallaza.project.jyq.JyqControls
                     // Each pass measures the rest of the text against a box one text line high, so
                     // nCount is the number of characters that fit on the next wrapped line. The
                     // width leaves out the side paddings and the avatar column.
-                    Size size = new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)(m_fontText.GetHeight() + 1));
+                    Size size = new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)Math.Ceiling(m_fontText.GetHeight()) + 1);
 
                     g.MeasureString(text, m_fontText, size, StringFormat.GenericTypographic, out nCount, out nLinesFitted);
 

@@ -198,7 +198,7 @@ namespace jallaza.project.jyq.JyqControls
                     // The measuring box is one text line high, so characterCountOnThisLine is how
                     // much fits on the current line. The box width matches the text column width
                     // used in OnPaint.
-                    g.MeasureString(alt.Substring(nBegin, alt.Length - nBegin), m_fontText, new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)m_fontText.GetHeight() + 1), StringFormat.GenericTypographic, out characterCountOnThisLine, out linesFilled);
+                    g.MeasureString(alt.Substring(nBegin, alt.Length - nBegin), m_fontText, new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)Math.Ceiling(m_fontText.GetHeight()) + 1), StringFormat.GenericTypographic, out characterCountOnThisLine, out linesFilled);
 
                     m_listText.Add(alt.Substring(nBegin, characterCountOnThisLine));
 

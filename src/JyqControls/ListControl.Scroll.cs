@@ -89,9 +89,11 @@ namespace jallaza.project.jyq.JyqControls
             ctr.Width = this.Width;
             ctr.Location = new Point(0, hCurrent);
             this.Controls.Add(ctr);
+            // Listed before its data is set: a row whose height changes on setData lays the list
+            // out again, and that layout must find this row in place.
+            listCtrLine.Add(ctr);
             ctr.setData(dataUse);
             ctr.MouseWheel += Ctr_MouseWheel;
-            listCtrLine.Add(ctr);
             m_labelBottomEdge.BringToFront();
             return hCurrent + ctr.Height;
         }
