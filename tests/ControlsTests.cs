@@ -8,6 +8,8 @@ using System.Windows.Forms;
 using jallaza.project.jyq.Bussiness;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
+using jallaza.project.jyq.Models.Group;
+using jallaza.project.jyq.JyqControls.group;
 using jallaza.project.jyq.Tools;
 using Xunit;
 
@@ -182,6 +184,66 @@ namespace jallaza.project.jyq.Tests
             {
                 FormFactory.s_CMsg = null;
             }
+        }
+
+        /// <summary>
+        /// A fresh data folder and one team, shown, with the given lines.
+        /// </summary>
+        static ModelGroupDataItem teamShownWith(params string[] lines)
+        {
+            notesWith();
+            var team = new ModelGroupDataItem();
+            team.detail.teamId = 1;
+            foreach (var text in lines)
+            {
+                team.content.Add(new CRetTeamAltContentItemDetail() { cId = CCommon.CreateId(), content = text, createTime = "2026-12-01 08:00:00" });
+            }
+            ModelData.modelGroupData = new ModelGroupData() { m_index = 0 };
+            ModelData.modelGroupData.listData.Add(team);
+            return team;
+        }
+
+        [Fact]
+        public void TeamEditorShowsTheTeamsLines()
+        {
+            var team = teamShownWith("第一条 first line", "second line");
+            var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+
+            editor.setData(team.content);
+
+            var shown = editor.Controls.OfType<GroupEditorLineControl>().Select(m => m.Text).ToList();
+            Assert.Contains("第一条 first line", shown);
+            Assert.Contains("second line", shown);
+        }
+
+        [Fact]
+        public void TeamLogRowWrapsItsTextIntoLines()
+        {
+            teamShownWith();
+            string text = "a team note long enough to wrap over several lines of the log row";
+            string shown = null;
+            Exception error = null;
+            // A wrap that fits nothing on a line would never end, so the row is made on its own thread.
+            var thread = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    var row = new GroupLogLineControl() { Width = 300 };
+                    row.setData(new CRetTeamLogItem() { cId = "1", actionType = 1, logTime = "2026-12-01 08:00:00", logObj = new CGroupTimeAxisDiff() { newContent = text, oldContent = "", diffItems = new List<CTimeAxisDiffItem>() } });
+                    shown = row.Text;
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+
+            Assert.True(thread.Join(20000));
+            Assert.Null(error);
+            Assert.Equal(text, shown);
         }
     }
 }
