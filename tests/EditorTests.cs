@@ -73,6 +73,17 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void ShownLinesTakeTheUsersFontSize()
+        {
+            MainForm form = start("早上开会");
+            ModelData.setting.contentFontSize = 20;
+
+            form.mainEditor.setData(ModelData.modelMain.data[0].data);
+
+            Assert.All(form.mainEditor.Controls.OfType<EditorLineControl>(), m => Assert.Equal(20f, m.Controls.OfType<TextBox>().Single().Font.Size));
+        }
+
+        [Fact]
         public void BackspaceAtTheStartJoinsTheLineToTheOneAbove()
         {
             var editor = start("买菜", "做饭", "", "洗碗").mainEditor;
