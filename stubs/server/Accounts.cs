@@ -1,3 +1,4 @@
+// Part of the stand-in for the notes service (see Program.cs): accounts, sign-in, tokens, user info, settings and the Wi-Fi list.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the notes service (see Program.cs): the user's classes and lines, their versions, sync, upload, history, completion and search.
 using System;
 using System.Collections.Generic;
 using System.Linq;

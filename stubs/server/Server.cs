@@ -1,3 +1,4 @@
+// Part of the stand-in for the notes service (see Program.cs): HTTP, routing, the reply envelope, the seed file and log paging.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the notes service (see Program.cs): teams, their members, notes, versions, logs and completions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
