@@ -630,11 +630,15 @@ namespace jallaza.project.jyq
                     break;
                 case Keys.C | Keys.Control:
                     {
-                        // The text box copies its selection first; selected lines replace it.
-                        handled = base.ProcessCmdKey(ref msg, keyData);
-                        if (editor != null)
+                        // Selected lines are copied; otherwise the text box copies its selection.
+                        if (editor != null && editor.data != null && editor.data.Any(m => m.bSel))
                         {
                             editor.copyMulSel();
+                            handled = true;
+                        }
+                        else
+                        {
+                            handled = base.ProcessCmdKey(ref msg, keyData);
                         }
                     }
                     break;

@@ -324,6 +324,7 @@ namespace jallaza.project.jyq
             tags.m_curTag = this;
             if (e.Button == MouseButtons.Left)
             {
+                FormFactory.hideCurForm();
                 m_bMouseDown = true;
                 m_bDrag = false;
                 m_ptMouseDown = e.Location;

@@ -84,6 +84,22 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void EnterInsideALinePutsTheLinesOwnLineBreak()
+        {
+            var editor = start("早上开会").mainEditor;
+            ModelData.setting.shortcutOperation = 1;
+            TextBox box = line(editor, 0).Controls.OfType<TextBox>().Single();
+            box.SelectionStart = 2;
+
+            typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+
+            Assert.Equal("早上\r\n开会", box.Text);
+            Assert.Equal(4, box.SelectionStart);
+            Assert.Single(editor.data);
+        }
+
+        [Fact]
         public void BackspaceAtTheStartJoinsTheLineToTheOneAbove()
         {
             var editor = start("买菜", "做饭", "", "洗碗").mainEditor;
@@ -209,9 +225,13 @@ namespace jallaza.project.jyq.Tests
         {
             var form = start("工作的事");
             ModelData.modelMain.data[1].data.listLines.Add(new DataLine() { id = "S9", text = "生活的事" });
+            FormFactory.showForm(ref FormFactory.s_FormSearch);
 
-            form.tagsControl.setSel(1);
+            // A press on the tag, as the strip gets it; it also leaves the view on show.
+            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form.tagsControl.listTags[1], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
 
+            Assert.Null(FormFactory.s_curShow);
             Assert.Equal(new[] { "生活的事" }, texts(form.mainEditor));
             Assert.False(ModelData.modelMain.data[0].tag.select);
             Assert.True(form.tagsControl.listTags[1].IsSelect);

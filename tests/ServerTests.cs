@@ -1,4 +1,5 @@
 using System.Linq;
+using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
 using jallaza.project.jyq.Tools;
@@ -149,6 +150,7 @@ namespace jallaza.project.jyq.Tests
                 Assert.Empty(reply.data.syncClassResult.datas);
                 copy.combinServ(reply);
                 Assert.Equal(new[] { "买两瓶牛奶" }, copy.data[0].data.listLines.Select(m => m.text));
+                Assert.True(copy.data[0].data.listLines[0].isCompleted);
                 Assert.Equal("2", copy.version);
 
                 var timeAxis = new CTimeAxis();
@@ -191,6 +193,26 @@ namespace jallaza.project.jyq.Tests
 
                 server.signIn("wang", "654321");
                 Assert.Empty(CServFun.searchContent("牛奶").data.datas);
+            }
+        }
+
+        [Fact]
+        public void HistorySearchFindsChangedLinesBeforeTheHistoryWindowIsOpened()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                notes("买牛奶", "开会").Upload();
+                ModelData.timeAxis = null;
+
+                var search = new FormSearch();
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                ((System.Windows.Forms.RadioButton)typeof(FormSearch).GetField("radioHis", flags).GetValue(search)).Checked = true;
+                typeof(FormSearch).GetMethod("search", flags).Invoke(search, new object[] { "牛奶" });
+
+                var found = (System.Collections.Generic.List<FormSearch.CSearchResult>)typeof(FormSearch).GetField("m_data", flags).GetValue(search);
+                Assert.Equal(new[] { "买牛奶" }, found.Select(m => m.text));
+                Assert.Single(search.m_listline);
             }
         }
 

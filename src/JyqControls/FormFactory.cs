@@ -239,6 +239,7 @@ namespace jallaza.project.jyq.JyqControls
                 if (index >=0)
                 {
                     getMainForm().mainEditor.setData(ModelData.modelMain.data[index].data);
+                    getMainForm().mainEditor.Show();
                     if (ModelData.modelGroupData != null)
                     {
                         ModelData.modelGroupData.m_index = -1;

@@ -173,7 +173,12 @@ namespace jallaza.project.jyq.JyqControls
                 else
                 {
                     // Every history search first merges the timeline and writes it to file, then
-                    // searches.
+                    // searches; the timeline is read from its file as FormLogDateLine does when it
+                    // has not been opened yet.
+                    if (ModelData.timeAxis == null)
+                    {
+                        ModelData.timeAxis = CTimeAxis.getLastDataFromFile();
+                    }
                     ModelData.timeAxis.combinServ();
                     ModelData.timeAxis.setDataToFile();
                     CTimeAxis cloud = CTimeAxis.searchContent(key);

@@ -186,6 +186,11 @@ namespace NotesServer
             line.nextId = str(c, "nextId") ?? line.nextId;
             line.lineFeed = num(c, "lineFeed");
             line.fontColor = str(c, "fontColor") ?? line.fontColor;
+            // A completion sent with a live line marks it completed.
+            if (c["completedList"] is JArray done && done.Count > 0)
+            {
+                line.isCompleted = 1;
+            }
             if (c["remindSetting"] is JObject remind)
             {
                 line.remindSetting = num(remind, "actionType") == 3 ? null : remind;
