@@ -223,7 +223,9 @@ namespace jallaza.project.jyq.Tests
             string text = "a team note long enough to wrap over several lines of the log row";
             string shown = null;
             Exception error = null;
-            // A wrap that fits nothing on a line would never end, so the row is made on its own thread.
+            // A wrap that fits nothing on a line would never end, so the row is made on its own
+            // thread; the main window it hooks into is made here first, on the tests' thread.
+            FormFactory.getMainForm();
             var thread = new System.Threading.Thread(() =>
             {
                 try
