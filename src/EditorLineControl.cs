@@ -101,8 +101,6 @@ namespace jallaza.project.jyq
             m_textBox.MouseClick += new MouseEventHandler(textBox_MouseClick);
             m_textBox.MouseWheel += Ctr_MouseWheel;
             m_textBox.ImeModeChanged += textBox1_ImeModeChanged;
-            // Mono gives a text box its own menu, which would come before this one.
-            m_textBox.ContextMenu = null;
             m_textBox.ContextMenuStrip = contextMenuStrip1;
             this.ImeModeChanged += ctr_ImeModeChanged;
             this.Enter += new EventHandler(Ctr_Enter);
@@ -473,7 +471,7 @@ namespace jallaza.project.jyq
         /// <summary>
         /// A left press on the reminder button opens the reminder window. Ctrl+left press
         /// elsewhere toggles this line's selection; a plain one clears the selection. Ctrl is
-        /// read from the keyboard here, since nothing sets CCtrData.s_KeyCtrDown.
+        /// read from the keyboard here, so it counts wherever the focus is.
         /// </summary>
         private void Ctr_MouseDown_Sel(Object sender, MouseEventArgs e)
         {

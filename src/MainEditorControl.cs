@@ -62,10 +62,7 @@ namespace jallaza.project.jyq
             // The lines were made before the user's settings were read.
             if (ModelData.setting != null)
             {
-                foreach (EditorLineControl lineCtr in listCtrLine)
-                {
-                    lineCtr.setContentFontSize(ModelData.setting.contentFontSize);
-                }
+                setContentFontSize();
             }
 
             nDisTop = 0;
@@ -78,6 +75,17 @@ namespace jallaza.project.jyq
             {
                 assureFocusShow();
                 resizeComponents();
+            }
+        }
+
+        /// <summary>
+        /// Gives the lines on show the user's font size, as GroupEditorControl does for team lines.
+        /// </summary>
+        public void setContentFontSize()
+        {
+            foreach (EditorLineControl lineCtr in listCtrLine)
+            {
+                lineCtr.setContentFontSize(ModelData.setting.contentFontSize);
             }
         }
 

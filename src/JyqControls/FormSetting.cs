@@ -241,10 +241,7 @@ namespace jallaza.project.jyq.JyqControls
                 }
             }
             MainEditorControl mainEditor = FormFactory.getMainForm().mainEditor;
-            foreach (EditorLineControl lineCtr in mainEditor.Controls.OfType<EditorLineControl>())
-            {
-                lineCtr.setContentFontSize(ModelData.setting.contentFontSize);
-            }
+            mainEditor.setContentFontSize();
             mainEditor.invalidAllLine();
             if (FormFactory.s_GroupControl != null && FormFactory.s_GroupControl.m_GroupEditorControl != null)
             {
