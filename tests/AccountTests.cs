@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
+using jallaza.project.jyq.Tools;
 using Xunit;
 
 namespace jallaza.project.jyq.Tests
@@ -95,6 +97,33 @@ namespace jallaza.project.jyq.Tests
                 FormUserinfo.logout();
                 Assert.False(ModelData.appConf.isLogin());
                 Assert.Equal("pw1", ctr<CInput>(FormFactory.s_FormLogin, "cInputPwd").Text);
+            }
+        }
+
+        [Fact]
+        public void AReminderThatArrivesWithTheSignInComesDue()
+        {
+            using (var server = start())
+            {
+                // Set on the account's other computer, and due a minute ago.
+                server.signIn("13800000001", "pw1");
+                var other = new ModelMain() { bTagAlter = true };
+                ModelData.modelMain = other;
+                var dtDue = DateTime.Now.AddMinutes(-1).ToString();
+                var line = new DataLine() { text = "交报告", remindSetting = new CRetMainContentTimer() { remindDateTime = dtDue, remindRealDateTime = dtDue } };
+                other.data.Add(new ModelTagAndData() { tag = new ModelTag() { text = "工作" }, data = new DataMainEditor() });
+                other.data[0].data.listLines.Add(line);
+                other.listAlterIds.Add(line.id);
+                other.Upload();
+                // This computer has no notes file of the account yet.
+                Directory.Delete(CSerialize.getPath(), true);
+                ModelData.modelMain = new ModelMain();
+
+                signIn("13800000001", "pw1", false, false);
+                Application.DoEvents();
+
+                var rows = FormFactory.s_CMsg.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<CLineSearch>();
+                Assert.Contains(rows, m => ((FormSearch.CSearchResult)m.Tag).text == "交报告");
             }
         }
 

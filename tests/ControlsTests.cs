@@ -186,6 +186,30 @@ namespace jallaza.project.jyq.Tests
             }
         }
 
+        [Fact]
+        public void AltTBringsTheMessagePanelInFrontOfTheEditor()
+        {
+            notesWith();
+            ModelData.setting = new CSetting() { shortcutOpen = true };
+            MainForm form = FormFactory.getMainForm();
+            var msg = new CMsg();
+            form.panelCenter.Controls.Add(msg);
+            form.mainEditor.BringToFront();
+            FormFactory.s_CMsg = msg;
+            try
+            {
+                var keyMsg = new Message();
+                typeof(MainForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { keyMsg, Keys.Alt | Keys.T });
+
+                Assert.Equal(0, form.panelCenter.Controls.GetChildIndex(msg));
+            }
+            finally
+            {
+                form.panelCenter.Controls.Remove(msg);
+                FormFactory.s_CMsg = null;
+            }
+        }
+
         /// <summary>
         /// A fresh data folder and one team, shown, with the given lines.
         /// </summary>
@@ -214,6 +238,21 @@ namespace jallaza.project.jyq.Tests
             var shown = editor.Controls.OfType<GroupEditorLineControl>().Select(m => m.Text).ToList();
             Assert.Contains("第一条 first line", shown);
             Assert.Contains("second line", shown);
+        }
+
+        [Fact]
+        public void DeletingTheSecondTeamLineLinksTheFirstToTheThird()
+        {
+            var team = teamShownWith("first", "second", "third");
+            var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+            editor.setData(team.content);
+            string first = team.content[0].cId, third = team.content[2].cId;
+
+            editor.delLine(1);
+
+            Assert.Equal(third, team.content[0].nextId);
+            Assert.Contains(first, ModelData.modelGroupData.getListAltCur());
+            Assert.Equal(third, ModelData.modelGroupData.getLineUp(first).nextId);
         }
 
         [Fact]

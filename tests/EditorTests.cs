@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
@@ -204,6 +206,28 @@ namespace jallaza.project.jyq.Tests
                 fromServer.combinServ(fromServer.getDataFromServ(1));
                 Assert.Equal("明天交报告", fromServer.data.Single(m => m.tag.text == "工作").data.listLines.Single().text);
             }
+        }
+
+        [Fact]
+        public void SwitchingTheCalendarKeepsAnEmptyEndDateEmpty()
+        {
+            var editor = start("开会").mainEditor;
+            typeof(EditorLineControl).GetMethod("showFormAddTimer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(line(editor, 0), null);
+            var timer = FormFactory.s_FormAddTimer.ctrChild();
+            Func<string, object> field = name => typeof(FormAddTimer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timer);
+            var dtCtrEnd = (CDTPicker)field("dtCtrEnd");
+
+            ((RadioButton)field("radioLunar")).Checked = true;
+            Assert.Equal(string.Empty, dtCtrEnd.Text);
+            ((RadioButton)field("radioGregorian")).Checked = true;
+            Assert.Equal(string.Empty, dtCtrEnd.Text);
+
+            // A chosen end date is shown again in the calendar switched to.
+            var dtEnd = new DateTime(2027, 3, 1, 8, 0, 0);
+            timer.setDt(dtEnd.ToString(), dtCtrEnd, 0);
+            ((RadioButton)field("radioLunar")).Checked = true;
+            Assert.Equal(dtEnd.ToString(), dtCtrEnd.Text);
+            FormFactory.s_FormAddTimer.Hide();
         }
 
         [Fact]

@@ -221,6 +221,18 @@ namespace jallaza.project.jyq.JyqControls
         }
 
         /// <summary>
+        /// A panel that is shown comes in front of the editor, whoever shows it.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            if (value)
+            {
+                BringToFront();
+            }
+            base.SetVisibleCore(value);
+        }
+
+        /// <summary>
         /// Once the panel is seen, the tray icon stops blinking.
         /// </summary>
         protected override void OnVisibleChanged(EventArgs e)

@@ -481,9 +481,9 @@ namespace jallaza.project.jyq.JyqControls
             if (radioGregorian.Checked == true)
             {
                 // Dt is round-tripped through ToString so both pickers redisplay the same moment
-                // as solar dates.
+                // as solar dates; an empty end field stays empty.
                 setDt(dtCtrStart.Dt.ToString(), dtCtrStart, 0);
-                setDt(dtCtrEnd.Dt.ToString(), dtCtrEnd, 0);
+                setDt(string.IsNullOrEmpty(dtCtrEnd.Text) ? string.Empty : dtCtrEnd.Dt.ToString(), dtCtrEnd, 0);
             }
         }
 
@@ -497,7 +497,7 @@ namespace jallaza.project.jyq.JyqControls
             if (radioLunar.Checked == true)
             {
                 setDt(dtCtrStart.Dt.ToString(), dtCtrStart, 1);
-                setDt(dtCtrEnd.Dt.ToString(), dtCtrEnd, 1);
+                setDt(string.IsNullOrEmpty(dtCtrEnd.Text) ? string.Empty : dtCtrEnd.Dt.ToString(), dtCtrEnd, 1);
             }
         }
 

@@ -191,6 +191,9 @@ namespace jallaza.project.jyq.Models
                         if (ModelData.appConf.isConnServ())
                         {
                             modelMain.updateSync(false);
+                            // The reminders this sync queued reach the alarms once the window is
+                            // rebuilt, as a later sync's do.
+                            CWin32Msg.sendMsgToMainTread(1300, 0, 0);
                         }
                     }
                     else {

@@ -75,8 +75,7 @@ namespace jallaza.project.jyq.JyqControls.group
                         break;
                     }
                 }
-                // Index 0 is excluded, so a first entry with content never gets its link updated.
-                if (bFindLast > 0)
+                if (bFindLast >= 0)
                 {
                     int eFindAlt = bFindLast + 1;
                     for (; eFindAlt < data.Count(); eFindAlt++)
