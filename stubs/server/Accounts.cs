@@ -35,6 +35,18 @@ namespace NotesServer
             acc.info.userId = acc.userId.ToString();
             acc.info.account = userName;
             acc.info.nick = userName;
+            // An account made with a phone number has its phone bound, one made with an e-mail
+            // address its e-mail; one made by the third-party sign-in (no password) neither.
+            if (pwd != null && userName.Contains("@"))
+            {
+                acc.info.email = userName;
+                acc.info.emailBindStatus = 1;
+            }
+            else if (pwd != null && userName.All(char.IsDigit))
+            {
+                acc.info.mobile = userName;
+                acc.info.mobileBindStatus = 1;
+            }
             m_accounts.Add(acc);
             return acc;
         }
@@ -386,9 +398,9 @@ namespace NotesServer
         public string nick = string.Empty;
         public string avatar = string.Empty;
         public string mobile = string.Empty;
-        public int mobileBindStatus = 1;
+        public int mobileBindStatus;
         public string email = string.Empty;
-        public int emailBindStatus = 1;
+        public int emailBindStatus;
         public string weChat = string.Empty;
         public int weChatBindStatus = 1;
         public bool isOpenWeChatReminder;

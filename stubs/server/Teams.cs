@@ -193,7 +193,7 @@ namespace NotesServer
                 }
                 else
                 {
-                    string before = JsonConvert.SerializeObject(note), oldContent = note.content;
+                    string before = JsonConvert.SerializeObject(note), oldContent = note.content, oldNextId = note.nextId;
                     int oldStatus = note.status;
                     bool bNew = note.createVersion == 0;
                     if (actionType == 3)
@@ -203,11 +203,22 @@ namespace NotesServer
                     else
                     {
                         note.content = str(n, "content") ?? note.content;
-                        note.nextId = str(n, "nextId") ?? note.nextId;
                         note.lineFeed = num(n, "lineFeed");
                         note.status = num(n, "status");
                     }
                     bChange = bNew || note.deleted || before != JsonConvert.SerializeObject(note);
+                    if (actionType != 3)
+                    {
+                        note.nextId = str(n, "nextId") ?? note.nextId;
+                    }
+                    if (!bChange && note.nextId != oldNextId)
+                    {
+                        // A re-send for the next id alone only moves the note: who changed it and
+                        // when stay, and nothing is logged.
+                        note.touch(v);
+                        touched.Add(note);
+                        bChanged = true;
+                    }
                     if (bChange)
                     {
                         note.updateUserId = acc.userId;
