@@ -1,5 +1,6 @@
 using System.Linq;
 using jallaza.project.jyq.JyqControls;
+using jallaza.project.jyq.JyqControls.group;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
 using jallaza.project.jyq.Tools;
@@ -247,6 +248,38 @@ namespace jallaza.project.jyq.Tests
                 Assert.Equal("李四", comp.datas[0].createUserRealName);
                 var log = new ModelLogSave().getDataFromServ(7, string.Empty);
                 Assert.Equal(new[] { 4, 1 }, log.datas.Select(m => m.actionType));
+            }
+        }
+
+        [Fact]
+        public void TeamLinesTypedAtTheEndFormOneChain()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                ModelData.modelGroupData = new ModelGroupData();
+                ModelData.modelGroupData.update(CRetTeams.getServData().data.datas.ConvertAll(m => new CRetVerTeamItem(m)));
+                ModelData.modelGroupData.m_index = 0;
+                FormFactory.getMainForm();
+                var lines = ModelData.modelGroupData.getEditorData();
+                var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+                editor.setData(lines);
+                // Each line is typed into the row past the end and goes up, by the upload thread, before the next.
+                foreach (var text in new[] { "AAA", "BBB" })
+                {
+                    var row = editor.Controls.OfType<GroupEditorLineControl>().First(m => m.IndexInParent == lines.Count);
+                    row.Controls.OfType<CTextBox>().Single().Text = text;
+                    row.Ctr_LostFocus(null, null);
+                    for (int i = 0; i < 100 && ModelData.modelGroupData.isNeedUplad(7); i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                    }
+                }
+
+                Assert.False(CCommon.isTempId(lines[1].cId));
+                Assert.Equal(lines[1].cId, lines[0].nextId);
+                var fromServer = CRetTeamAlt.getServData(7, "0").data.syncNoteResult.datas.Select(m => m.detail).ToList();
+                Assert.Equal(lines[1].cId, fromServer.Single(m => m.content == "AAA").nextId);
             }
         }
 

@@ -547,6 +547,8 @@ namespace jallaza.project.jyq.JyqControls.group
                         if (bNeedSave)
                         {
                             editorline.setEndEmptyLineData();
+                            // 新增的行原来是空行，失去焦点时拉取上一行
+                            m_textLostFocus = string.Empty;
                         }
                     }
                     // When the row is past the end of the data and still empty, nothing was added,

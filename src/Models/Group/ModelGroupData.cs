@@ -305,7 +305,7 @@ namespace jallaza.project.jyq.Models.Group
                         cId = cId,
                         clientId = CCommon.isTempId(cId) ? cId : null,
                         content = line.content,
-                        nextId = next == null ? "0" : next.cId,
+                        nextId = line.nextId = next == null ? "0" : next.cId,
                         lineFeed = line.lineFeed,
                         status = line.status
                     };

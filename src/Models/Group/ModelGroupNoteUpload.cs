@@ -73,6 +73,7 @@ namespace jallaza.project.jyq.Models.Group {
                                     item.content[nIdex].cId = i.cId;
                                     item.content[nIdex].createTime = i.updateTime;
                                 }
+                                item.content.FindAll(m => m.nextId == i.clientId).ForEach(m => m.nextId = i.cId);
                             } else {
                                 nIdex = item.content.FindIndex(
                                     (m) => {
