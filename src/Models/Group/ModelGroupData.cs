@@ -288,7 +288,7 @@ namespace jallaza.project.jyq.Models.Group
         }
         /// <summary>
         /// The upload entry of a team line with text, with the id of the next line with text ("0"
-        /// after the last); null when there is no such line.
+        /// after the last), which the line keeps as its own nextId; null when there is no such line.
         /// </summary>
         public ModelGroupNoteUploadItem getLineUp(string cId)
         {
