@@ -264,11 +264,14 @@ namespace jallaza.project.jyq.Tests
                 var lines = ModelData.modelGroupData.getEditorData();
                 var editor = new GroupEditorControl() { Width = 300, Height = 500 };
                 editor.setData(lines);
-                // Each line is typed into the row past the end and goes up, by the upload thread, before the next.
+                // Each line is typed into the row past the end and goes up before it loses focus; the
+                // upload's success redraws the lines. The upload thread sends what the focus loss queues.
                 foreach (var text in new[] { "AAA", "BBB" })
                 {
                     var row = editor.Controls.OfType<GroupEditorLineControl>().First(m => m.IndexInParent == lines.Count);
                     row.Controls.OfType<CTextBox>().Single().Text = text;
+                    ModelGroupNoteUpload.UploadTeam(7);
+                    editor.invalidAllLine();
                     row.Ctr_LostFocus(null, null);
                     for (int i = 0; i < 100 && ModelData.modelGroupData.isNeedUplad(7); i++)
                     {
@@ -280,6 +283,42 @@ namespace jallaza.project.jyq.Tests
                 Assert.Equal(lines[1].cId, lines[0].nextId);
                 var fromServer = CRetTeamAlt.getServData(7, "0").data.syncNoteResult.datas.Select(m => m.detail).ToList();
                 Assert.Equal(lines[1].cId, fromServer.Single(m => m.content == "AAA").nextId);
+            }
+        }
+
+        [Fact]
+        public void AMembersBlankRowKeepsItsPlaceWhenAnotherMemberInsertsALine()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                var li = ModelData.modelGroupData = new ModelGroupData();
+                li.update(CRetTeams.getServData().data.datas.ConvertAll(m => new CRetVerTeamItem(m)));
+                li.m_index = 0;
+                foreach (var text in new[] { "AAA", "BBB", "CCC" })
+                {
+                    var line = new CRetTeamAltContentItemDetail() { content = text };
+                    li.getEditorData().Add(line);
+                    li.addAltId(line.cId);
+                }
+                ModelGroupNoteUpload.UploadTeam(7);
+                // li leaves a blank row above BBB; wang puts MID between BBB and CCC.
+                li.getEditorData().Insert(1, new CRetTeamAltContentItemDetail());
+
+                server.signIn("wang", "654321");
+                var wang = ModelData.modelGroupData = new ModelGroupData();
+                wang.update(CRetVer.getServData().data.teamVersions);
+                wang.m_index = 0;
+                var mid = new CRetTeamAltContentItemDetail() { content = "MID" };
+                wang.getEditorData().Insert(2, mid);
+                wang.addAltId(mid.cId);
+                wang.addAltId(wang.getEditorData()[1].cId);
+                ModelGroupNoteUpload.UploadTeam(7);
+
+                server.signIn("li", "123456");
+                ModelData.modelGroupData = li;
+                li.update(CRetVer.getServData().data.teamVersions);
+                Assert.Equal(new[] { "AAA", "", "BBB", "MID", "CCC" }, li.getEditorData().Select(m => m.content));
             }
         }
 

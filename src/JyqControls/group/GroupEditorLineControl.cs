@@ -49,7 +49,7 @@ namespace jallaza.project.jyq.JyqControls.group
         public bool m_sel;
         Rectangle m_rectLineNum;
         string m_strTimer;
-        bool m_bPreEmpty;
+        bool m_bPreEmpty = true;
         public bool bComplete
         {
             get
@@ -547,13 +547,16 @@ namespace jallaza.project.jyq.JyqControls.group
                         if (bNeedSave)
                         {
                             editorline.setEndEmptyLineData();
-                            // 新增的行原来是空行，失去焦点时拉取上一行
-                            m_textLostFocus = string.Empty;
                         }
                     }
                     // When the row is past the end of the data and still empty, nothing was added,
                     // so this index is out of range.
                     ModelData.modelGroupData.addAltId(editorline.data[IndexInParent].cId);
+                    // 空行有了内容，拉取上一行
+                    if (m_bPreEmpty && !string.IsNullOrEmpty(m_textBox.Text))
+                    {
+                        addAltIdLineUp(editorline);
+                    }
                 }
             }
 
@@ -638,14 +641,7 @@ namespace jallaza.project.jyq.JyqControls.group
                     // 检查是否要拉取被编辑的上一行
                     if (string.IsNullOrEmpty(m_textLostFocus))
                     {
-                        for (int i = IndexInParent - 1; i >= 0; i--)
-                        {
-                            if (!string.IsNullOrEmpty(main.data[i].content))
-                            {
-                                ModelData.modelGroupData.addAltId(main.data[i].cId);
-                                break;
-                            }
-                        }
+                        addAltIdLineUp(main);
                     }
                     // 检查是否用删除行的功能
                     if (string.IsNullOrEmpty(this.Text))
@@ -678,6 +674,20 @@ namespace jallaza.project.jyq.JyqControls.group
             // Reached on both paths except the server-delete return, so the next comparison starts
             // from this text.
             m_textLostFocus = Text;
+        }
+        /// <summary>
+        /// Queues the nearest line above with text, so it goes up with this row as its next line.
+        /// </summary>
+        private void addAltIdLineUp(GroupEditorControl main)
+        {
+            for (int i = IndexInParent - 1; i >= 0; i--)
+            {
+                if (!string.IsNullOrEmpty(main.data[i].content))
+                {
+                    ModelData.modelGroupData.addAltId(main.data[i].cId);
+                    break;
+                }
+            }
         }
         /// <summary>
         /// m_bFilling is raised only for the length of the assignment, so textBox_TextChanged

@@ -127,7 +127,16 @@ namespace jallaza.project.jyq.Models.Group
                             }
                         }
                     }
+                    // 没上传过的空行不参与排序，排好后放回它下一行的前面
+                    var listBlank = item.content.FindAll(m => string.IsNullOrEmpty(m.content) && CCommon.isTempId(m.cId));
+                    var listAfter = listBlank.ConvertAll(m => item.content.Skip(item.content.IndexOf(m) + 1).FirstOrDefault(n => !listBlank.Contains(n)));
+                    item.content.RemoveAll(listBlank.Contains);
                     ModelMain.sortByNextId(item.content, m => m.cId, m => m.nextId);
+                    for (int i = 0; i < listBlank.Count; i++)
+                    {
+                        int nAfter = item.content.IndexOf(listAfter[i]);
+                        item.content.Insert(nAfter == -1 ? item.content.Count : nAfter, listBlank[i]);
+                    }
                 }
                 item.detail.version = cRetTeamAlt.version;
                 item.detail.userOnLineCount = teamVer.userOnLineCount;
