@@ -256,6 +256,21 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void WheelingDownAndBackUpShowsTheFirstTeamLinesAgain()
+        {
+            var team = teamShownWith(Enumerable.Range(1, 30).Select(i => "line " + i).ToArray());
+            var editor = new GroupEditorControl() { Width = 300, Height = 200 };
+            editor.setData(team.content);
+            var wheel = new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120);
+
+            for (int i = 0; i < 10; i++) editor.Ctr_MouseWheel(editor, wheel);
+            Assert.DoesNotContain("line 1", editor.Controls.OfType<GroupEditorLineControl>().Select(m => m.Text));
+            for (int i = 0; i < 10; i++) editor.Ctr_MouseWheel(editor, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
+
+            Assert.Contains("line 1", editor.Controls.OfType<GroupEditorLineControl>().Select(m => m.Text));
+        }
+
+        [Fact]
         public void TeamLogRowWrapsItsTextIntoLines()
         {
             teamShownWith();

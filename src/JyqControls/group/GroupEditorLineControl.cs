@@ -453,14 +453,13 @@ namespace jallaza.project.jyq.JyqControls.group
                 this.m_textBox.TextChanged += new System.EventHandler(this.textBox_TextChanged);
             }
 
-            // The parent is cast without a check. The m_bPreEmpty branch below reads
-            // editorline.data before the null test further down, so a row with no parent would
-            // throw there.
+            // A row with no parent, such as the spare row the list measures with, has no data to
+            // count and skips the cap.
             GroupEditorControl editorline = (GroupEditorControl)Parent;
 
             // The cap is checked only when a line goes from empty to non-empty. Editing a line
             // that already has content is never blocked by it.
-            if (m_bPreEmpty)
+            if (m_bPreEmpty && editorline != null)
             {
                 // 总共多少有效数据
                 int nCountValid = 0;
