@@ -271,6 +271,41 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void TheTeamHeaderShowsTheOnlineCountTheServerReports()
+        {
+            var team = teamShownWith();
+            team.detail.userCount = 3;
+            team.detail.userOnLineCount = 1;
+            team.detail.version = "5";
+            FormFactory.getMainForm();
+            var header = FormFactory.s_GroupControl = new GroupControl();
+            try
+            {
+                header.updateTitle();
+                ModelData.modelGroupData.update(new List<CRetVerTeamItem>() { new CRetVerTeamItem() { teamId = 1, teamVersion = "5", userOnLineCount = 2 } });
+                Application.DoEvents();
+
+                var label = (CGroupLabelUserStatus)header.Controls.Find("labelOnLine", true).Single();
+                var expected = new CGroupLabelUserStatus() { Size = label.Size, Font = label.Font };
+                expected.setTextAll("3");
+                expected.setTextOnline("2");
+                Func<Control, List<int>> pixels = ctr =>
+                {
+                    using (var bmp = new Bitmap(ctr.Width, ctr.Height))
+                    {
+                        ctr.DrawToBitmap(bmp, new Rectangle(Point.Empty, ctr.Size));
+                        return Enumerable.Range(0, bmp.Width * bmp.Height).Select(i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).ToArgb()).ToList();
+                    }
+                };
+                Assert.Equal(pixels(expected), pixels(label));
+            }
+            finally
+            {
+                FormFactory.s_GroupControl = null;
+            }
+        }
+
+        [Fact]
         public void TeamLogRowWrapsItsTextIntoLines()
         {
             teamShownWith();

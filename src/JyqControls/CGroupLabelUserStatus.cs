@@ -10,7 +10,6 @@ namespace jallaza.project.jyq.JyqControls
     public class CGroupLabelUserStatus : Label
     {
         private string m_strAll = string.Empty;
-        private string m_strOnline = string.Empty;
 
         public void setTextAll(string text)
         {
@@ -18,9 +17,12 @@ namespace jallaza.project.jyq.JyqControls
             Invalidate();
         }
 
+        /// <summary>
+        /// The online half shows Text, so a caller may set the count here or set Text itself.
+        /// </summary>
         public void setTextOnline(string text)
         {
-            m_strOnline = text;
+            Text = "在线" + text;
             Invalidate();
         }
 
@@ -32,7 +34,7 @@ namespace jallaza.project.jyq.JyqControls
             Rectangle rectAll = new Rectangle(nHalf, 0, Width - nHalf, Height);
             g.FillRectangle(new SolidBrush(Color.Green), rectOnline);
             g.FillRectangle(new SolidBrush(Color.Gray), rectAll);
-            TextRenderer.DrawText(g, "在线" + m_strOnline, Font, rectOnline, Color.White, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            TextRenderer.DrawText(g, Text, Font, rectOnline, Color.White, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
             TextRenderer.DrawText(g, "共" + m_strAll, Font, rectAll, Color.White, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
         }
     }
