@@ -19,6 +19,17 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void NullStringsOfAReplyReadAsEmpty()
+        {
+            var reply = "{\"code\":200,\"msg\":null,\"data\":{\"accessToken\":null,\"userKey\":\"k1\"}}";
+
+            var ret = CRetData<CRetLogin>.getData(new List<string> { reply, "" });
+
+            Assert.Equal("", ret.msg);
+            Assert.Equal("", ret.data.accessToken);
+        }
+
+        [Fact]
         public void AnEmptyOrBrokenReplyIsAParseError()
         {
             Assert.True(CRetData<CRetLogin>.getData(new List<string> { "", "" }).isSerializeErr());

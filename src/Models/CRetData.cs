@@ -132,7 +132,7 @@ namespace jallaza.project.jyq.Models
                 foreach(var field in fields)
                 {
                     if(field.FieldType == typeof(string)) {
-                        if(field.Equals(null))
+                        if(field.GetValue(t) == null)
                         {
                             field.SetValue(t, string.Empty);
                             bEdit = true;
