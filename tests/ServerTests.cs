@@ -252,6 +252,27 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void ATeamsNoteIsUploadedPastATeamEntryWithNoDetail()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                server.signIn("li", "123456");
+                ModelData.modelGroupData = new ModelGroupData();
+                ModelData.modelGroupData.update(CRetTeams.getServData().data.datas.ConvertAll(m => new CRetVerTeamItem(m)));
+                ModelData.modelGroupData.listData.Insert(0, new ModelGroupDataItem() { detail = null });
+                ModelData.modelGroupData.m_index = 1;
+                var note = new CRetTeamAltContentItemDetail() { content = "周会" };
+                ModelData.modelGroupData.getEditorData().Add(note);
+                ModelData.modelGroupData.addAltId(note.cId);
+
+                ModelGroupNoteUpload.Upload();
+
+                Assert.False(CCommon.isTempId(note.cId));
+                Assert.Empty(ModelData.modelGroupData.getCIdsUpdate(7).listAlterIds);
+            }
+        }
+
+        [Fact]
         public void TeamLinesTypedAtTheEndFormOneChain()
         {
             using (var server = new TestServer(c_seed))

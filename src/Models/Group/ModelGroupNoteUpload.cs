@@ -51,9 +51,7 @@ namespace jallaza.project.jyq.Models.Group {
                     // deldIds lists the non-temporary ids sent as deletes (actionType 3); it
                     // decides below which local rows are removed once the server confirms them.
                     CRetData<CRetUpload> cRetData = setDataToServ(teamDetail.teamId, teamDetail.version, out deldIds);
-                    // This lookup reads m.detail.teamId without a null check, while UploadTeam
-                    // checks detail for null.
-                    ModelGroupDataItem item = ModelData.modelGroupData.listData.Where(m => m.detail.teamId == teamDetail.teamId).FirstOrDefault();
+                    ModelGroupDataItem item = ModelData.modelGroupData.listData.Where(m => m.detail != null && m.detail.teamId == teamDetail.teamId).FirstOrDefault();
                     CIdsUpdate cIsdsUpdate = ModelData.modelGroupData.getCIdsUpdate(teamDetail.teamId);
                     bool bSucc = false;
                     // Each result is matched first by clientId, since a newly created item is
