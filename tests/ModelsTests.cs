@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using jallaza.project.jyq.Bussiness;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
@@ -196,6 +200,105 @@ namespace jallaza.project.jyq.Tests
             Assert.Equal(new[] { 2, 3 }, param.classes.Select(m => m.actionType));
             Assert.Single(param.contents[0].completedList);
             Assert.Equal("5", model.version);
+        }
+
+        [Fact]
+        public void ALineTypedWhileAnUploadIsOnItsWayIsUploadedToo()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            CHttp.s_servUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            ModelData.appConf.bLogin = true;
+            ModelData.appConf.setConn(true);
+            var model = new ModelMain();
+            ModelData.modelMain = model;
+            model.data.Add(tag("c1", "工作", line("l1", "a"), line("l2", "b")));
+            // The server stand-in here answers each upload with "busy", after holding it a moment.
+            Action<TcpClient> busy = client =>
+            {
+                Thread.Sleep(500);
+                var stream = client.GetStream();
+                while (stream.DataAvailable) stream.Read(new byte[65536], 0, 65536);
+                var reply = Encoding.ASCII.GetBytes("HTTP/1.1 503 Busy\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                stream.Write(reply, 0, reply.Length);
+                client.Close();
+            };
+            try
+            {
+                model.listAlterIds.Add("l1");
+                model.saveFileAndServ();
+                Assert.True(SpinWait.SpinUntil(listener.Pending, 5000));
+                var first = listener.AcceptTcpClient();
+                // Typed while the first upload waits for its reply.
+                model.listAlterIds.Add("l2");
+                model.saveFileAndServ();
+                busy(first);
+
+                Assert.True(SpinWait.SpinUntil(listener.Pending, 5000));
+                busy(listener.AcceptTcpClient());
+            }
+            finally
+            {
+                ModelData.appConf.bLogin = false;
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void AStartWithTheServerUnreachableKeepsTheWifiListAndItsPendingChanges()
+        {
+            var saved = new CWifiDataSave();
+            saved.data.Add(new CWifiData("家", "home-net"));
+            saved.listAlter.Add(saved.data[0].wifiId);
+            saved.saveToFile();
+            CHttp.s_servUrl = "http://127.0.0.1:1";
+            ModelData.appConf.bLogin = true;
+            ModelData.appConf.setConn(true);
+            try
+            {
+                var read = CWifiDataSave.init();
+
+                Assert.Equal("home-net", Assert.Single(read.data).name);
+                Assert.Equal(saved.listAlter, read.listAlter);
+            }
+            finally
+            {
+                ModelData.appConf.bLogin = false;
+            }
+        }
+
+        [Fact]
+        public void DeletingANetworkLeavesTheReminderOfANetworkWhoseIdHoldsItsId()
+        {
+            var model = new ModelMain();
+            ModelData.modelMain = model;
+            ModelData.wifiData = new CWifiDataSave();
+            var home = new CWifiData("家", "home-net") { wifiId = "1006" };
+            ModelData.wifiData.data.Add(home);
+            ModelData.wifiData.data.Add(new CWifiData("公司", "office") { wifiId = "10060" });
+            var l1 = line("l1", "买牛奶");
+            l1.remindSetting = new CRetMainContentTimer() { connectWifiIds = "10060" };
+            var l2 = line("l2", "浇花");
+            l2.remindSetting = new CRetMainContentTimer() { connectWifiIds = "1006" };
+            model.data.Add(tag("c1", "工作", l1, l2));
+
+            ModelData.wifiData.del(home);
+
+            Assert.Equal(1, l1.remindSetting.actionType);
+            Assert.Equal(3, l2.remindSetting.actionType);
+        }
+
+        [Fact]
+        public void TheTagColoursFollowTheUserAfterASignOut()
+        {
+            ModelData.modelMain = new ModelMain();
+            ModelData.modelMain.data.Add(tag("c1", "工作"));
+            Assert.Equal(new[] { "c1" }, ModelData.getTagsBColorMap().Keys);
+
+            // What a sign-out does, and a sign-in after it.
+            ModelData.initData();
+
+            Assert.Equal(ModelData.modelMain.data.Select(m => m.tag.id), ModelData.getTagsBColorMap().Keys);
         }
 
         [Fact]

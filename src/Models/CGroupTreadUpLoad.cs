@@ -78,8 +78,14 @@ namespace jallaza.project.jyq.Models {
                                 }
                             } catch {
                             }
-                            s_minSecLeft = s_minSecInter;
-                            s_start = false;
+                            lock(s_objlock) {
+                                // A start() during the upload set the countdown to zero and keeps
+                                // its request for the next pass.
+                                if(s_minSecLeft != 0) {
+                                    s_minSecLeft = s_minSecInter;
+                                    s_start = false;
+                                }
+                            }
                         }
                     }
                 }

@@ -63,9 +63,17 @@ namespace jallaza.project.jyq.Models
                         }
                     }
                     catch { }
-                    s_minSecLeft = s_minSecInter;
-                    // Clearing s_start makes this a single upload per start() call.
-                    s_start = false;
+                    lock (s_objlock)
+                    {
+                        // A start() during the upload set the countdown to zero and keeps its
+                        // request for the next pass; otherwise clearing s_start makes this a single
+                        // upload per start() call.
+                        if (s_minSecLeft != 0)
+                        {
+                            s_minSecLeft = s_minSecInter;
+                            s_start = false;
+                        }
+                    }
                 }
                 System.Threading.Thread.Sleep(s_minSecStep);
             }

@@ -27,7 +27,9 @@ namespace jallaza.project.jyq.Models
 
         /// <summary>
         /// Loads the local file and, when online, first pushes pending changes, then takes the
-        /// server list as the full copy and clears the pending lists.
+        /// server list as the full copy, except for the networks whose changes the server has not
+        /// taken yet: those stay as they are here, and pending. A failed list request keeps the
+        /// local copy.
         /// </summary>
         public static CWifiDataSave init()
         {
@@ -38,10 +40,13 @@ namespace jallaza.project.jyq.Models
                 // Pushing must come before the server list is fetched, or local changes would be
                 // overwritten and lost.
                 instance.saveToServ();
-                instance.data = getDataFromServ();
-                instance.listAlter.Clear();
-                instance.listDel.Clear();
-                instance.saveToFile();
+                List<CWifiData> servData = getDataFromServ();
+                if (servData != null)
+                {
+                    instance.data = servData.FindAll(m => !instance.listAlter.Contains(m.wifiId) && !instance.listDel.Contains(m.name))
+                        .Concat(instance.data.FindAll(m => instance.listAlter.Contains(m.wifiId))).ToList();
+                    instance.saveToFile();
+                }
             }
             return instance;
 
@@ -68,9 +73,7 @@ namespace jallaza.project.jyq.Models
                 for (int j = 0; j < viewData.data.listLines.Count(); j++)
                 {
                     var item = viewData.data.listLines[j];
-                    // Contains is a substring match, so an id that is part of a longer id also
-                    // matches here.
-                    if (item.remindSetting != null && !string.IsNullOrEmpty(item.remindSetting.connectWifiIds) && item.remindSetting.connectWifiIds.Contains(wifiId))
+                    if (item.remindSetting != null && !string.IsNullOrEmpty(item.remindSetting.connectWifiIds) && item.remindSetting.connectWifiIds.Split(',').Contains(wifiId))
                     {
                         List<string> strIds = item.remindSetting.connectWifiIds.Split(',').ToList();
                         if (strIds.Count() == 1)
@@ -123,7 +126,7 @@ namespace jallaza.project.jyq.Models
                     {
                         foreach (string wifiId in listWifiId)
                         {
-                            if (item.remindSetting.connectWifiIds.Contains(wifiId))
+                            if (item.remindSetting.connectWifiIds.Split(',').Contains(wifiId))
                             {
                                 ModelData.modelMain.data[i].data.listLines[j].initRemindStr();
 
@@ -167,7 +170,8 @@ namespace jallaza.project.jyq.Models
         }
         public static List<CWifiData> getDataFromServ()
         {
-            List<CWifiData> cw = new List<CWifiData>();
+            // Null when the server gave no list.
+            List<CWifiData> cw = null;
             string strParam = string.Empty;
             List<string> retVal = CHttp.HttpGetToServer("/user/wifi/list", strParam);
             CRetData<List<CWifiData>> wifiRet = CRetData<List<CWifiData>>.getData(retVal);

@@ -110,8 +110,8 @@ namespace jallaza.project.jyq.Models
         }
 
         /// <summary>
-        /// Built once and never refreshed, so tags added later are missing unless this field is
-        /// reset; duplicate ids keep the first colour.
+        /// Built once and refreshed only when initData resets it, so tags added later are missing;
+        /// duplicate ids keep the first colour.
         /// </summary>
         private static Dictionary<string, Color> m_TagsBColorMap = null;
         public static Dictionary<string, Color> getTagsBColorMap()
@@ -161,6 +161,7 @@ namespace jallaza.project.jyq.Models
             ModelData.timeAxis = null;
             modelGroupData = null;
             modelLogSave = null;
+            m_TagsBColorMap = null;
 
             // Group data is read from file and then merged with the server copy; on server failure
             // the file copy stays unsaved.
