@@ -329,6 +329,26 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void AlarmsTakeADeleteBeforeTheyStartAndWaitForAReminderAMonthAhead()
+        {
+            var model = new ModelMain();
+            ModelData.modelMain = model;
+            ModelData.wifiData = new CWifiDataSave();
+            var l1 = line("l1", "续签");
+            l1.remindSetting = new CRetMainContentTimer() { remindRType = 1, remindRealDateTime = DateTime.Now.AddDays(30).ToString() };
+            model.data.Add(tag("c1", "工作", l1));
+            var alarm = new CAlarm();
+            alarm.delById("l1");
+
+            alarm.init();
+            Func<object, int> interval = owner => ((System.Windows.Forms.Timer)owner.GetType().GetField("m_myTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner)).Interval;
+            // Longer than an int of milliseconds holds: the timer waits its longest and looks again.
+            Assert.Equal(100000000, interval(alarm));
+            Assert.Equal(100000000, interval(alarm.m_cAlarmUrgent));
+            alarm.clear();
+        }
+
+        [Fact]
         public void RepeatingRulesGiveTheNextReminder()
         {
             // 2031-01-01 is a Wednesday.
@@ -336,6 +356,8 @@ namespace jallaza.project.jyq.Tests
             Assert.Equal(new DateTime(2031, 1, 3, 8, 0, 0), CAlarm.getNextAlarm(wed, 0, 2, 1, "1,5", ""));
             // Past the last weekday of the list: its first day, interval weeks on.
             Assert.Equal(new DateTime(2031, 1, 13, 8, 0, 0), CAlarm.getNextAlarm(wed.AddDays(2), 0, 2, 2, "1,5", ""));
+            // No weekday given: the start's own weekday, interval weeks on.
+            Assert.Equal(wed.AddDays(14), CAlarm.getNextAlarm(wed, 0, 2, 2, "", ""));
             Assert.Equal(new DateTime(2031, 2, 15, 8, 0, 0), CAlarm.getNextAlarm(new DateTime(2031, 1, 20, 8, 0, 0), 0, 3, 1, "15", ""));
             Assert.Equal(new DateTime(2031, 4, 1, 8, 0, 0), CAlarm.getNextAlarm(wed, 0, 4, 1, "", ""));
             // The end time stops the repetition.

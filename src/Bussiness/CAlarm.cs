@@ -51,7 +51,7 @@ namespace jallaza.project.jyq.Bussiness
         /// <param name="id"></param>
         public void delById(string id, bool bDelAlarmWifi = true)
         {
-            int index = listdata.FindIndex(m => m.id == id);
+            int index = listdata?.FindIndex(m => m.id == id) ?? -1;
             if (index != -1)
             {
                 listdata.RemoveAt(index);
@@ -94,12 +94,13 @@ namespace jallaza.project.jyq.Bussiness
                         CRemindItem itemLast = listdata.Last();
                         if (itemLast != null)
                         {
-                            nInterval = (int)itemLast.dtTimer.Subtract(DateTime.Now).TotalMilliseconds;
+                            nInterval = (int)Math.Min(itemLast.dtTimer.Subtract(DateTime.Now).TotalMilliseconds, nInterval);
                         }
                         if (nInterval > 0)
                         {
-                            // The difference is truncated to int milliseconds. A time already
-                            // reached takes the else branch and is handled at once.
+                            // The difference, capped at the default, is truncated to int
+                            // milliseconds. A time already reached takes the else branch and is
+                            // handled at once.
                             m_myTimer.Interval = nInterval;
                             m_myTimer.Start();
                         }
@@ -158,7 +159,7 @@ namespace jallaza.project.jyq.Bussiness
                 // 如果最近的1条还没超时
                 if (item.dtTimer > DateTime.Now.AddMilliseconds(300))
                 {
-                    nInterval = (int)item.dtTimer.Subtract(DateTime.Now).TotalMilliseconds;
+                    nInterval = (int)Math.Min(item.dtTimer.Subtract(DateTime.Now).TotalMilliseconds, nInterval);
                     break;
                 }
 
@@ -220,7 +221,8 @@ namespace jallaza.project.jyq.Bussiness
             }
             
             // Windows Forms Timer.Interval must be positive, so a non-positive value becomes 100
-            // ms. The default 100000000 ms, about 27.8 hours, applies when the list is empty.
+            // ms. The default 100000000 ms, about 27.8 hours, applies when the list is empty, and
+            // caps the wait for a later reminder, which is checked again then.
             m_myTimer.Interval = nInterval > 0 ? nInterval : 100;
             m_myTimer.Start();
 
@@ -382,10 +384,9 @@ namespace jallaza.project.jyq.Bussiness
 
                         // 按星期重复的话，赋值为当前日期星期
                         case 2:
-                            // DayOfWeek.ToString() yields the day name, not a number. int.Parse in
-                            // getNextAlarmNoCheckValid rejects it, so the list stays empty and the
-                            // weekly branch adds 7 days.
-                            remindCycleSpecific = dtStart.DayOfWeek.ToString();
+                            // The day goes in getNextAlarmNoCheckValid's numbering, Monday=1 …
+                            // Sunday=7, so the weekly branch steps the interval in weeks.
+                            remindCycleSpecific = (dtStart.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)dtStart.DayOfWeek).ToString();
                             break;
 
                         // 按月重复的话，赋值为当前日期天数

@@ -110,7 +110,7 @@ namespace jallaza.project.jyq.Bussiness
                     // Worked example: with dtTimer 90 seconds from now, the timer interval is
                     // 90000 ms. A time already passed gives a value of zero or less, which is
                     // handled by the else branch.
-                    iNextInterval = (int)item.dtTimer.Subtract(DateTime.Now).TotalMilliseconds;
+                    iNextInterval = (int)Math.Min(item.dtTimer.Subtract(DateTime.Now).TotalMilliseconds, iNextInterval);
                 }
                 if (iNextInterval > 0)
                 {
@@ -136,7 +136,7 @@ namespace jallaza.project.jyq.Bussiness
                 var item = listdata.Last();
                 if (item.dtTimer > DateTime.Now.AddMilliseconds(300))
                 {
-                    iNextInterval = (int)item.dtTimer.Subtract(DateTime.Now).TotalMilliseconds;
+                    iNextInterval = (int)Math.Min(item.dtTimer.Subtract(DateTime.Now).TotalMilliseconds, iNextInterval);
                     break;
                 }
                 bHasAlarm = true;
@@ -157,8 +157,9 @@ namespace jallaza.project.jyq.Bussiness
             {
                 m_eventUgentAlarm();
             }
-            // If nothing remains, iNextInterval keeps its large default. A non-positive value
-            // falls back to 100 ms, because Timer.Interval must be positive.
+            // If nothing remains, iNextInterval keeps its large default, which also caps the wait
+            // for a later item. A non-positive value falls back to 100 ms, because Timer.Interval
+            // must be positive.
             m_myTimer.Interval = iNextInterval > 0 ? iNextInterval : 100;
             m_myTimer.Start();
         }
@@ -207,8 +208,8 @@ namespace jallaza.project.jyq.Bussiness
 
         public void delById(string id)
         {
-            var index = listdata.FindIndex(m => m.id == id);
-            if (index != -1 && listdata != null)
+            var index = listdata?.FindIndex(m => m.id == id) ?? -1;
+            if (index != -1)
             {
                 listdata.RemoveAt(index);
             }
