@@ -1,9 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using jallaza.project.jyq.Bussiness;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.JyqControls.group;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
 using jallaza.project.jyq.Tools;
+using NativeWifi;
 using Xunit;
 
 namespace jallaza.project.jyq.Tests
@@ -71,6 +75,45 @@ namespace jallaza.project.jyq.Tests
 
                 Assert.True(CWifiDataSave.deleteToServ("HomeNet"));
                 Assert.Empty(CWifiDataSave.getDataFromServ());
+            }
+        }
+
+        [Fact]
+        public void AWifiAddedOfflineKeepsItsRemindersOnceTheServerGivesItsId()
+        {
+            using (var server = new TestServer(c_seed))
+            {
+                ModelData.setting = new CSetting();
+                ModelData.wifiData = new CWifiDataSave();
+                var wifi = new CWifiData("家", "HomeNet");
+                ModelData.wifiData.add(wifi);
+                var line = new DataLine() { text = "带伞", remindSetting = new CRetMainContentTimer() { connectWifiIds = wifi.wifiId } };
+                ModelData.modelMain = new ModelMain();
+                ModelData.modelMain.data.Add(new ModelTagAndData() { tag = new ModelTag() { text = "工作" }, data = new DataMainEditor() });
+                ModelData.modelMain.data[0].data.listLines.Add(line);
+                var alarmWifi = new CAlarmWifi();
+                alarmWifi.clear();
+                alarmWifi.init();
+                var events = new List<CRemindEvent>();
+                Action<List<CRemindEvent>> onAlarm = list => events.AddRange(list);
+                CAlarmWifi.eventAlarm += onAlarm;
+                try
+                {
+                    server.signIn("li", "123456");
+                    ModelData.wifiData.save();
+                    Assert.False(CCommon.isTempId(wifi.wifiId));
+                    Assert.Equal(wifi.wifiId, line.remindSetting.connectWifiIds);
+
+                    WlanClient.WlanInterface.RaiseConnectionNotification(Wlan.WlanNotificationCodeAcm.ConnectionComplete, "HomeNet");
+                    CAlarmWifi.processWifiAlarm(true);
+                    Assert.Equal(line.id, Assert.Single(events).id);
+                }
+                finally
+                {
+                    CAlarmWifi.eventAlarm -= onAlarm;
+                    alarmWifi.clear();
+                    WlanClient.WlanInterface.RaiseConnectionNotification(Wlan.WlanNotificationCodeAcm.Disconnected, "");
+                }
             }
         }
 

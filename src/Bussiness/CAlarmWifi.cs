@@ -315,14 +315,16 @@ namespace jallaza.project.jyq.Bussiness
             {
                 for (int i = 0; i < ModelData.modelMain.data.Count(); i++)
                 {
-                    var data_index = ModelData.modelMain.data[i].data.listLines.FindIndex(m => m.id == tmpId);
+                    var data_index = ModelData.modelMain.data[i].data.listLines.FindIndex(m => m.id == item.Key);
                     if (data_index != -1 && ModelData.modelMain.data[i].data.listLines[data_index].remindSetting != null)
                     {
                         ModelData.modelMain.data[i].data.listLines[data_index].remindSetting.connectWifiIds = ModelData.modelMain.data[i].data.listLines[data_index].remindSetting.connectWifiIds.Replace(tmpId, newId);
                         break;
                     }
                 }
-                var strs = item.Value.Split(',').ToList();
+                listdata.Where(m => m.id == item.Key).ToList().ForEach(m => m.listWifiIds = m.listWifiIds.ConvertAll(w => w == tmpId ? newId : w));
+                dicTmpWifiIds[item.Key] = item.Value.Replace(tmpId, newId);
+                var strs = dicTmpWifiIds[item.Key].Split(',').ToList();
                 bool bContains = false;
                 foreach (var item3 in strs)
                 {
