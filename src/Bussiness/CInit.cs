@@ -41,11 +41,11 @@ namespace jallaza.project.jyq.Bussiness
             string strContent = CSerialize.readAppContent(localFile);
             ModelData.terminals = CSaveData<List<CRetTerminal>>.getDataOnly(strContent);//优先本地，使localstream先显示
 
-            // ModelData.terminals takes the server result even when it is null; only a non-null
-            // result is written back to the cache file.
+            // A null server result keeps the cached list; a list held is written back to the
+            // cache file.
             ThreadPool.QueueUserWorkItem(Object =>
             {
-                ModelData.terminals = CServFun.getTerminal().data;
+                ModelData.terminals = CServFun.getTerminal().data ?? ModelData.terminals;
                 if (ModelData.terminals != null)
                 {
                     string objStr = CSaveData<List<CRetTerminal>>.stringifyOnly(ModelData.terminals);
