@@ -209,18 +209,23 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
-        public void SwitchingTheCalendarKeepsAnEmptyEndDateEmpty()
+        public void SwitchingTheCalendarKeepsEmptyDatesEmpty()
         {
             var editor = start("开会").mainEditor;
             typeof(EditorLineControl).GetMethod("showFormAddTimer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(line(editor, 0), null);
             var timer = FormFactory.s_FormAddTimer.ctrChild();
             Func<string, object> field = name => typeof(FormAddTimer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timer);
             var dtCtrEnd = (CDTPicker)field("dtCtrEnd");
+            var dtCtrStart = (CDTPicker)field("dtCtrStart");
+            // The start cleared as the calendar's 清空 clears it.
+            dtCtrStart.Text = string.Empty;
 
             ((RadioButton)field("radioLunar")).Checked = true;
             Assert.Equal(string.Empty, dtCtrEnd.Text);
+            Assert.Equal(string.Empty, dtCtrStart.Text);
             ((RadioButton)field("radioGregorian")).Checked = true;
             Assert.Equal(string.Empty, dtCtrEnd.Text);
+            Assert.Equal(string.Empty, dtCtrStart.Text);
 
             // A chosen end date is shown again in the calendar switched to.
             var dtEnd = new DateTime(2027, 3, 1, 8, 0, 0);
@@ -228,6 +233,21 @@ namespace jallaza.project.jyq.Tests
             ((RadioButton)field("radioLunar")).Checked = true;
             Assert.Equal(dtEnd.ToString(), dtCtrEnd.Text);
             FormFactory.s_FormAddTimer.Hide();
+        }
+
+        [Fact]
+        public void AReminderRepeatingEveryThreeDaysOpensAndSavesWithItsInterval()
+        {
+            var editor = start("开会").mainEditor;
+            string strDt = DateTime.Now.AddHours(1).ToString();
+            editor.data[0].remindSetting = new CRetMainContentTimer() { remindCycleType = 1, remindCycleInterval = 3, remindCycleSpecific = "", remindDateTime = strDt, remindRealDateTime = strDt, remindTimeNotOutdate = strDt };
+            typeof(EditorLineControl).GetMethod("showFormAddTimer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(line(editor, 0), null);
+            var timer = FormFactory.s_FormAddTimer.ctrChild();
+            Func<string, object> field = name => typeof(FormAddTimer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timer);
+
+            Assert.Equal("3", ((Control)field("textBoxRepeatInterval")).Text);
+            ((IButtonControl)field("buttonSure")).PerformClick();
+            Assert.Equal(3, editor.data[0].remindSetting.remindCycleInterval);
         }
 
         [Fact]

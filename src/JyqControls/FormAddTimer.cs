@@ -82,11 +82,11 @@ namespace jallaza.project.jyq.JyqControls
                     setDt(cRetMainContentTimer.remindEndTime, dtCtrEnd,cRetMainContentTimer.remindDateType);
                     // The end date is editable only for repeating reminders (cycle type not 0).
                     dtCtrEnd.Enabled = cRetMainContentTimer.remindCycleType != 0;
-                    textBoxRepeatInterval.Text = cRetMainContentTimer.remindCycleInterval.ToString();
                     cbRepeat.SelectedValue = cRetMainContentTimer.remindCycleType;
                     // Applies the selector type and layout for the cycle before setValue loads the
-                    // cycle details into it.
+                    // cycle details into it; it resets the interval, so the stored one is set after.
                     repeate_itmeChanged(cbRepeat.SelectedValue.ToString());
+                    textBoxRepeatInterval.Text = cRetMainContentTimer.remindCycleInterval.ToString();
                     m_CTimeSel.setValue(cRetMainContentTimer.remindCycleSpecific);
                     radioEveComm.Checked = cRetMainContentTimer.remindRType == 1;
                     // Called again so Height is recomputed after the selector has been filled.
@@ -481,8 +481,8 @@ namespace jallaza.project.jyq.JyqControls
             if (radioGregorian.Checked == true)
             {
                 // Dt is round-tripped through ToString so both pickers redisplay the same moment
-                // as solar dates; an empty end field stays empty.
-                setDt(dtCtrStart.Dt.ToString(), dtCtrStart, 0);
+                // as solar dates; an empty start or end field stays empty.
+                setDt(string.IsNullOrEmpty(dtCtrStart.Text) ? string.Empty : dtCtrStart.Dt.ToString(), dtCtrStart, 0);
                 setDt(string.IsNullOrEmpty(dtCtrEnd.Text) ? string.Empty : dtCtrEnd.Dt.ToString(), dtCtrEnd, 0);
             }
         }
@@ -496,7 +496,7 @@ namespace jallaza.project.jyq.JyqControls
             }
             if (radioLunar.Checked == true)
             {
-                setDt(dtCtrStart.Dt.ToString(), dtCtrStart, 1);
+                setDt(string.IsNullOrEmpty(dtCtrStart.Text) ? string.Empty : dtCtrStart.Dt.ToString(), dtCtrStart, 1);
                 setDt(string.IsNullOrEmpty(dtCtrEnd.Text) ? string.Empty : dtCtrEnd.Dt.ToString(), dtCtrEnd, 1);
             }
         }
