@@ -148,6 +148,30 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void TypingASearchLetsGoOfTheResultRowsBefore()
+        {
+            notesWith(new DataLine() { text = "开会" });
+            var search = new FormSearch();
+            var input = (CInput)typeof(FormSearch).GetField("tbContent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(search);
+
+            input.Text = "开";
+            var row = search.m_listline.Single();
+            input.Text = "开会";
+
+            Assert.True(row.IsDisposed);
+            Assert.False(search.m_listline.Single().IsDisposed);
+        }
+
+        [Fact]
+        public void ANoticeKeepsItsSecureLink()
+        {
+            var notice = new FormSysNotice();
+            notice.setData("新版本", "https://example.com/notes");
+            Assert.Equal("https://example.com/notes", typeof(FormSysNotice).GetField("m_strUrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice));
+            notice.Dispose();
+        }
+
+        [Fact]
         public void MessagePanelListsTheRemindersThatCameDue()
         {
             var dtDue = DateTime.Now.AddHours(-1);

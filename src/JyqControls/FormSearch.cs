@@ -106,6 +106,7 @@ namespace jallaza.project.jyq.JyqControls
         public void clear()
         {
             flowLayoutPanel1.Controls.Clear();
+            m_listline.ForEach(m => m.Dispose());
             m_listline.Clear();
             this.labelSaerchCount.Text = "0";
             this.tbContent.Text = String.Empty;
@@ -116,6 +117,7 @@ namespace jallaza.project.jyq.JyqControls
         public void update()
         {
             flowLayoutPanel1.Controls.Clear();
+            m_listline.ForEach(m => m.Dispose());
             m_listline.Clear();
             this.labelSaerchCount.Text = m_data.Count().ToString();
             CLineSearch widthLine;

@@ -34,7 +34,7 @@ namespace jallaza.project.jyq.JyqControls
 		public void setData(string strText, string strUrl)
 		{
 			this.label1.Text = strText;
-			if(strUrl != null && strUrl.StartsWith("http://", StringComparison.Ordinal))
+			if(strUrl != null && (strUrl.StartsWith("http://", StringComparison.Ordinal) || strUrl.StartsWith("https://", StringComparison.Ordinal)))
 			{
 				m_strUrl = strUrl;
 			}
@@ -123,6 +123,7 @@ namespace jallaza.project.jyq.JyqControls
 
 				form.ShowInTaskbar = false;
 				form.ShowDialog(FormFactory.getMainForm());
+				form.Dispose();
 			}
 
 			// Runs even when the fetch failed or the notice is empty, so the main form is always
