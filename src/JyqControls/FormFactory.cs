@@ -401,9 +401,8 @@ namespace jallaza.project.jyq.JyqControls
         private static void WebBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             HtmlDocument document = s_WebBrowser.Document;
-            // The page body is scaled by a zoom factor of 5 after each load to fit the fixed 300
-            // by 400 area.
-            document.Body.Style = "ZOOM:5";
+            // The page body is scaled to half after each load to fit the fixed 300 by 400 area.
+            document.Body.Style = "ZOOM:0.5";
             s_WebBrowser.Show();
         }
     }

@@ -106,6 +106,8 @@ namespace jallaza.project.jyq.JyqControls
                     cLabelQuit.Hide();
                     break;
                 case 1:
+                    cLabel1.Text = "确定";
+                    cLabel1.Width = CWidgetScale.getScale(54);
                     cLabelQuit.Text = "取消";
 
                     cLabel1.Location = new Point(CWidgetScale.getScale(54), cLabel1.Location.Y);
