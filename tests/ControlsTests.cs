@@ -256,6 +256,50 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void ALineTypedWhereSelectedTeamLinesWereDeletedIsNotSelected()
+        {
+            var team = teamShownWith("third", "fourth");
+            var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+            editor.setData(team.content);
+            Func<int, GroupEditorLineControl> row = i => editor.Controls.OfType<GroupEditorLineControl>().Single(m => m.IndexInParent == i);
+            row(1).setSelect();
+            Assert.True(editor.delMulSel());
+
+            row(1).Text = "fifth";
+
+            Assert.False(editor.delMulSel());
+            Assert.Equal(new[] { "third", "fifth" }, team.content.Select(m => m.content));
+        }
+
+        [Fact]
+        public void DraggingAllOfASavedTeamLineIntoAnotherDeletesItAndKeepsTheTargetsId()
+        {
+            var team = teamShownWith("a", "b", "c");
+            team.content[0].cId = "101";
+            team.content[1].cId = "102";
+            team.content[2].cId = "103";
+            var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+            editor.setData(team.content);
+            var rows = editor.Controls.OfType<GroupEditorLineControl>().ToList();
+            Action<int, string> dragAllInto1 = (from, text) =>
+            {
+                var drag = new GroupEditorLineControl.DragData() { indexMain = 0, indexSub = from, nPosSelStart = 0, strSel = text, source = rows.Single(m => m.IndexInParent == from) };
+                raise(rows.Single(m => m.IndexInParent == 1).Controls.OfType<CTextBox>().Single(), "OnDragDrop",
+                    new DragEventArgs(new DataObject(drag), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+            };
+
+            dragAllInto1(0, "a");
+            dragAllInto1(2, "c");
+
+            Assert.Equal("102", team.content[1].cId);
+            Assert.True(CCommon.isTempId(team.content[0].cId) && CCommon.isTempId(team.content[2].cId));
+            // The uploader may have taken the deletes over already.
+            var deleted = ModelData.modelGroupData.getListDelCur().Concat(ModelData.modelGroupData.getCIdsUpdate(1).listDelIds);
+            Assert.Contains("101", deleted);
+            Assert.Contains("103", deleted);
+        }
+
+        [Fact]
         public void WheelingDownAndBackUpShowsTheFirstTeamLinesAgain()
         {
             var team = teamShownWith(Enumerable.Range(1, 30).Select(i => "line " + i).ToArray());

@@ -97,13 +97,13 @@ namespace jallaza.project.jyq.JyqControls.group
                             // logo is fetched once.
                             CHttp.SaveImageFromWeb(s, CSerialize.getPath() + "/group/", data.teamId.ToString());
                         }
-                        Stream stream = File.Open(path, FileMode.Open);
+                        Stream stream = new MemoryStream(File.ReadAllBytes(path));
                         Image img = Image.FromStream(stream);
 
                         // Image.FromStream needs its stream open for as long as the image lives,
-                        // so the clone is what lets the source image be disposed and the file
-                        // closed without breaking the logo.
-                        Image mimg = img.Clone() as Image;
+                        // so a copy of its pixels is what lets the source image be disposed and
+                        // the stream closed without breaking the logo.
+                        Image mimg = new Bitmap(img);
                         this.pictureBox1.BackgroundImage = mimg;
 
 
@@ -114,6 +114,7 @@ namespace jallaza.project.jyq.JyqControls.group
                 }
                 catch
                 {
+                    this.pictureBox1.BackgroundImage = null;
                 }
             }
 
@@ -189,10 +190,10 @@ namespace jallaza.project.jyq.JyqControls.group
                         {
                             CHttp.SaveImageFromWeb(s, CSerialize.getPath() + "/group/", m_data.teamId.ToString());
                         }
-                        Stream stream = File.Open(path, FileMode.Open);
+                        Stream stream = new MemoryStream(File.ReadAllBytes(path));
                         Image img = Image.FromStream(stream);
 
-                        Image mimg = img.Clone() as Image;
+                        Image mimg = new Bitmap(img);
                         this.pictureBox1.BackgroundImage = mimg;
 
 
@@ -203,6 +204,7 @@ namespace jallaza.project.jyq.JyqControls.group
                 }
                 catch
                 {
+                    this.pictureBox1.BackgroundImage = null;
                 }
             }
         }
@@ -322,8 +324,8 @@ namespace jallaza.project.jyq.JyqControls.group
                 if (charFitted < s.Length)
                 {
                     // One fitted character is dropped to make room for "..."; e.g. if 20 fit, 19
-                    // are kept and "..." is added.
-                    s = s.Substring(0, (charFitted - 1)) + "...";
+                    // are kept and "..." is added; if none fit, "..." alone is shown.
+                    s = s.Substring(0, Math.Max(charFitted - 1, 0)) + "...";
                 }
                 labelClaim.Text = s;
             }

@@ -266,6 +266,7 @@ namespace jallaza.project.jyq.JyqControls.group
                         bNextExit = true;
 
                         data.RemoveAt(i);
+                        m_listInterface.RemoveAt(i);
                     }
                     else if( bNextExit && !string.IsNullOrEmpty(data[i].content))
                     {

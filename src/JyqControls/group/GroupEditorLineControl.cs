@@ -207,15 +207,13 @@ namespace jallaza.project.jyq.JyqControls.group
                 Brush bruTime = new SolidBrush(Color.FromArgb(158, 157, 155));
                 int charactersFitted, linesFilled;
                 float distanceLeft = 0;
-                g.MeasureString(data.updateTime, fontTime, new SizeF(this.Width - (m_padding.Left + m_leftEdgeWidth + m_padding.Right + nDistanceTime) - distanceLeft, fontTime.GetHeight()), StringFormat.GenericDefault, out charactersFitted, out linesFilled);
+                g.MeasureString(m_strTimer, fontTime, new SizeF(this.Width - (m_padding.Left + m_leftEdgeWidth + m_padding.Right + nDistanceTime) - distanceLeft, fontTime.GetHeight()), StringFormat.GenericDefault, out charactersFitted, out linesFilled);
                 string strTime = m_strTimer;
-                if (charactersFitted < data.updateTime.Length)
+                if (charactersFitted < m_strTimer.Length)
                 {
-                    // The cut keeps charactersFitted - 2 characters and appends "...", so it needs
-                    // charactersFitted >= 2; fewer than that makes Substring throw. The shortened
-                    // text comes from updateTime itself, not from the prefixed m_strTimer, so a
-                    // truncated stamp loses its "完成于:" style label.
-                    strTime = data.updateTime.Substring(0,charactersFitted - 2) + "...";
+                    // The cut keeps charactersFitted - 2 characters (none when fewer fit) of the
+                    // drawn label and appends "...".
+                    strTime = m_strTimer.Substring(0,Math.Max(charactersFitted - 2, 0)) + "...";
                 }
                 g.DrawString(strTime, fontTime, bruTime, new PointF(m_padding.Left + m_leftEdgeWidth + nDistanceTime, (this.Height - m_heightTimer) + CWidgetScale.getScale(5)));
             }
@@ -242,6 +240,11 @@ namespace jallaza.project.jyq.JyqControls.group
                 bool bHasData = main != null && main.data != null && IndexInParent > 0 && IndexInParent < main.data.Count() && string.IsNullOrEmpty(val);
                 if (bHasData)
                 {
+                    // A saved item emptied here is deleted on the server before it takes a new id.
+                    if (!CCommon.isTempId(main.data[IndexInParent].cId))
+                    {
+                        ModelData.modelGroupData.addDelId(main.data[IndexInParent].cId);
+                    }
                     main.data[IndexInParent].cId = CCommon.CreateId();
                 }
             }
@@ -896,7 +899,7 @@ namespace jallaza.project.jyq.JyqControls.group
                             {
                                 // 是有效id则加入删除，然后生成临时id
                                 ModelData.modelGroupData.addDelId(strId);
-                                itemMainEditor.data[IndexInParent].cId = CCommon.CreateId();
+                                ModelData.modelGroupData.listData[dData.indexMain].content[dData.indexSub].cId = CCommon.CreateId();
                             }
                         }
                         // This branch runs only when the drop target now holds nothing but the

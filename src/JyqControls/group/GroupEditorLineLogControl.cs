@@ -119,6 +119,7 @@ namespace jallaza.project.jyq.JyqControls.group
 
       }
 
+      pen1.Dispose();
     }
 
     public void setData(List<DtoGroupLineLog> data)

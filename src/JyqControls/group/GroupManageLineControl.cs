@@ -52,7 +52,7 @@ namespace jallaza.project.jyq.JyqControls.group {
         public void setData(DtoClerk val, string strTm = "") {
             string logo = val.avatar;
             if (!string.IsNullOrEmpty(logo)) {
-                // Any download or load failure is swallowed, leaving the previous image in place.
+                // Any download or load failure is swallowed and shows the default image.
                 try {
                     string dir = CSerialize.getPath() + "/group/logo/";
                     // The backslash is tried only when no forward slash exists.
@@ -82,6 +82,7 @@ namespace jallaza.project.jyq.JyqControls.group {
                         iSrc.Dispose();
                     }
                 } catch {
+                    this.pictureBox1.BackgroundImage = Resource1.userInfo_default;
                 }
             } else {
                 // Rows are reused, so an empty avatar must reset to the default image.

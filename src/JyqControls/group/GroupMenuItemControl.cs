@@ -47,11 +47,11 @@ namespace jallaza.project.jyq.JyqControls.group
                         {
                             CHttp.SaveImageFromWeb(url, CSerialize.getPath() + "/group/", data.teamId.ToString());
                         }
-                        var fs = File.Open(localPath, FileMode.Open);
+                        var fs = new MemoryStream(File.ReadAllBytes(localPath));
                         var img = Image.FromStream(fs);
-                        // The clone lets the stream be closed; an image read by FromStream needs
+                        // The copy lets the stream be closed; an image read by FromStream needs
                         // its stream kept open.
-                        var val = img.Clone() as Image;
+                        var val = new Bitmap(img);
 
                         pictureBox1.BackgroundImage = val;
 
