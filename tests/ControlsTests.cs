@@ -210,6 +210,32 @@ namespace jallaza.project.jyq.Tests
             }
         }
 
+        [Fact]
+        public void ConfirmingTheToneAlreadyInTheCustomFolderKeepsIt()
+        {
+            notesWith();
+            ModelData.setting = new CSetting();
+            // The data folder written with a trailing separator: the tone's own path then differs
+            // from the copy's path in form only, as with the two separators on Windows.
+            CSerialize.s_dataRoot += Path.DirectorySeparatorChar;
+            string tone = Path.Combine(CSerialize.s_dataRoot, "data", "sound", "custom", "tone.mp3");
+            Directory.CreateDirectory(Path.GetDirectoryName(tone));
+            File.WriteAllText(tone, "tone");
+            var setting = new FormSetting();
+            try
+            {
+                ((IButtonControl)typeof(FormSetting).GetField("buttonMusic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(setting)).PerformClick();
+                ((IButtonControl)FormSetting.m_CSettingMusic.Controls.Cast<Control>().Single(m => m.Text == "确定")).PerformClick();
+
+                Assert.Equal("tone", File.ReadAllText(tone));
+            }
+            finally
+            {
+                FormSetting.m_CSettingMusic = null;
+                setting.Dispose();
+            }
+        }
+
         /// <summary>
         /// A fresh data folder and one team, shown, with the given lines.
         /// </summary>

@@ -688,8 +688,8 @@ namespace jallaza.project.jyq.JyqControls
 			if (!System.IO.Directory.Exists(destName)) System.IO.Directory.CreateDirectory(destName);
 			destName += @"/" + filename;
 			// If the chosen file is already the copy in that folder, copying and re-selecting are
-			// skipped. The two paths are compared as plain strings.
-			if (m_strFileName != destName) {
+			// skipped. The two paths are compared in their full form.
+			if (file.FullName != new System.IO.FileInfo(destName).FullName) {
 				// A file with the same name already in the folder is overwritten. setMusicFileSel
 				// is only told about the file after the copy succeeds.
 				System.IO.File.Copy(m_strFileName, destName, true);
