@@ -164,7 +164,7 @@ namespace jallaza.project.jyq.JyqControls
                         // For example, i=9 gives "初十" and i=10 gives "十一".
                         string str = String.Format("{0}{1}", "初十廿三"[i / 10], "一二三四五六七八九十"[i % 10]);
                         str = i == 29 ? "三十" : str;
-                        str = i == 19 ? "廿十" : str;
+                        str = i == 19 ? "二十" : str;
                         listLabels[i].Text = str;
                         listLabels[i].Size = size - labelSize;
                         listLabels[i].Show();
