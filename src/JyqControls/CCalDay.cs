@@ -163,8 +163,10 @@ namespace jallaza.project.jyq.JyqControls
 
             if (y >= 0)
             {
-                SizeF sz = cal.CreateGraphics().MeasureString("周一", cal.Font)
+                Graphics g = cal.CreateGraphics();
+                SizeF sz = g.MeasureString("周一", cal.Font)
                     + new Size(m_nDayPaddingWid, 0);
+                g.Dispose();
                 int x = (int)((p.X - m_padding.Left) / (sz.Width + c_nWeekDisX));
 
                 // This is the cell index, counted as row*7+column. The column is clamped to 6 so
@@ -220,8 +222,10 @@ namespace jallaza.project.jyq.JyqControls
 
         public void init()
         {
-            SizeF sz = cal.CreateGraphics().MeasureString("周一", cal.Font)
+            Graphics g = cal.CreateGraphics();
+            SizeF sz = g.MeasureString("周一", cal.Font)
                 + new Size(m_nDayPaddingWid, 0);
+            g.Dispose();
             cal.Width = (int)(sz.Width + 1) * 7 + m_padding.Left + m_padding.Right;
             // Six rows are always enough. The latest start column is 6, and 6 + 31 days = 37
             // cells, which is within 42.

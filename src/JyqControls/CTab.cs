@@ -75,15 +75,16 @@ namespace jallaza.project.jyq.JyqControls
 				g.DrawImage(img, new Rectangle(location,size));
                 X += size.Width;
             }
-            g.DrawString(Text, Font, new SolidBrush(ForeColor),(PointF)new Point(X, (int)(Size.Height - sizeText.Height) / 2));
+            using (Brush brushText = new SolidBrush(ForeColor))
+                g.DrawString(Text, Font, brushText,(PointF)new Point(X, (int)(Size.Height - sizeText.Height) / 2));
 
             // The 3-pixel underline along the bottom edge spans the text width plus the icon's
             // unscaled width.
             Rectangle rect = new Rectangle(X1, this.Size.Height - 3, (int)sizeText.Width + (m_imgOri != null ? m_imgOri.Width : 0), 3);
             if (m_isSelected)
             {
-                Brush brush = new SolidBrush(CLabel.s_colorSel0);
-                g.FillRectangle(brush, rect);
+                using (Brush brush = new SolidBrush(CLabel.s_colorSel0))
+                    g.FillRectangle(brush, rect);
             }
         }
     }

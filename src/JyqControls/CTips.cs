@@ -16,7 +16,8 @@ namespace jallaza.project.jyq.JyqControls
             this.ForeColor = Color.Black;
             // The box is sized to the measured text plus 10 pixels each way, leaving the 5-pixel
             // margin used when drawing.
-            this.Size = this.CreateGraphics().MeasureString(m_strTip, this.Font).ToSize() + new Size(10, 10);
+            using (Graphics g = this.CreateGraphics())
+                this.Size = g.MeasureString(m_strTip, this.Font).ToSize() + new Size(10, 10);
         }
         protected override void OnPaint(PaintEventArgs e)
         {

@@ -88,7 +88,12 @@ namespace jallaza.project.jyq.JyqControls
                 var fontM = new Font("微软雅黑", CWidgetScale.getScale(10), FontStyle.Regular, GraphicsUnit.Pixel);
                 var sizeN = graphics.MeasureString(count.ToString(), fontM);
                 graphics.DrawString(count.ToString(), fontM, nBrush, rM.X + (rM.Width - sizeN.Width) / 2, rM.Y + (rM.Height - sizeN.Height) / 2);
+                aBrush.Dispose();
+                nBrush.Dispose();
+                fontM.Dispose();
             }
+            font.Dispose();
+            brush.Dispose();
         }
     }
 }

@@ -560,6 +560,7 @@ namespace jallaza.project.jyq.JyqControls
 			Point[] points = { new Point(0, 40), new Point(Width, 40), new Point(Width, 46), new Point(0, 46) };
 			// This replaces the brush built on the line above. The 0, 0.3, 1 stops fade from the
 			// shadow colour to half-alpha black, and then to BackColor by row 47.
+			lgBrush.Dispose();
 			lgBrush = new LinearGradientBrush(new Point(0, 40), new Point(0, 47), shadowColor, BackColor);
 			ColorBlend clrBlend = new ColorBlend();
 			clrBlend.Positions = new float[] { 0, 0.3f, 1 };

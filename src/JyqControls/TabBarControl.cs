@@ -65,7 +65,8 @@ namespace jallaza.project.jyq.JyqControls
                 {
                     // The underline spans the whole slot, not just the text.
                     Point r = new Point(nL, this.Height - 10);
-                    g.DrawLine(new Pen(Color.White), r, r + new Size(wid + m_listWid[i], 0));
+                    using (Pen pen = new Pen(Color.White))
+                        g.DrawLine(pen, r, r + new Size(wid + m_listWid[i], 0));
                     //改变字符的颜色
                     c = Color.White;
                 }
@@ -73,7 +74,8 @@ namespace jallaza.project.jyq.JyqControls
                 nL += wid / 2;
                 // The text starts half the spare space into its slot, plus 2. The next step moves
                 // the rest of the way, so the next slot begins where this one ends.
-                g.DrawString(m_data[i].Item2, this.Font, new SolidBrush(c), (float)(nL + 2), (float)nT, StringFormat.GenericTypographic);
+                using (Brush brush = new SolidBrush(c))
+                    g.DrawString(m_data[i].Item2, this.Font, brush, (float)(nL + 2), (float)nT, StringFormat.GenericTypographic);
 
                 // 下一个字符位置，还剩一半
                 nL += wid + m_listWid[i] - (wid / 2);
@@ -93,6 +95,7 @@ namespace jallaza.project.jyq.JyqControls
                 m_listWid.Add(wid);
                 m_widAll += wid;
             }
+            g.Dispose();
         }
 
         private void ctr_SizeChanged(object o, EventArgs e)
