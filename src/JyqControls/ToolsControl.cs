@@ -639,6 +639,7 @@ namespace jallaza.project.jyq.JyqControls
             if (FormFactory.s_GroupControl != null)
             {
                 FormFactory.s_GroupControl.Hide();
+                FormFactory.s_GroupControl.Dispose();
                 FormFactory.s_GroupControl = null;
                 GC.Collect();
             }
