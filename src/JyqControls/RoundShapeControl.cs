@@ -560,6 +560,7 @@ namespace jallaza.project.jyq.JyqControls
 			Point[] points = { new Point(0, 40), new Point(Width, 40), new Point(Width, 46), new Point(0, 46) };
 			// This replaces the brush built on the line above. The 0, 0.3, 1 stops fade from the
 			// shadow colour to half-alpha black, and then to BackColor by row 47.
+			lgBrush.Dispose();
 			lgBrush = new LinearGradientBrush(new Point(0, 40), new Point(0, 47), shadowColor, BackColor);
 			ColorBlend clrBlend = new ColorBlend();
 			clrBlend.Positions = new float[] { 0, 0.3f, 1 };
@@ -688,8 +689,8 @@ namespace jallaza.project.jyq.JyqControls
 			if (!System.IO.Directory.Exists(destName)) System.IO.Directory.CreateDirectory(destName);
 			destName += @"/" + filename;
 			// If the chosen file is already the copy in that folder, copying and re-selecting are
-			// skipped. The two paths are compared as plain strings.
-			if (m_strFileName != destName) {
+			// skipped. The two paths are compared in their full form.
+			if (file.FullName != new System.IO.FileInfo(destName).FullName) {
 				// A file with the same name already in the folder is overwritten. setMusicFileSel
 				// is only told about the file after the copy succeeds.
 				System.IO.File.Copy(m_strFileName, destName, true);
