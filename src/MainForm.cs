@@ -1343,10 +1343,10 @@ namespace jallaza.project.jyq
                         }
                         break;
 
-                    // Marked handled so the default Alt+F4 processing is not reached; the form's
-                    // own Close is called instead.
+                    // Marked handled so the default Alt+F4 processing is not reached; the form is
+                    // hidden instead of closed, so the program keeps running in the tray.
                     case Keys.Alt | Keys.F4: //设置alt + F4不退出
-                        FormFactory.getMainForm().Close();
+                        FormFactory.getMainForm().Hide();
                         bHandled = true;
                         break;
 
@@ -1597,16 +1597,13 @@ namespace jallaza.project.jyq
                 case UpdateItem_mw:
                     {
                         //未选中有效分组时才刷新主编辑框
-                        if (ModelData.modelGroupData != null)
+                        // The main editor is refreshed only when no valid group is selected,
+                        // meaning there is no group data, or m_index is negative or past the end
+                        // of listData.
+                        if (ModelData.modelGroupData == null || ModelData.modelGroupData.m_index < 0
+                            || ModelData.modelGroupData.m_index >= ModelData.modelGroupData.listData.Count())
                         {
-                            // The main editor is refreshed only when no valid group is selected,
-                            // meaning m_index is negative or past the end of listData. A null
-                            // modelGroupData skips the refresh entirely.
-                            if (ModelData.modelGroupData.m_index < 0
-                                || ModelData.modelGroupData.m_index >= ModelData.modelGroupData.listData.Count())
-                            {
-                                mainEditor.update();
-                            }
+                            mainEditor.update();
                         }
                         break;
                     }

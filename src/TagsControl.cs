@@ -140,12 +140,18 @@ namespace jallaza.project.jyq
                     colorText = ModelTag.s_dicColors.First().Value;
                     tag.BackColor = colorText;
                 }
-                g.FillRectangle(new SolidBrush(colorText), rect);
+                using (SolidBrush brush = new SolidBrush(colorText))
+                {
+                    g.FillRectangle(brush, rect);
+                }
 
                 Bitmap tag_edge = Resources.Resource1.tag_edge;
                 if (tag.IsSelect)
                 {
-                    g.FillRectangle(new SolidBrush(FormSkin.s_colorTagDefault), new Rectangle(rect.X, rect.Y + rect.Height - tag_edge.Height, rect.Width, tag_edge.Height));
+                    using (SolidBrush brush = new SolidBrush(FormSkin.s_colorTagDefault))
+                    {
+                        g.FillRectangle(brush, new Rectangle(rect.X, rect.Y + rect.Height - tag_edge.Height, rect.Width, tag_edge.Height));
+                    }
                 }
                 g.DrawImage(tag_edge,
                             new Point(0, rect.Y + rect.Height - tag_edge.Height));
@@ -194,10 +200,14 @@ namespace jallaza.project.jyq
                 listTags[i].ForeColor = data[i].foreColor;
                 listTags[i].IsSelect = data[i].select;
                 // Only personal tags get the context menu, so team tags cannot be renamed, deleted
-                // or reordered.
+                // or reordered. A reused control that held a personal tag loses its menu.
                 if (!data[i].team)
                 {
                     listTags[i].ContextMenuStrip = contextMenuStrip1;
+                }
+                else
+                {
+                    listTags[i].ContextMenuStrip = null;
                 }
                 listTags[i].Size = listTags[i].MinimumSize;
                 listTags[i].TabIndex = i;

@@ -210,6 +210,19 @@ namespace jallaza.project.jyq.Tests
             }
         }
 
+        [Fact]
+        public void AltF4LeavesTheMainWindowOpen()
+        {
+            notesWith();
+            ModelData.setting = new CSetting() { shortcutOpen = true };
+            MainForm form = FormFactory.getMainForm();
+
+            typeof(MainForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new Message(), Keys.Alt | Keys.F4 });
+            Application.DoEvents();
+
+            Assert.False(form.IsDisposed);
+        }
+
         /// <summary>
         /// A fresh data folder and one team, shown, with the given lines.
         /// </summary>

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
+using jallaza.project.jyq.Models.Group;
 using jallaza.project.jyq.Tools;
 using Xunit;
 
@@ -290,6 +291,7 @@ namespace jallaza.project.jyq.Tests
         public void ADeletedTagIsQueuedAndTheNextOneSelected()
         {
             var form = start("工作的事");
+            ModelData.modelMain.data[1].data.listLines.Add(new DataLine() { id = "S9", text = "生活的事" });
             form.tagsControl.m_curTag = form.tagsControl.listTags[0];
 
             form.tagsControl.tsDelCallBack();
@@ -298,6 +300,25 @@ namespace jallaza.project.jyq.Tests
             Assert.Equal(new[] { "10" }, ModelData.modelMain.listDelClassifyIds);
             Assert.True(ModelData.modelMain.data[0].tag.select);
             Assert.Equal(0, form.tagsControl.listTags[0].getIndex());
+            // With no team data the editor goes on to the newly selected tag's lines.
+            Application.DoEvents();
+            Assert.Equal(new[] { "生活的事" }, texts(form.mainEditor));
+        }
+
+        [Fact]
+        public void ATeamTagTakingAPersonalTagsPlaceHasNoTagMenu()
+        {
+            var form = start();
+            ModelData.modelGroupData = new ModelGroupData();
+            ModelData.modelGroupData.listData.Add(new ModelGroupDataItem());
+            ModelData.modelGroupData.listData[0].detail.isShowClass = 1;
+            ModelData.modelGroupData.listData[0].detail.shortName = "研发";
+
+            // The tag list again after a change to the teams, as the main window takes it.
+            form.processMsg(1285, 0, 0);
+
+            Assert.Null(form.tagsControl.listTags[0].ContextMenuStrip);
+            Assert.NotNull(form.tagsControl.listTags[1].ContextMenuStrip);
         }
     }
 }
