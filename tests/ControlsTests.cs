@@ -314,7 +314,8 @@ namespace jallaza.project.jyq.Tests
             editor.delLine(1);
 
             Assert.Equal(third, team.content[0].nextId);
-            Assert.Contains(first, ModelData.modelGroupData.getListAltCur());
+            // Queued: still pending, or taken by an upload that the team uploader began since.
+            Assert.Contains(first, ModelData.modelGroupData.getListAltCur().Concat(ModelData.modelGroupData.getCIdsUpdate(1).listAlterIds));
             Assert.Equal(third, ModelData.modelGroupData.getLineUp(first).nextId);
         }
 

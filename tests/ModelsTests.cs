@@ -25,14 +25,18 @@ namespace jallaza.project.jyq.Tests
             CSerialize.s_dataRoot = m_dataRoot;
             ModelData.appConf.userId = string.Empty;
             ModelData.appConf.bLogin = false;
+            // No team data, so that the team uploader sends nothing to a test's server.
+            ModelData.modelGroupData = null;
         }
 
         public void Dispose()
         {
-            if (Directory.Exists(m_dataRoot))
+            // The upload thread may still be writing there.
+            try
             {
                 Directory.Delete(m_dataRoot, true);
             }
+            catch { }
         }
 
         static DataLine line(string id, string text, string nextId = "0")

@@ -25,6 +25,8 @@ namespace jallaza.project.jyq.Tests
             CSerialize.s_dataRoot = Path.Combine(Path.GetTempPath(), "jyq-tools-" + Guid.NewGuid().ToString("N"));
             ModelData.userConf = new CUserConf();
             ModelData.appConf = new CAppConf() { userId = "u1", userKey = "key1", accessToken = "token1" };
+            // No team data, so that the team uploader sends nothing to a test's server.
+            ModelData.modelGroupData = null;
         }
 
         /// <summary>
