@@ -289,15 +289,7 @@ namespace jallaza.project.jyq.Tests
                 var expected = new CGroupLabelUserStatus() { Size = label.Size, Font = label.Font };
                 expected.setTextAll("3");
                 expected.setTextOnline("2");
-                Func<Control, List<int>> pixels = ctr =>
-                {
-                    using (var bmp = new Bitmap(ctr.Width, ctr.Height))
-                    {
-                        ctr.DrawToBitmap(bmp, new Rectangle(Point.Empty, ctr.Size));
-                        return Enumerable.Range(0, bmp.Width * bmp.Height).Select(i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).ToArgb()).ToList();
-                    }
-                };
-                Assert.Equal(pixels(expected), pixels(label));
+                Assert.Equal(pixelsOf(expected), pixelsOf(label));
             }
             finally
             {
@@ -305,23 +297,28 @@ namespace jallaza.project.jyq.Tests
             }
         }
 
-        [Fact]
-        public void TeamLogRowWrapsItsTextIntoLines()
+        static List<int> pixelsOf(Control ctr)
         {
-            teamShownWith();
-            string text = "a team note long enough to wrap over several lines of the log row";
-            string shown = null;
+            using (var bmp = new Bitmap(ctr.Width, ctr.Height))
+            {
+                ctr.DrawToBitmap(bmp, new Rectangle(Point.Empty, ctr.Size));
+                return Enumerable.Range(0, bmp.Width * bmp.Height).Select(i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).ToArgb()).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Runs what might never end on its own thread and fails if it takes over 20 s; the main
+        /// window the controls hook into is made first, on the tests' thread.
+        /// </summary>
+        static void onItsOwnThread(Action act)
+        {
             Exception error = null;
-            // A wrap that fits nothing on a line would never end, so the row is made on its own
-            // thread; the main window it hooks into is made here first, on the tests' thread.
             FormFactory.getMainForm();
             var thread = new System.Threading.Thread(() =>
             {
                 try
                 {
-                    var row = new GroupLogLineControl() { Width = 300 };
-                    row.setData(new CRetTeamLogItem() { cId = "1", actionType = 1, logTime = "2026-12-01 08:00:00", logObj = new CGroupTimeAxisDiff() { newContent = text, oldContent = "", diffItems = new List<CTimeAxisDiffItem>() } });
-                    shown = row.Text;
+                    act();
                 }
                 catch (Exception ex)
                 {
@@ -334,7 +331,126 @@ namespace jallaza.project.jyq.Tests
 
             Assert.True(thread.Join(20000));
             Assert.Null(error);
+        }
+
+        static CRetTeamLogItem teamLogItem(int i, string text)
+        {
+            return new CRetTeamLogItem() { cId = i.ToString(), actionType = 1, logTime = "2026-12-01 08:00:00", logObj = new CGroupTimeAxisDiff() { newContent = text, oldContent = "", diffItems = new List<CTimeAxisDiffItem>() } };
+        }
+
+        [Fact]
+        public void TeamLogRowWrapsItsTextIntoLines()
+        {
+            teamShownWith();
+            string text = "a team note long enough to wrap over several lines of the log row";
+            string shown = null;
+            // A wrap that fits nothing on a line would never end.
+            onItsOwnThread(() =>
+            {
+                var row = new GroupLogLineControl() { Width = 300 };
+                row.setData(teamLogItem(1, text));
+                shown = row.Text;
+            });
+
             Assert.Equal(text, shown);
+        }
+
+        [Fact]
+        public void TeamLogRowDrawsItsLinesWhereItsHeightPutsThemWhateverItsFont()
+        {
+            teamShownWith();
+            FormFactory.getMainForm();
+            Func<Font, List<int>> drawn = font =>
+            {
+                var row = new GroupLogLineControl() { Width = 300, Font = font };
+                row.setData(teamLogItem(1, "a team note long enough to wrap over several lines of the log row"));
+                return pixelsOf(row);
+            };
+
+            Assert.Equal(drawn(new Font("Arial", 8F)), drawn(new Font("Arial", 30F, GraphicsUnit.Pixel)));
+        }
+
+        [Fact]
+        public void AShortTeamListReportsThatItsEndIsShown()
+        {
+            var team = teamShownWith("first", "second", "third", "fourth");
+            var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+            int nEnds = 0;
+            editor.eveScrollbottom += () => nEnds++;
+
+            editor.setData(team.content);
+
+            Assert.NotEqual(0, nEnds);
+        }
+
+        /// <summary>
+        /// The team's log as the sync saves it, newest first, 1000 entries to a file: 1005 entries
+        /// make a file of the oldest 1000 and a newest file of five. The log view is shown on it.
+        /// </summary>
+        static FormGroupLog teamLogShown(int nEntries)
+        {
+            teamShownWith();
+            new ModelLogSave() { datas = Enumerable.Range(1, nEntries).Reverse().Select(i => teamLogItem(i, "log " + i)).ToList() }.setDataToFile(1);
+            var view = new FormGroupLog() { Size = new Size(300, 600) };
+            view.m_panelContainer.CreateControl();
+            view.initLogData(1);
+            return view;
+        }
+
+        /// <summary>
+        /// What the rows of a log view show, top to bottom, after one notch of the wheel upward.
+        /// </summary>
+        static List<string> shownAfterWheelingUp(Control view)
+        {
+            var flow = (FlowLayoutPanel)view.Controls.Find("flowLayoutPanel1", true).Single();
+            raise(flow, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, 120));
+            return flow.Controls.Cast<Control>().Select(m => m.Text).ToList();
+        }
+
+        [Fact]
+        public void WheelingUpAtTheTopOfTheTeamLogReadsNoFileAgain()
+        {
+            // Reading the same file again and again would never end.
+            onItsOwnThread(() =>
+            {
+                var shown = shownAfterWheelingUp(teamLogShown(1005));
+
+                Assert.Equal("log 1005", shown[0]);
+                Assert.Equal(shown.Distinct(), shown);
+            });
+        }
+
+        [Fact]
+        public void WheelingUpAtTheTopOfTheHistoryReadsNoFileAgain()
+        {
+            notesWith();
+            // As the sync saves it: a file of the oldest 1000 edits and a newest file of five.
+            new CTimeAxis() { datas = Enumerable.Range(1, 1005).Reverse().Select(i => new CTimeAxisItem() { tId = i.ToString(), classId = "", actionType = 1, content = "edit " + i, createTime = "2026-12-01 08:00:00" }).ToList() }.setDataToFile();
+            ModelData.timeAxis = null;
+            onItsOwnThread(() =>
+            {
+                var view = new FormLogDateLine();
+                view.m_panelContainer.CreateControl();
+                var shown = shownAfterWheelingUp(view);
+
+                Assert.Equal("edit 1005", shown[0]);
+                Assert.Equal(shown.Distinct(), shown);
+            });
+        }
+
+        [Fact]
+        public void DownKeyAtTheEndOfAShortTeamLogKeepsItThere()
+        {
+            var view = teamLogShown(3);
+            var key = typeof(FormGroupLog).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            for (int i = 0; i < 10; i++)
+            {
+                key.Invoke(view, new object[] { new Message(), Keys.Down });
+            }
+
+            var flow = view.Controls.OfType<FlowLayoutPanel>().Single();
+            Assert.Equal(flow.VerticalScroll.Maximum, flow.VerticalScroll.Value);
         }
     }
 }

@@ -327,14 +327,16 @@ namespace jallaza.project.jyq.JyqControls {
           if (loopTagFront.index < 0) {
             ModelLogSave back = getNextData(true);
             if (back.datas.Count() > 0) {
+              int nBack = back.datas.Count();
               back.datas.AddRange(data);
               data = back.datas;
-              listDataDes.Insert(0, System.Tuple.Create(back.index, back.datas.Count()));
+              listDataDes.Insert(0, System.Tuple.Create(back.index, nBack));
               for (int i = 0; i < flowLayoutPanel1.Controls.Count; i++) {
                 LineTag lag = flowLayoutPanel1.Controls[i].Tag as LineTag;
-                lag.index += back.datas.Count();
+                lag.index += nBack;
                 flowLayoutPanel1.Controls[i].Tag = lag;
               }
+              continue;
             }
           }
           if (loopTagFront.index < 0 || data.Count() <= 0) {
@@ -404,7 +406,7 @@ namespace jallaza.project.jyq.JyqControls {
         }
       }
       else {
-        int indexFront = listDataDes.LastOrDefault().Item1 + 1;
+        int indexFront = listDataDes.FirstOrDefault().Item1 + 1;
         do {
           cTimeAxis = ModelLogSave.getSubDataFromFile(m_teamId, indexFront);
           if (cTimeAxis.datas.Count() <= 0) {
@@ -461,7 +463,7 @@ namespace jallaza.project.jyq.JyqControls {
           bDo = true;
           break;
         case System.Windows.Forms.Keys.Down:
-          new_up = flowLayoutPanel1.VerticalScroll.Value + ioffset;
+          new_up = System.Math.Min(flowLayoutPanel1.VerticalScroll.Value + ioffset, flowLayoutPanel1.VerticalScroll.Maximum);
           flowLayoutPanel1.VerticalScroll.Value = new_up;
           flowLayoutPanel1.VerticalScroll.Value = new_up;
           assureDataLoadInCach();

@@ -460,14 +460,15 @@ namespace jallaza.project.jyq.JyqControls
                         var cTimeAxisTmp = getNextData(true);
                         if (cTimeAxisTmp.datas.Count() > 0)
                         {
+                            int countFront = cTimeAxisTmp.datas.Count();
                             // The new, older-in-position chunk becomes the head of data, and the
                             // previously loaded items follow it.
                             cTimeAxisTmp.datas.AddRange(data);
                             data = cTimeAxisTmp.datas;
                             // listDataDes keeps one (chunk index, item count) pair per loaded
-                            // chunk, in display order. getNextData reads its last entry to pick
-                            // the next chunk.
-                            listDataDes.Insert(0, Tuple.Create<int, int>(cTimeAxisTmp.index, cTimeAxisTmp.datas.Count()));
+                            // chunk, in display order. getNextData reads its first entry to pick
+                            // the chunk above and its last entry to pick the chunk below.
+                            listDataDes.Insert(0, Tuple.Create<int, int>(cTimeAxisTmp.index, countFront));
                             for (int i = 0; i < flowLayoutPanel1.Controls.Count; i++)
                             {
                                 LineTag tag = (LineTag)flowLayoutPanel1.Controls[i].Tag;
@@ -475,9 +476,11 @@ namespace jallaza.project.jyq.JyqControls
                                 // moves all existing items down by its count, so each visible
                                 // row's tag must be shifted by the same amount or rows would show
                                 // the wrong items.
-                                tag.index = tag.index + cTimeAxisTmp.datas.Count();
+                                tag.index = tag.index + countFront;
                                 flowLayoutPanel1.Controls[i].Tag = tag;
                             }
+                            // The first row's tag moved too, so the row above it is worked out again.
+                            continue;
                         }
                     }
                     // A negative index here means nothing earlier exists.
@@ -564,9 +567,11 @@ namespace jallaza.project.jyq.JyqControls
             }
             else
             {
+                // Going up, chunks after the first entry's are tried: 6, 7, … when the first is 5.
+                int findIndexFront = listDataDes.FirstOrDefault().Item1;
                 do
                 {
-                    cTimeAxis = CTimeAxis.getSubDataFromFile(listDataDes.LastOrDefault().Item1 + 1);
+                    cTimeAxis = CTimeAxis.getSubDataFromFile(++findIndexFront);
                     if (cTimeAxis.datas.Count <= 0)
                         break;
                     filterByInterface(ref cTimeAxis);
@@ -697,7 +702,7 @@ namespace jallaza.project.jyq.JyqControls
                     result = true;
                     break;
                 case Keys.Down:
-                    offset = flowLayoutPanel1.VerticalScroll.Value + fixY;
+                    offset = Math.Min(flowLayoutPanel1.VerticalScroll.Value + fixY, flowLayoutPanel1.VerticalScroll.Maximum);
                     flowLayoutPanel1.VerticalScroll.Value = offset;
                     flowLayoutPanel1.VerticalScroll.Value = offset;
                     assureDataLoadInCach();

@@ -380,17 +380,20 @@ namespace jallaza.project.jyq.JyqControls
                         ModelCompSave model = getNextData(true);
                         if (model.datas.Count() > 0)
                         {
+                            int countFront = model.datas.Count();
                             model.datas.AddRange(data);
                             data = model.datas;
-                            listDataDes.Insert(0, Tuple.Create(model.index, model.datas.Count()));
+                            listDataDes.Insert(0, Tuple.Create(model.index, countFront));
                             //调整重新计算索引
                             for (int i = 0; i < flowLayoutPanel1.Controls.Count; i++ )
                             {
                                 var item = flowLayoutPanel1.Controls[i];
                                 LineTag temp = (LineTag)item.Tag;
-                                temp.index += model.datas.Count();
+                                temp.index += countFront;
                                 flowLayoutPanel1.Controls[i].Tag = temp;
                             }
+                            // The first line's tag moved too, so the line above it is worked out again.
+                            continue;
                         }
                     }
 
@@ -567,7 +570,7 @@ namespace jallaza.project.jyq.JyqControls
                     bRet = true;
                     break;
                 case Keys.Down:
-                    y = flowLayoutPanel1.VerticalScroll.Value + perScroll;
+                    y = Math.Min(flowLayoutPanel1.VerticalScroll.Value + perScroll, flowLayoutPanel1.VerticalScroll.Maximum);
                     flowLayoutPanel1.VerticalScroll.Value = y;
                     flowLayoutPanel1.VerticalScroll.Value = y;
                     assureDataLoadInCach();

@@ -76,6 +76,8 @@ namespace jallaza.project.jyq.JyqControls
                     Size size = new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)Math.Ceiling(m_fontText.GetHeight()) + 1);
 
                     g.MeasureString(text, m_fontText, size, StringFormat.GenericTypographic, out nCount, out nLinesFitted);
+                    // A line too narrow for one character still takes one, so the wrap always ends.
+                    if (nCount < 1) nCount = 1;
 
                     string stext = filterText.Substring(nStart, nCount);
                     m_listText.Add(stext);
@@ -85,6 +87,7 @@ namespace jallaza.project.jyq.JyqControls
                 }
 
                 SizeF sizeType = g.MeasureString(m_classifyName, Font, 15);
+                g.Dispose();
 
 
                 // The text block is the line count times the line pitch, but never less than the
@@ -323,7 +326,7 @@ namespace jallaza.project.jyq.JyqControls
                             {
                                 string sDrawText = m_listText[i].Substring(nLastEnd, nDrawCount);
                                 SizeF sz = g.MeasureString(sDrawText, m_fontText, new Size(this.Width, this.Height), StringFormat.GenericTypographic);
-                                g.DrawString(sDrawText, m_fontText, new SolidBrush(cTimeAxisLogDrawText.color), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (this.Font.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
+                                g.DrawString(sDrawText, m_fontText, new SolidBrush(cTimeAxisLogDrawText.color), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (m_fontText.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
                                 xOffset += sz.Width;
                             }
                         }
@@ -331,13 +334,13 @@ namespace jallaza.project.jyq.JyqControls
                         {
                             string s = m_listText[i].Substring(0, cTimeAxisLogDrawText.nStart);
                             SizeF sz = g.MeasureString(s, m_fontText, new Size(this.Width, this.Height), StringFormat.GenericTypographic);
-                            g.DrawString(s, wFontI, new SolidBrush(this.ForeColor), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (this.Font.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
+                            g.DrawString(s, wFontI, new SolidBrush(this.ForeColor), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (m_fontText.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
                             xOffset += sz.Width;
                         }
                         string sDraw = m_listText[i].Substring(cTimeAxisLogDrawText.nStart, cTimeAxisLogDrawText.nLen);
 
                         SizeF sizeL = g.MeasureString(sDraw, m_fontText, new Size(this.Width, this.Height), StringFormat.GenericTypographic);
-                        g.DrawString(sDraw, cTimeAxisLogDrawText.font, new SolidBrush(cTimeAxisLogDrawText.color), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (this.Font.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
+                        g.DrawString(sDraw, cTimeAxisLogDrawText.font, new SolidBrush(cTimeAxisLogDrawText.color), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (m_fontText.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
                         xOffset += sizeL.Width;
                         cTimeAxisLogDrawTextLast = cTimeAxisLogDrawText;
                     }
@@ -349,7 +352,7 @@ namespace jallaza.project.jyq.JyqControls
                         {
                             string sDrawText = m_listText[i].Substring(nLastEnd, nDrawCount);
                             SizeF sz = g.MeasureString(sDrawText, m_fontText, new Size(this.Width, this.Height), StringFormat.GenericTypographic);
-                            g.DrawString(sDrawText, m_fontText, new SolidBrush(this.ForeColor), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (this.Font.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
+                            g.DrawString(sDrawText, m_fontText, new SolidBrush(this.ForeColor), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xOffset, nLineStartY + (m_fontText.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
                             xOffset += sz.Width;
                         }
                     }
@@ -359,7 +362,7 @@ namespace jallaza.project.jyq.JyqControls
                 // Lines without diff spans are drawn whole, in the plain text colour.
                 if (m_diff == null || m_diff.listItems[i] == null || m_diff.listItems[i].Count() == 0)
                 {
-                    g.DrawString(m_listText[i], wFontI, new SolidBrush(EditorLineControl.m_colorText), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left, nLineStartY + (this.Font.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
+                    g.DrawString(m_listText[i], wFontI, new SolidBrush(EditorLineControl.m_colorText), new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left, nLineStartY + (m_fontText.Height + m_nLineSpace) * i, this.Width, this.Height), StringFormat.GenericTypographic);
                 }
 
             }

@@ -199,6 +199,8 @@ namespace jallaza.project.jyq.JyqControls
                     // much fits on the current line. The box width matches the text column width
                     // used in OnPaint.
                     g.MeasureString(alt.Substring(nBegin, alt.Length - nBegin), m_fontText, new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)Math.Ceiling(m_fontText.GetHeight()) + 1), StringFormat.GenericTypographic, out characterCountOnThisLine, out linesFilled);
+                    // A line too narrow for one character still takes one, so the wrap always ends.
+                    if (characterCountOnThisLine < 1) characterCountOnThisLine = 1;
 
                     m_listText.Add(alt.Substring(nBegin, characterCountOnThisLine));
 
@@ -206,6 +208,7 @@ namespace jallaza.project.jyq.JyqControls
                 }
                 // 计算 Height
                 SizeF sizeTag = g.MeasureString(m_classifyName, this.Font, 15);
+                g.Dispose();
                 // Height per line is font height plus m_nLineSpace, the same step OnPaint uses. At
                 // least the height of the classify tag is reserved.
                 float dHeight = m_listText.Count * (m_fontText.Height + m_nLineSpace);
@@ -393,7 +396,7 @@ namespace jallaza.project.jyq.JyqControls
                                      m_fontText,
                                      new SolidBrush(this.ForeColor),
                                      new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xAdvanceRun,
-                                     EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (this.Font.Height + m_nLineSpace) * i,
+                                     EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (m_fontText.Height + m_nLineSpace) * i,
                                      this.Width, this.Height), StringFormat.GenericTypographic);
                                 xAdvanceRun += txtSize.Width;
                             }
@@ -407,7 +410,7 @@ namespace jallaza.project.jyq.JyqControls
                                      fontText,
                                      new SolidBrush(this.ForeColor),
                                      new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xAdvanceRun,
-                                     EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (this.Font.Height + m_nLineSpace) * i,
+                                     EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (m_fontText.Height + m_nLineSpace) * i,
                                      this.Width, this.Height), StringFormat.GenericTypographic);
                             xAdvanceRun += txtSize.Width;
                         }
@@ -417,7 +420,7 @@ namespace jallaza.project.jyq.JyqControls
                                      v.font,
                                      new SolidBrush(v.color),
                                      new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xAdvanceRun,
-                                     EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (this.Font.Height + m_nLineSpace) * i,
+                                     EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (m_fontText.Height + m_nLineSpace) * i,
                                      this.Width, this.Height), StringFormat.GenericTypographic);
                         xAdvanceRun += txtSize2.Width;
                         diffText = v;
@@ -435,7 +438,7 @@ namespace jallaza.project.jyq.JyqControls
                                  m_fontText,
                                  new SolidBrush(this.ForeColor),
                                  new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left + xAdvanceRun,
-                                 EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (this.Font.Height + m_nLineSpace) * i,
+                                 EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (m_fontText.Height + m_nLineSpace) * i,
                                  this.Width, this.Height), StringFormat.GenericTypographic);
                             xAdvanceRun += txtSize.Width;
                         }
@@ -450,7 +453,7 @@ namespace jallaza.project.jyq.JyqControls
                                  fontText,
                                  new SolidBrush(EditorLineControl.m_colorText),
                                  new RectangleF(EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left,
-                                 EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (this.Font.Height + m_nLineSpace) * i,
+                                 EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top + (m_fontText.Height + m_nLineSpace) * i,
                                  this.Width, this.Height), StringFormat.GenericTypographic);
                 }
                 

@@ -213,9 +213,9 @@ namespace jallaza.project.jyq.JyqControls
                 foreach (TCTR ctr in listCtrLine)
                 {
                     hCurrentInc = hCurrentInc + ctr.Height;
-                    if (ctr.IndexInParent >= 0)
+                    if (ctr.IndexInParent >= 0 && !ctr.idDataNull())
                     {
-                        hCalculate = hCalculate + hCurrentInc;
+                        hCalculate = hCurrentInc;
                         indexInParentCurrent = ctr.IndexInParent;
                     }
                 }
@@ -320,7 +320,7 @@ namespace jallaza.project.jyq.JyqControls
             // setEndEmptyLineData can fill it later.
             int nDataI = this.dataIndex + nI;
             listCtrLine[nI].IndexInParent = nDataI;
-            if (nDataI < data.Count())
+            if (data != null && nDataI < data.Count())
             {
                 listCtrLine[nI].setData(data[nDataI]);
             }
