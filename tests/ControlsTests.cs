@@ -320,6 +320,19 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void ATeamOfOverFiveHundredLinesShowsThemAll()
+        {
+            var team = teamShownWith(Enumerable.Range(1, 501).Select(i => "line " + i).ToArray());
+            var editor = new GroupEditorControl() { Width = 300, Height = 500 };
+
+            editor.setData(team.content);
+
+            var rows = editor.Controls.OfType<GroupEditorLineControl>().Where(m => m.IndexInParent >= 0 && m.IndexInParent < team.content.Count).ToList();
+            Assert.NotEmpty(rows);
+            Assert.All(rows, m => Assert.Equal(team.content[m.IndexInParent].content, m.Text));
+        }
+
+        [Fact]
         public void ALineTypedWhereSelectedTeamLinesWereDeletedIsNotSelected()
         {
             var team = teamShownWith("third", "fourth");

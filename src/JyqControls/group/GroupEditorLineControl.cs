@@ -461,8 +461,8 @@ namespace jallaza.project.jyq.JyqControls.group
             GroupEditorControl editorline = (GroupEditorControl)Parent;
 
             // The cap is checked only when a line goes from empty to non-empty. Editing a line
-            // that already has content is never blocked by it.
-            if (m_bPreEmpty && editorline != null)
+            // that already has content, or filling a row from data, is never blocked by it.
+            if (m_bPreEmpty && !m_bFilling && editorline != null)
             {
                 // 总共多少有效数据
                 int nCountValid = 0;
