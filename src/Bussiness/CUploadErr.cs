@@ -20,8 +20,7 @@ namespace jallaza.project.jyq.Bussiness
                 { idUser = ModelData.userConf.cRetUserInfo.userId; }
                 string strErr = e.Message +"\n"+ e.StackTrace;
                 // Sends the assembly version along with the user id, platform tag and error text.
-                auth<string, string, string, string> auth = new auth<string, string, string, string>(idUser,"pc",strErr, System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
-                string strContent = CSerialize.jsonObjToString(auth);
+                string strContent = CSerialize.jsonObjToString(new { userId = idUser, platform = "pc", content = strErr, version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString() });
 
                 CHttp.HttpPostNoSecret(s_strUrl + "/home/index", strContent, 0, "Post", 1);
             }
