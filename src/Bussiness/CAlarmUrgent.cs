@@ -12,38 +12,7 @@ namespace jallaza.project.jyq.Bussiness
     /// </summary>
     public class CAlarmUrgent
     {
-        private Action m_eventUgentAlarm;
-        /// <summary>
-        /// Lock-free add and remove: each retries the combine until no other thread has swapped the
-        /// delegate in between.
-        /// </summary>
-        public event Action eventUgentAlarm
-        {
-            add
-            {
-                Action action = m_eventUgentAlarm;
-                Action action2;
-                do
-                {
-                    action2 = action;
-                    Action value2 = (Action)Delegate.Combine(action2, value);
-                    action = System.Threading.Interlocked.CompareExchange(ref m_eventUgentAlarm, value2, action2);
-                }
-                while ((object)action != action2);
-            }
-            remove
-            {
-                Action action = m_eventUgentAlarm;
-                Action action2;
-                do
-                {
-                    action2 = action;
-                    Action value2 = (Action)Delegate.Remove(action2, value);
-                    action = System.Threading.Interlocked.CompareExchange(ref m_eventUgentAlarm, value2, action2);
-                }
-                while ((object)action != action2);
-            }
-        }
+        public event Action eventUgentAlarm;
         private class CRemindItem
         {
             /// <summary>
@@ -153,9 +122,9 @@ namespace jallaza.project.jyq.Bussiness
             }
 
             // One event is raised per pass, however many items came due.
-            if (bHasAlarm && m_eventUgentAlarm != null)
+            if (bHasAlarm && eventUgentAlarm != null)
             {
-                m_eventUgentAlarm();
+                eventUgentAlarm();
             }
             // If nothing remains, iNextInterval keeps its large default, which also caps the wait
             // for a later item. A non-positive value falls back to 100 ms, because Timer.Interval

@@ -73,34 +73,7 @@ namespace jallaza.project.jyq.Bussiness
         /// Maps a line id to its raw comma-separated connectWifiIds string.
         /// </summary>
         public static Dictionary<string, string> dicTmpWifiIds = new Dictionary<string, string>();
-        private static Action<List<CRemindEvent>> s_eventAlarm;
-        public static event Action<List<CRemindEvent>> eventAlarm
-        {
-            add
-            {
-                Action<List<CRemindEvent>> action = s_eventAlarm;
-                Action<List<CRemindEvent>> action2;
-                do
-                {
-                    action2 = action;
-                    Action<List<CRemindEvent>> value2 = (Action<List<CRemindEvent>>)Delegate.Combine(action2, value);
-                    action = System.Threading.Interlocked.CompareExchange(ref s_eventAlarm, value2, action2);
-                }
-                while ((object)action != action2);
-            }
-            remove
-            {
-                Action<List<CRemindEvent>> action = s_eventAlarm;
-                Action<List<CRemindEvent>> action2;
-                do
-                {
-                    action2 = action;
-                    Action<List<CRemindEvent>> value2 = (Action<List<CRemindEvent>>)Delegate.Remove(action2, value);
-                    action = System.Threading.Interlocked.CompareExchange(ref s_eventAlarm, value2, action2);
-                }
-                while ((object)action != action2);
-            }
-        }
+        public static event Action<List<CRemindEvent>> eventAlarm;
         public void init()
         {
             if (client == null)
@@ -184,9 +157,9 @@ namespace jallaza.project.jyq.Bussiness
                         itemOutdate(cUp);
                         ModelData.modelMain.setDataToFile(1);
                         listEvents.Add(new CRemindEvent(cUp.id, cUp.idClass, cUp.text, cUp.textClass, DateTime.Now, DateTime.MinValue));
-                        if (s_eventAlarm != null && listEvents.Count() > 0)
+                        if (eventAlarm != null && listEvents.Count() > 0)
                         {
-                            s_eventAlarm(listEvents);
+                            eventAlarm(listEvents);
                         }
                     }
                 }
@@ -270,9 +243,9 @@ namespace jallaza.project.jyq.Bussiness
                         itemOutdate(item);
                     }
                 }
-                if (s_eventAlarm != null && listEvents.Count() > 0)
+                if (eventAlarm != null && listEvents.Count() > 0)
                 {
-                    s_eventAlarm(listEvents);
+                    eventAlarm(listEvents);
                 }
                 // Saved once per batch rather than once per item.
                 if (listEvents.Count() > 0)
