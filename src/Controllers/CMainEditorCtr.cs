@@ -35,9 +35,9 @@ namespace jallaza.project.jyq.Controllers
             // Saves on every call, even when the batch held nothing.
             ModelData.modelMain.saveFileAndServ();
         }
-        public void reminderChaned(DataLine dl, string str, string str1, bool bUpload)
+        public void reminderChaned(DataLine dl, string idClass, string textClass, bool bUpload)
         {
-            CUpdateWinNoMain.reminderChanged(new CUpdateWinNoMain.CRemider(dl, str, str1));
+            CUpdateWinNoMain.reminderChanged(new CUpdateWinNoMain.CRemider(dl, idClass, textClass));
             // Windows always get the reminder; saving happens only when bUpload is set.
             if (bUpload)
             { ModelData.modelMain.saveFileAndServ(); }
