@@ -9,12 +9,12 @@ namespace jallaza.project.jyq.Bussiness
         public static void start() {
             // A Forms timer ticks on the UI thread, so the editor's controls can be read; it fires
             // every 5 seconds until exit.
-            Timer timerTest = new Timer();
-            timerTest.Tick += new EventHandler((sender, e) => {
+            Timer timerSave = new Timer();
+            timerSave.Tick += new EventHandler((sender, e) => {
                 save();
             });
-            timerTest.Interval = 5000;
-            timerTest.Start();
+            timerSave.Interval = 5000;
+            timerSave.Start();
         }
         public static void save() {
             if (FormFactory.getMainForm().mainEditor.ActiveControl is EditorLineControl)
