@@ -221,10 +221,10 @@ namespace jallaza.project.jyq.Bussiness
                 foreach (var item in dat2)
                 {
                     bool bSend = false;
-                    var dt3 = ModelData.modelMain.data.Where(m => m.tag.id == item.idClass).FirstOrDefault();
-                    if (dt3 != null)
+                    var tagAndData = ModelData.modelMain.data.Where(m => m.tag.id == item.idClass).FirstOrDefault();
+                    if (tagAndData != null)
                     {
-                        var item2 = dt3.data.listLines.Where(m => m.id == item.id).FirstOrDefault();
+                        var item2 = tagAndData.data.listLines.Where(m => m.id == item.id).FirstOrDefault();
                         if (item2 != null && item2.remindSetting.remindWifiStatus == 0)
                         {
                             // A missing or unparsable last-fire time always allows sending.
