@@ -53,26 +53,26 @@ namespace jallaza.project.jyq.Tools
             scaleWidget(ctr, false);
         }
 
-        public static void scaleWidget(Control ctr, bool bFlag)
+        public static void scaleWidget(Control ctr, bool bScaleFont)
         {
-            scaleWidget(ctr, bFlag, 3);
+            scaleWidget(ctr, bScaleFont, 3);
         }
 
         /// <summary>
-        /// 缩放控件的大小，及nLevel层以内子控件的位置和大小。bFlag为true时也缩放以像素为单位的字体。
+        /// 缩放控件的大小，及nLevel层以内子控件的位置和大小。bScaleFont为true时也缩放以像素为单位的字体。
         /// 实现IScaleWidget的控件自己处理缩放
         /// </summary>
-        public static void scaleWidget(Control ctr, bool bFlag, int nLevel)
+        public static void scaleWidget(Control ctr, bool bScaleFont, int nLevel)
         {
             if (s_fScale == 1f)
             {
                 return;
             }
-            scaleControl(ctr, bFlag);
-            scaleChildren(ctr, bFlag, nLevel);
+            scaleControl(ctr, bScaleFont);
+            scaleChildren(ctr, bScaleFont, nLevel);
         }
 
-        static void scaleChildren(Control ctr, bool bFlag, int nLevel)
+        static void scaleChildren(Control ctr, bool bScaleFont, int nLevel)
         {
             if (nLevel <= 0 || ctr is IScaleWidget)
             {
@@ -81,12 +81,12 @@ namespace jallaza.project.jyq.Tools
             foreach (Control child in ctr.Controls)
             {
                 child.Location = getScale(child.Location);
-                scaleControl(child, bFlag);
-                scaleChildren(child, bFlag, nLevel - 1);
+                scaleControl(child, bScaleFont);
+                scaleChildren(child, bScaleFont, nLevel - 1);
             }
         }
 
-        static void scaleControl(Control ctr, bool bFlag)
+        static void scaleControl(Control ctr, bool bScaleFont)
         {
             if (ctr is IScaleWidget)
             {
@@ -95,7 +95,7 @@ namespace jallaza.project.jyq.Tools
             }
             ctr.Size = getScaleSize(ctr.Size);
             // 继承自父控件的字体随父控件缩放，不再单独缩放
-            if (bFlag && ctr.Font.Unit == GraphicsUnit.Pixel && (ctr.Parent == null || !ReferenceEquals(ctr.Font, ctr.Parent.Font)))
+            if (bScaleFont && ctr.Font.Unit == GraphicsUnit.Pixel && (ctr.Parent == null || !ReferenceEquals(ctr.Font, ctr.Parent.Font)))
             {
                 ctr.Font = new Font(ctr.Font.FontFamily, ctr.Font.Size * s_fScale, ctr.Font.Style, ctr.Font.Unit);
             }
