@@ -24,7 +24,7 @@ namespace jallaza.project.jyq.Bussiness
             public DateTime dtOri;
             public string id;
             public string idClass;
-            public CRemindItem(DataLine dataLine, string classId, string className) : this(dataLine.remindSetting.getDelayOrRealTime(), classId, className)
+            public CRemindItem(DataLine dataLine, string id, string idClass) : this(dataLine.remindSetting.getDelayOrRealTime(), id, idClass)
             {
             }
             public CRemindItem(DateTime dtOri, string id, string idClass)
