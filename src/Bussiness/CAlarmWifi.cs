@@ -73,34 +73,7 @@ namespace jallaza.project.jyq.Bussiness
         /// Maps a line id to its raw comma-separated connectWifiIds string.
         /// </summary>
         public static Dictionary<string, string> dicTmpWifiIds = new Dictionary<string, string>();
-        private static Action<List<CRemindEvent>> s_eventAlarm;
-        public static event Action<List<CRemindEvent>> eventAlarm
-        {
-            add
-            {
-                Action<List<CRemindEvent>> action = s_eventAlarm;
-                Action<List<CRemindEvent>> action2;
-                do
-                {
-                    action2 = action;
-                    Action<List<CRemindEvent>> value2 = (Action<List<CRemindEvent>>)Delegate.Combine(action2, value);
-                    action = System.Threading.Interlocked.CompareExchange(ref s_eventAlarm, value2, action2);
-                }
-                while ((object)action != action2);
-            }
-            remove
-            {
-                Action<List<CRemindEvent>> action = s_eventAlarm;
-                Action<List<CRemindEvent>> action2;
-                do
-                {
-                    action2 = action;
-                    Action<List<CRemindEvent>> value2 = (Action<List<CRemindEvent>>)Delegate.Remove(action2, value);
-                    action = System.Threading.Interlocked.CompareExchange(ref s_eventAlarm, value2, action2);
-                }
-                while ((object)action != action2);
-            }
-        }
+        public static event Action<List<CRemindEvent>> eventAlarm;
         public void init()
         {
             if (client == null)
@@ -184,9 +157,9 @@ namespace jallaza.project.jyq.Bussiness
                         itemOutdate(cUp);
                         ModelData.modelMain.setDataToFile(1);
                         listEvents.Add(new CRemindEvent(cUp.id, cUp.idClass, cUp.text, cUp.textClass, DateTime.Now, DateTime.MinValue));
-                        if (s_eventAlarm != null && listEvents.Count() > 0)
+                        if (eventAlarm != null && listEvents.Count() > 0)
                         {
-                            s_eventAlarm(listEvents);
+                            eventAlarm(listEvents);
                         }
                     }
                 }
@@ -248,10 +221,10 @@ namespace jallaza.project.jyq.Bussiness
                 foreach (var item in dat2)
                 {
                     bool bSend = false;
-                    var dt3 = ModelData.modelMain.data.Where(m => m.tag.id == item.idClass).FirstOrDefault();
-                    if (dt3 != null)
+                    var tagAndData = ModelData.modelMain.data.Where(m => m.tag.id == item.idClass).FirstOrDefault();
+                    if (tagAndData != null)
                     {
-                        var item2 = dt3.data.listLines.Where(m => m.id == item.id).FirstOrDefault();
+                        var item2 = tagAndData.data.listLines.Where(m => m.id == item.id).FirstOrDefault();
                         if (item2 != null && item2.remindSetting.remindWifiStatus == 0)
                         {
                             // A missing or unparsable last-fire time always allows sending.
@@ -270,9 +243,9 @@ namespace jallaza.project.jyq.Bussiness
                         itemOutdate(item);
                     }
                 }
-                if (s_eventAlarm != null && listEvents.Count() > 0)
+                if (eventAlarm != null && listEvents.Count() > 0)
                 {
-                    s_eventAlarm(listEvents);
+                    eventAlarm(listEvents);
                 }
                 // Saved once per batch rather than once per item.
                 if (listEvents.Count() > 0)
