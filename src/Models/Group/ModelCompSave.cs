@@ -86,7 +86,7 @@ namespace jallaza.project.jyq.Models.Group {
             CRetTeamComp csg = null;
             var strRet = string.Empty;
             // Requests at most 300 completion records after the newest local tId.
-            var param = new dg<int, string, int>(teamId, indexId, 300);
+            var param = new { teamId, indexId, pageSize = 300 };
             strRet += CSerialize.jsonObjToString(param);
             List<string> listRet = CHttp.HttpPostToServer(@"/team/noteCompleted", strRet);
             CRetData<CRetTeamComp> crd = CRetData<CRetTeamComp>.getData(listRet);

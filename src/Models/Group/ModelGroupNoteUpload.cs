@@ -161,7 +161,7 @@ namespace jallaza.project.jyq.Models.Group {
         public static CRetData<CRetUpload> setDataToServ(int teamId, string version, out List<string> listDel) {
             CRetData<CRetUpload> retData = new CRetData<CRetUpload>();
             string strRet = string.Empty;
-            dd<int, string, List<ModelGroupNoteUploadItem>> param = new dd<int, string, List<ModelGroupNoteUploadItem>>(teamId, version, toUpParam(teamId, out listDel));
+            var param = new { teamId, version, notes = toUpParam(teamId, out listDel) };
             if(param.notes != null && param.notes.Count > 0) {
                 strRet = CSerialize.jsonObjToString(param);
                 List<string> listRet = CHttp.HttpPostToServer(@"/team/noteSave", strRet);

@@ -95,7 +95,7 @@ namespace jallaza.project.jyq.Models.Group {
             var strRet = string.Empty;
             // Requests at most 300 entries per call. indexId is the tId of the newest local entry,
             // or empty for the first fetch.
-            var param = new df<int, string, int, int>(teamId, indexId, 0, 300);
+            var param = new { teamId, indexId, actionType = 0, pageSize = 300 };
             strRet += CSerialize.jsonObjToString(param);
             List<string> listRet = CHttp.HttpPostToServer(@"/team/noteLog", strRet);
             CRetData<CRetTeamLog> crd = CRetData<CRetTeamLog>.getData(listRet);
