@@ -110,16 +110,16 @@ namespace jallaza.project.jyq.Models
             {
                 // datas is newest first, so the tail holds the oldest entries; with 2500 items the
                 // first cut starts at 1500.
-                int index1 = datas.Count() - getMaxInFile();
-                CTimeAxis obj1 = new CTimeAxis();
-                obj1.index = index;
-                obj1.datas = datas.GetRange(index1, getMaxInFile());
-                datas.RemoveRange(index1, getMaxInFile());
+                int removeStart = datas.Count() - getMaxInFile();
+                CTimeAxis subTimeAxis = new CTimeAxis();
+                subTimeAxis.index = index;
+                subTimeAxis.datas = datas.GetRange(removeStart, getMaxInFile());
+                datas.RemoveRange(removeStart, getMaxInFile());
                 // After each cut this axis moves on to the next file number, so the remaining
                 // newest items are always written last.
                 index++;
-                string outputString1 = CSaveData<CTimeAxis>.stringifyOnly(obj1);
-                CSerialize.WriteContent(obj1.getFileName(), @"timeAxis/", outputString1);
+                string outputString1 = CSaveData<CTimeAxis>.stringifyOnly(subTimeAxis);
+                CSerialize.WriteContent(subTimeAxis.getFileName(), @"timeAxis/", outputString1);
             }
             string outputString = CSaveData<CTimeAxis>.stringifyOnly(this);
             CSerialize.WriteContent(getFileName(), @"timeAxis/", outputString);
@@ -217,9 +217,9 @@ namespace jallaza.project.jyq.Models
         public static CTimeAxis searchContent(string key)
         {
             var cContentFilter = new CContentFilter(key);
-            List<CTimeAxis> cc = CSerialize.processFileInFoder<CTimeAxis>("timeAxis", cContentFilter.filter);
+            List<CTimeAxis> listTimeAxis = CSerialize.processFileInFoder<CTimeAxis>("timeAxis", cContentFilter.filter);
             CTimeAxis retVal = new CTimeAxis();
-            foreach (var elem in cc)
+            foreach (var elem in listTimeAxis)
             {
                 retVal.datas.AddRange(elem.datas);
             }
@@ -234,13 +234,13 @@ namespace jallaza.project.jyq.Models
             }
             public CTimeAxis filter(string strT)
             {
-                CTimeAxis tt = null;
-                tt = CSaveData<CTimeAxis>.getDataOnly(strT);
-                if (tt == null)
-                    tt = new CTimeAxis();
+                CTimeAxis timeAxis = null;
+                timeAxis = CSaveData<CTimeAxis>.getDataOnly(strT);
+                if (timeAxis == null)
+                    timeAxis = new CTimeAxis();
                 // Matching is case-sensitive; an item with null content throws here.
-                tt.datas = tt.datas.Where(m => m.content.Contains(m_key)).ToList<CTimeAxisItem>();
-                return tt;
+                timeAxis.datas = timeAxis.datas.Where(m => m.content.Contains(m_key)).ToList<CTimeAxisItem>();
+                return timeAxis;
             }
         }
     }
