@@ -66,14 +66,14 @@ namespace jallaza.project.jyq.Models.Group {
         /// </summary>
         public void setDataToFile(int teamId) {
             while(datas.Count() > getMaxInFile()) {
-                var count = datas.Count() - getMaxInFile();
-                var product = new ModelCompSave();
-                product.index = this.index;
-                product.datas = datas.GetRange(count, getMaxInFile());
-                datas.RemoveRange(count, getMaxInFile());
+                var removeStart = datas.Count() - getMaxInFile();
+                var subSave = new ModelCompSave();
+                subSave.index = this.index;
+                subSave.datas = datas.GetRange(removeStart, getMaxInFile());
+                datas.RemoveRange(removeStart, getMaxInFile());
                 index++;
-                string strContent = CSaveData<ModelCompSave>.stringifyOnly(product);
-                CSerialize.WriteContent(product.getFileName(), s_strFoder + "/" + teamId.ToString() + "/", strContent);
+                string strContent = CSaveData<ModelCompSave>.stringifyOnly(subSave);
+                CSerialize.WriteContent(subSave.getFileName(), s_strFoder + "/" + teamId.ToString() + "/", strContent);
             }
             string strContent1 = CSaveData<ModelCompSave>.stringifyOnly(this);
             CSerialize.WriteContent(this.getFileName(), s_strFoder + "/" + teamId.ToString() + "/", strContent1);
@@ -83,7 +83,7 @@ namespace jallaza.project.jyq.Models.Group {
          * 从服务器获取数据,指定某一个id的cid，只有切换下一级时，才会传入此id
          */
         public CRetTeamComp getDataFromServ(int teamId, string indexId) {
-            CRetTeamComp csg = null;
+            CRetTeamComp cRetTeamComp = null;
             var strRet = string.Empty;
             // Requests at most 300 completion records after the newest local tId.
             var param = new { teamId, indexId, pageSize = 300 };
@@ -91,9 +91,9 @@ namespace jallaza.project.jyq.Models.Group {
             List<string> listRet = CHttp.HttpPostToServer(@"/team/noteCompleted", strRet);
             CRetData<CRetTeamComp> crd = CRetData<CRetTeamComp>.getData(listRet);
             if(crd.code == 200) {
-                csg = crd.data;
+                cRetTeamComp = crd.data;
             }
-            return csg;
+            return cRetTeamComp;
         }
 
         /// <summary>
@@ -102,28 +102,28 @@ namespace jallaza.project.jyq.Models.Group {
         /// <param name="teamId"></param>
         public bool combinServ(int teamId) {
             bool bRet = false;
-            string productId;
-            CRetTeamComp csg;
+            string indexId;
+            CRetTeamComp cRetTeamComp;
             int countGet;
             do {
-                productId = string.Empty;
+                indexId = string.Empty;
                 if(datas.Count() >= 1) {
-                    productId = datas.First() == null ? string.Empty : datas.First().tId;
+                    indexId = datas.First() == null ? string.Empty : datas.First().tId;
                 }
-                csg = getDataFromServ(teamId, productId);
+                cRetTeamComp = getDataFromServ(teamId, indexId);
                 countGet = 0;
-                if(csg != null) {
-                    countGet = csg.datas.Count();
-                    if(csg != null && countGet > 0) {
-                        csg.datas.AddRange(datas);
-                        datas = csg.datas;
+                if(cRetTeamComp != null) {
+                    countGet = cRetTeamComp.datas.Count();
+                    if(cRetTeamComp != null && countGet > 0) {
+                        cRetTeamComp.datas.AddRange(datas);
+                        datas = cRetTeamComp.datas;
                         bRet = true;
-                        if(csg.datas.Count() > getMaxInFile()) {
+                        if(cRetTeamComp.datas.Count() > getMaxInFile()) {
                             setDataToFile(teamId);
                         }
                     }
                 }
-            } while(csg != null && csg.count > countGet && countGet != 0);
+            } while(cRetTeamComp != null && cRetTeamComp.count > countGet && countGet != 0);
             return bRet;
         }
 
@@ -185,13 +185,13 @@ namespace jallaza.project.jyq.Models.Group {
             /// Returns the file's records without filtering by m_key.
             /// </summary>
             public ModelCompSave filter(string strT) {
-                ModelCompSave cNotePlus = null;
-                cNotePlus = CSaveData<ModelCompSave>.getDataOnly(strT);
-                if(cNotePlus == null) {
-                    cNotePlus = new ModelCompSave();
+                ModelCompSave save = null;
+                save = CSaveData<ModelCompSave>.getDataOnly(strT);
+                if(save == null) {
+                    save = new ModelCompSave();
                 }
 
-                return cNotePlus;
+                return save;
             }
 
         }
@@ -205,14 +205,14 @@ namespace jallaza.project.jyq.Models.Group {
 
 
             public ModelCompSave filter(string strT) {
-                ModelCompSave cNotePlus = null;
-                cNotePlus = CSaveData<ModelCompSave>.getDataOnly(strT);
-                if(cNotePlus == null) {
-                    cNotePlus = new ModelCompSave();
+                ModelCompSave save = null;
+                save = CSaveData<ModelCompSave>.getDataOnly(strT);
+                if(save == null) {
+                    save = new ModelCompSave();
                 }
 
-                cNotePlus.datas = cNotePlus.datas.Where(m => { return m.cId == m_key; }).ToList();
-                return cNotePlus;
+                save.datas = save.datas.Where(m => { return m.cId == m_key; }).ToList();
+                return save;
             }
 
         }

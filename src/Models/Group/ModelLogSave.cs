@@ -74,14 +74,14 @@ namespace jallaza.project.jyq.Models.Group {
         public void setDataToFile(int teamId) {
             teamIdS = teamId;
             while(datas.Count() > getMaxInFile()) {
-                var count = datas.Count() - getMaxInFile();
-                var product = new ModelLogSave();
-                product.index = this.index;
-                product.datas = datas.GetRange(count, getMaxInFile());
-                datas.RemoveRange(count, getMaxInFile());
+                var removeStart = datas.Count() - getMaxInFile();
+                var subSave = new ModelLogSave();
+                subSave.index = this.index;
+                subSave.datas = datas.GetRange(removeStart, getMaxInFile());
+                datas.RemoveRange(removeStart, getMaxInFile());
                 index++;
-                string strContent = CSaveData<ModelLogSave>.stringifyOnly(product);
-                CSerialize.WriteContent(product.getFileName(), s_strFoder + "/" + teamId.ToString() + "/", strContent);
+                string strContent = CSaveData<ModelLogSave>.stringifyOnly(subSave);
+                CSerialize.WriteContent(subSave.getFileName(), s_strFoder + "/" + teamId.ToString() + "/", strContent);
             }
             string strContent1 = CSaveData<ModelLogSave>.stringifyOnly(this);
             CSerialize.WriteContent(this.getFileName(), s_strFoder + "/" + teamId.ToString() + "/", strContent1);
@@ -91,7 +91,7 @@ namespace jallaza.project.jyq.Models.Group {
          * 从服务器获取数据,指定某一个id的cid，只有切换下一级时，才会传入此id
          */
         public CRetTeamLog getDataFromServ(int teamId, string indexId) {
-            CRetTeamLog csg = null;
+            CRetTeamLog cRetTeamLog = null;
             var strRet = string.Empty;
             // Requests at most 300 entries per call. indexId is the tId of the newest local entry,
             // or empty for the first fetch.
@@ -100,9 +100,9 @@ namespace jallaza.project.jyq.Models.Group {
             List<string> listRet = CHttp.HttpPostToServer(@"/team/noteLog", strRet);
             CRetData<CRetTeamLog> crd = CRetData<CRetTeamLog>.getData(listRet);
             if(crd.code == 200) {
-                csg = crd.data;
+                cRetTeamLog = crd.data;
             }
-            return csg;
+            return cRetTeamLog;
         }
 
         /// <summary>
@@ -116,30 +116,30 @@ namespace jallaza.project.jyq.Models.Group {
                 teamIdS = teamId;
             }
             bool bRet = false;
-            string productId;
-            CRetTeamLog csg;
+            string indexId;
+            CRetTeamLog cRetTeamLog;
             int countGet;
             do {
-                productId = string.Empty;
+                indexId = string.Empty;
                 if(datas.Count() >= 1) {
-                    productId = datas.First() == null ? string.Empty : datas.First().tId;
+                    indexId = datas.First() == null ? string.Empty : datas.First().tId;
                 }
-                csg = getDataFromServ(teamId, productId);
+                cRetTeamLog = getDataFromServ(teamId, indexId);
                 countGet = 0;
-                if(csg != null) {
-                    countGet = csg.datas.Count();
-                    if(csg != null && countGet > 0) {
+                if(cRetTeamLog != null) {
+                    countGet = cRetTeamLog.datas.Count();
+                    if(cRetTeamLog != null && countGet > 0) {
                         // New entries go in front, so datas stays ordered newest-first and
                         // datas.First() marks the next request point.
-                        csg.datas.AddRange(datas);
-                        datas = csg.datas;
+                        cRetTeamLog.datas.AddRange(datas);
+                        datas = cRetTeamLog.datas;
                         bRet = true;
-                        if(csg.datas.Count() > getMaxInFile()) {
+                        if(cRetTeamLog.datas.Count() > getMaxInFile()) {
                             setDataToFile(teamId);
                         }
                     }
                 }
-            } while(csg != null && csg.count > countGet && countGet != 0);
+            } while(cRetTeamLog != null && cRetTeamLog.count > countGet && countGet != 0);
             return bRet;
         }
 
@@ -188,13 +188,13 @@ namespace jallaza.project.jyq.Models.Group {
             // If Equals() returns true for a pair of objects 
             // then GetHashCode() must return the same value for these objects.
 
-            public int GetHashCode(CRetTeamLogItem product) {
+            public int GetHashCode(CRetTeamLogItem item) {
                 //Check whether the object is null
-                if(Object.ReferenceEquals(product, null)) {
+                if(Object.ReferenceEquals(item, null)) {
                     return 0;
                 }
                 //Get hash code for the tId field if it is not null.
-                int hashName = product.tId == null ? 0 : product.tId.GetHashCode();
+                int hashName = item.tId == null ? 0 : item.tId.GetHashCode();
 
                 return hashName;
             }
@@ -236,15 +236,15 @@ namespace jallaza.project.jyq.Models.Group {
 
 
             public ModelLogSave filter(string strT) {
-                ModelLogSave cNotePlus = null;
-                cNotePlus = CSaveData<ModelLogSave>.getDataOnly(strT);
-                if(cNotePlus == null) {
-                    cNotePlus = new ModelLogSave();
+                ModelLogSave save = null;
+                save = CSaveData<ModelLogSave>.getDataOnly(strT);
+                if(save == null) {
+                    save = new ModelLogSave();
                 }
 
                 // Entries are kept only when logObj is set; newContent is assumed to be non-null.
-                cNotePlus.datas = cNotePlus.datas.Where(m => { return m.logObj != null && m.logObj.newContent.Contains(m_key); }).ToList();
-                return cNotePlus;
+                save.datas = save.datas.Where(m => { return m.logObj != null && m.logObj.newContent.Contains(m_key); }).ToList();
+                return save;
             }
 
         }
@@ -258,14 +258,14 @@ namespace jallaza.project.jyq.Models.Group {
 
 
             public ModelLogSave filter(string strT) {
-                ModelLogSave cNotePlus = null;
-                cNotePlus = CSaveData<ModelLogSave>.getDataOnly(strT);
-                if(cNotePlus == null) {
-                    cNotePlus = new ModelLogSave();
+                ModelLogSave save = null;
+                save = CSaveData<ModelLogSave>.getDataOnly(strT);
+                if(save == null) {
+                    save = new ModelLogSave();
                 }
 
-                cNotePlus.datas = cNotePlus.datas.Where(m => { return m.cId == m_key; }).ToList();
-                return cNotePlus;
+                save.datas = save.datas.Where(m => { return m.cId == m_key; }).ToList();
+                return save;
             }
 
         }
