@@ -171,15 +171,15 @@ namespace jallaza.project.jyq.Models
         public static List<CWifiData> getDataFromServ()
         {
             // Null when the server gave no list.
-            List<CWifiData> cw = null;
+            List<CWifiData> listWifi = null;
             string strParam = string.Empty;
             List<string> retVal = CHttp.HttpGetToServer("/user/wifi/list", strParam);
             CRetData<List<CWifiData>> wifiRet = CRetData<List<CWifiData>>.getData(retVal);
             if (wifiRet.code == 200)
             {
-                cw = wifiRet.data;
+                listWifi = wifiRet.data;
             }
-            return cw;
+            return listWifi;
 
         }
         /// <summary>

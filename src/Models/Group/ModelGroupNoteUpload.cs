@@ -52,7 +52,7 @@ namespace jallaza.project.jyq.Models.Group {
                     // decides below which local rows are removed once the server confirms them.
                     CRetData<CRetUpload> cRetData = setDataToServ(teamDetail.teamId, teamDetail.version, out deldIds);
                     ModelGroupDataItem item = ModelData.modelGroupData.listData.Where(m => m.detail != null && m.detail.teamId == teamDetail.teamId).FirstOrDefault();
-                    CIdsUpdate cIsdsUpdate = ModelData.modelGroupData.getCIdsUpdate(teamDetail.teamId);
+                    CIdsUpdate cIdsUpdate = ModelData.modelGroupData.getCIdsUpdate(teamDetail.teamId);
                     bool bSucc = false;
                     // Each result is matched first by clientId, since a newly created item is
                     // still stored under its client-side id. When a match is found, the local cId
@@ -97,17 +97,17 @@ namespace jallaza.project.jyq.Models.Group {
                             // Both the server cId and the clientId are cleared from the alter set,
                             // because a new item was queued under its client id before the server
                             // assigned one.
-                            if(cIsdsUpdate.listAlterIds.Contains(i.cId)) {
-                                cIsdsUpdate.listAlterIds.Remove(i.cId);
+                            if(cIdsUpdate.listAlterIds.Contains(i.cId)) {
+                                cIdsUpdate.listAlterIds.Remove(i.cId);
                             }
-                            if(cIsdsUpdate.listAlterIds.Contains(i.clientId)) {
-                                cIsdsUpdate.listAlterIds.Remove(i.clientId);
+                            if(cIdsUpdate.listAlterIds.Contains(i.clientId)) {
+                                cIdsUpdate.listAlterIds.Remove(i.clientId);
                             }
-                            if(cIsdsUpdate.listDelIds.Contains(i.cId)) {
-                                cIsdsUpdate.listDelIds.Remove(i.cId);
+                            if(cIdsUpdate.listDelIds.Contains(i.cId)) {
+                                cIdsUpdate.listDelIds.Remove(i.cId);
                             }
-                            if(cIsdsUpdate.dicComplete.ContainsKey(i.cId)) {
-                                cIsdsUpdate.dicComplete.Remove(i.cId);
+                            if(cIdsUpdate.dicComplete.ContainsKey(i.cId)) {
+                                cIdsUpdate.dicComplete.Remove(i.cId);
                             }
                             int nFind = ModelData.modelGroupData.m_listAltAndDel.FindIndex((m) => { return m.cId == i.cId; });
                             if(nFind >= 0) {
@@ -132,15 +132,15 @@ namespace jallaza.project.jyq.Models.Group {
                     // content counts as a change even when the upload failed, so the UI still gets
                     // refreshed.
                     List<string> listPreAltD = CGroupTreadUpLoad.getListAlt(teamDetail.teamId);
-                    var intersectList = cIsdsUpdate.listAlterIds.Except(listPreAltD);//listAlterIds 与 listPreAltD集合取差值
-                    if(intersectList.Count() > 0 ||
-                        cIsdsUpdate.listAlterIds.Count() != listPreAltD.Count()) {
+                    var exceptList = cIdsUpdate.listAlterIds.Except(listPreAltD);//listAlterIds 与 listPreAltD集合取差值
+                    if(exceptList.Count() > 0 ||
+                        cIdsUpdate.listAlterIds.Count() != listPreAltD.Count()) {
                         bSucc = true;
                     }
                     // The stored list is refilled in place because the dictionary keeps this same
                     // list object for the team.
                     listPreAltD.Clear();
-                    listPreAltD.AddRange(cIsdsUpdate.listAlterIds);
+                    listPreAltD.AddRange(cIdsUpdate.listAlterIds);
                     // Only the team currently shown (m_index) notifies the main thread.
                     if(nIndex == ModelData.modelGroupData.m_index) {
                         if(bSucc) {
@@ -200,13 +200,13 @@ namespace jallaza.project.jyq.Models.Group {
                 // Temporary ids never reached the server, so they are not sent as deletes and not
                 // added to listDel.
                 if(!CCommon.isTempId(i)) {
-                    var hh = listRet.Where(m => m.cId == i).FirstOrDefault();
-                    if(hh == null) {
+                    var itemInList = listRet.Where(m => m.cId == i).FirstOrDefault();
+                    if(itemInList == null) {
                         listRet.Add(new ModelGroupNoteUploadItem() {
                             actionType = 3, cId = i
                         });
                     } else {
-                        hh.actionType = 3;
+                        itemInList.actionType = 3;
                     }
                     listDel.Add(i);
                 }
