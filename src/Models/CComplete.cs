@@ -57,7 +57,6 @@ namespace jallaza.project.jyq.Models
         {
             this.clear();
             CDirectory.DelectAllFileInDir(CSerialize.getPath() + "/" + s_folderName);
-            FormLogDateLine objFormLogDateLine = FormFactory.s_FormLogDateLine;
         }
         public static CCompleteData getLastDataFromFile()
         {
