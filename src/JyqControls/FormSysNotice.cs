@@ -64,7 +64,7 @@ namespace jallaza.project.jyq.JyqControls
 			m_BackgroundWorker.RunWorkerAsync();
 		}
 		
-		private static CRetData<CRetSysNotice> strT;
+		private static CRetData<CRetSysNotice> s_cRetSysNotice;
 
 		#region >> BackgroundWorker
 		/// <summary>
@@ -72,7 +72,7 @@ namespace jallaza.project.jyq.JyqControls
 		/// </summary>
 		private static void DoWork(object sender, DoWorkEventArgs e)
 		{
-			strT = CServFun.getSysNotice();
+			s_cRetSysNotice = CServFun.getSysNotice();
 		}
 		/// <summary>
 		/// Runs on the thread that called start(). The Forms timer and the dialog need that to be
@@ -108,12 +108,12 @@ namespace jallaza.project.jyq.JyqControls
 		
 		private static void showDia()
 		{
-			if(strT != null && strT.isSucc() && !string.IsNullOrEmpty(strT.data.notice))
+			if(s_cRetSysNotice != null && s_cRetSysNotice.isSucc() && !string.IsNullOrEmpty(s_cRetSysNotice.data.notice))
 			{
 				MainForm mainForm = FormFactory.getMainForm();
 				
 				FormSysNotice form = new FormSysNotice();
-				form.setData(strT.data.notice, strT.data.noticeUrl);
+				form.setData(s_cRetSysNotice.data.notice, s_cRetSysNotice.data.noticeUrl);
 
 				// Centred over panelCenter, shifted 5 px right and 25 px down. Panel 600x400 with
 				// a 300x200 form gives (155, 125).
