@@ -81,12 +81,12 @@ namespace jallaza.project.jyq.JyqControls
 		private static void CompletedWork(object sender, RunWorkerCompletedEventArgs e)
 		{
 			// Before step 1, polls every 600 ms and shows the notice when the step becomes 1.
-			if(FormFactory.s_nDialogStep < 1)
+			if(FormFactory.s_nDialogStep < (ulong)EDialog.EDialog_progress)
 			{
 				System.Windows.Forms.Timer myTimer = new System.Windows.Forms.Timer();
 
 				myTimer.Tick += (object sender1, EventArgs e1) => {
-					if(FormFactory.s_nDialogStep == 1)
+					if(FormFactory.s_nDialogStep == (ulong)EDialog.EDialog_progress)
 					{
 						myTimer.Dispose();
 						showDia();
