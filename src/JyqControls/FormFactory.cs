@@ -330,7 +330,7 @@ namespace jallaza.project.jyq.JyqControls
         {
             if (s_FormMsgDia == null)
             {
-                s_FormMsgDia = new CFormDialog<FormMsg>(0);
+                s_FormMsgDia = new CFormDialog<FormMsg>(CFormMenu<FormMsg>.shadowFlag.no);
             }
             s_FormMsgDia.ctrChild().actionSureCick = actionSureCick;
             s_FormMsgDia.Location = form.PointToScreen(new Point((form.Width - s_FormMsgDia.Width) / 2, (form.Height - s_FormMsgDia.Height) / 2));
