@@ -26,9 +26,9 @@ namespace jallaza.project.jyq.JyqControls
         bool m_bShowWifi;
         int m_showFormIndex;
 
-        public FormAddTimerWiFi s_FormAddTimerWiFi;
-        public FormAddFontColor s_FormAddFontColor;
-        public FormAddWifi s_FormAddWifi;
+        public FormAddTimerWiFi m_FormAddTimerWiFi;
+        public FormAddFontColor m_FormAddFontColor;
+        public FormAddWifi m_FormAddWifi;
 
         /// <summary>
         /// Empty input resets the picker to DateTime.MinValue; unparsable input leaves its date
@@ -64,8 +64,8 @@ namespace jallaza.project.jyq.JyqControls
             int index = ModelData.modelMain.data.FindIndex(m => m.tag.select);
             cbClassify.SelectedValue = ModelData.modelMain.data[index].tag.id;
             
-            if (s_FormAddTimerWiFi != null) { 
-                s_FormAddTimerWiFi.clearSel();
+            if (m_FormAddTimerWiFi != null) { 
+                m_FormAddTimerWiFi.clearSel();
             }
 
             if (cRetMainContentTimer != null && cRetMainContentTimer.actionType != 3)
@@ -95,7 +95,7 @@ namespace jallaza.project.jyq.JyqControls
                 else {
                     labelWifi_Click(null,null);
                     // connectWifiType 0 is passed as true.
-                    s_FormAddTimerWiFi.setData(cRetMainContentTimer.connectWifiIds,cRetMainContentTimer.connectWifiType == 0);
+                    m_FormAddTimerWiFi.setData(cRetMainContentTimer.connectWifiIds,cRetMainContentTimer.connectWifiType == 0);
                 }
                
             }
@@ -512,15 +512,15 @@ namespace jallaza.project.jyq.JyqControls
             labelWifi.ForeColor = Color.White;
             labelFontColor.ForeColor = Color.White;
 
-            if (s_FormAddTimerWiFi != null) {
-                s_FormAddTimerWiFi.Hide();
+            if (m_FormAddTimerWiFi != null) {
+                m_FormAddTimerWiFi.Hide();
             }
-            if (s_FormAddWifi != null) {
-                s_FormAddWifi.Hide();
+            if (m_FormAddWifi != null) {
+                m_FormAddWifi.Hide();
             }
 
-            if (s_FormAddFontColor != null) {
-                s_FormAddFontColor.Hide();
+            if (m_FormAddFontColor != null) {
+                m_FormAddFontColor.Hide();
             }
 
             Height = CWidgetScale.getScale(349) + (m_CTimeSel.Height > 0 ? m_CTimeSel.Height + CWidgetScale.getScale(10) : 0);
@@ -535,11 +535,11 @@ namespace jallaza.project.jyq.JyqControls
             label5.ForeColor =Color.White;
             labelWifi.ForeColor = ForeColor;
             labelFontColor.ForeColor = Color.White;
-            if (s_FormAddFontColor != null) {
-                s_FormAddFontColor.Hide();
+            if (m_FormAddFontColor != null) {
+                m_FormAddFontColor.Hide();
             }
-            ctlCommFun.showWin<FormAddTimerWiFi>(this, ref s_FormAddTimerWiFi, new Point(0,offetY));
-            Height = s_FormAddTimerWiFi.Height + offetY;
+            ctlCommFun.showWin<FormAddTimerWiFi>(this, ref m_FormAddTimerWiFi, new Point(0,offetY));
+            Height = m_FormAddTimerWiFi.Height + offetY;
             ctlCommFun.altHeightNotOutScreen(FormFactory.s_FormAddTimer);
         }
 
@@ -550,23 +550,23 @@ namespace jallaza.project.jyq.JyqControls
             label5.ForeColor = Color.White;
             labelWifi.ForeColor = Color.White;
             labelFontColor.ForeColor = ForeColor;
-            if (s_FormAddWifi != null)
+            if (m_FormAddWifi != null)
             {
-                s_FormAddWifi.Hide();
+                m_FormAddWifi.Hide();
             }
            
-            ctlCommFun.showWin<FormAddFontColor>(this, ref s_FormAddFontColor, new Point(0, offetY));
-            Height = s_FormAddFontColor.Height + offetY;
+            ctlCommFun.showWin<FormAddFontColor>(this, ref m_FormAddFontColor, new Point(0, offetY));
+            Height = m_FormAddFontColor.Height + offetY;
             ctlCommFun.altHeightNotOutScreen(FormFactory.s_FormAddTimer);
         }
 
         public void showAddWifi()
         {
             int offetY = CWidgetScale.getScale(35);
-            ctlCommFun.showWin<FormAddWifi>(this, ref s_FormAddWifi, new Point(0, offetY));
+            ctlCommFun.showWin<FormAddWifi>(this, ref m_FormAddWifi, new Point(0, offetY));
             // The add-Wi-Fi form is cleared on every opening.
-            s_FormAddWifi.clear();
-            Height = s_FormAddWifi.Height + CWidgetScale.getScale(35);
+            m_FormAddWifi.clear();
+            Height = m_FormAddWifi.Height + CWidgetScale.getScale(35);
         }
 
         private void radioUrgent_CheckedChanged(object sender, EventArgs e)
@@ -575,9 +575,9 @@ namespace jallaza.project.jyq.JyqControls
 
         public void updateWifiList()
         {
-            if (s_FormAddTimerWiFi != null)
+            if (m_FormAddTimerWiFi != null)
             {
-                s_FormAddTimerWiFi.updateWifiList();
+                m_FormAddTimerWiFi.updateWifiList();
             }
         
         }

@@ -237,15 +237,15 @@ namespace jallaza.project.jyq.JyqControls
             var f = (FormAddTimer)(this.Parent);
             // Checked before showAddWifi, so the handlers are attached only on the call that
             // creates the window, never twice on reuse.
-            bool bCreate = f.s_FormAddWifi == null;
+            bool bCreate = f.m_FormAddWifi == null;
             f.showAddWifi();
             if (bCreate)
             {
-                f.s_FormAddWifi.eventAddWifi += new Action<string, string>(addWifi);
-                f.s_FormAddWifi.eventClose += new Action(initSize);
+                f.m_FormAddWifi.eventAddWifi += new Action<string, string>(addWifi);
+                f.m_FormAddWifi.eventClose += new Action(initSize);
             }
             // Runs on every open to refresh the current-connection state.
-            f.s_FormAddWifi.init();
+            f.m_FormAddWifi.init();
         }
 
         /// <summary>
