@@ -18,14 +18,14 @@ namespace jallaza.project.jyq.JyqControls
 		private IContainer components;
 		private CLabel buttonSure;
 		private CLabel buttonCancel;
-		private CInput cLabel1;
+		private CInput cInputNick;
 
 		public FormAltAvatar()
 		{
 			InitializeComponent();
 
-			cLabel1.setTip("请输入修改的昵称");
-			cLabel1.BackColor = CStaticData.formMsgBackColor;
+			cInputNick.setTip("请输入修改的昵称");
+			cInputNick.BackColor = CStaticData.formMsgBackColor;
 
 			// Enter triggers buttonSure, so it saves just as a click does.
 			this.AcceptButton = this.buttonSure;
@@ -44,13 +44,13 @@ namespace jallaza.project.jyq.JyqControls
 			this.Size = new Size(217, 143);
 		}
 
-		private void buttonMini_Click(object sender, EventArgs e)
+		private void buttonSure_Click(object sender, EventArgs e)
 		{
 			// Only an empty nickname is rejected; whitespace-only text passes. On rejection the
 			// dialog stays open.
-			if(!string.IsNullOrEmpty(cLabel1.Text))
+			if(!string.IsNullOrEmpty(cInputNick.Text))
 			{
-				ModelData.userConf.saveNick(cLabel1.Text);
+				ModelData.userConf.saveNick(cInputNick.Text);
 
 				this.DialogResult = DialogResult.OK;
 			}
@@ -94,7 +94,7 @@ namespace jallaza.project.jyq.JyqControls
 		{
 			this.buttonSure = new CLabel();
 			this.buttonCancel = new CLabel();
-			this.cLabel1 = new CInput();
+			this.cInputNick = new CInput();
 			this.SuspendLayout();
 			// 
 			// buttonSure
@@ -104,7 +104,7 @@ namespace jallaza.project.jyq.JyqControls
 			this.buttonSure.Size = new Size(75, 30);
 			this.buttonSure.TabIndex = 1;
 			this.buttonSure.Text = "确定";
-			this.buttonSure.Click += new EventHandler(this.buttonMini_Click);
+			this.buttonSure.Click += new EventHandler(this.buttonSure_Click);
 			// 
 			// buttonCancel
 			// 
@@ -115,21 +115,21 @@ namespace jallaza.project.jyq.JyqControls
 			this.buttonCancel.Text = "取消";
 			this.buttonCancel.Click += new EventHandler(this.buttonClose_Click);
 			// 
-			// cLabel1
+			// cInputNick
 			// 
-			this.cLabel1.Cursor = Cursors.Hand;
-			this.cLabel1.Location = new Point(28, 20);
-			this.cLabel1.Multiline = false;
-			this.cLabel1.Name = "cLabel1";
-			this.cLabel1.Size = new Size(150, 28);
-			this.cLabel1.TabIndex = 3;
+			this.cInputNick.Cursor = Cursors.Hand;
+			this.cInputNick.Location = new Point(28, 20);
+			this.cInputNick.Multiline = false;
+			this.cInputNick.Name = "cInputNick";
+			this.cInputNick.Size = new Size(150, 28);
+			this.cInputNick.TabIndex = 3;
 			// 
 			// FormAltAvatar
 			// 
 			this.AutoScaleDimensions = new SizeF(6F, 12F);
 			this.AutoScaleMode = AutoScaleMode.None;
 			this.ClientSize = new Size(260, 120);
-			this.Controls.Add(this.cLabel1);
+			this.Controls.Add(this.cInputNick);
 			this.Controls.Add(this.buttonCancel);
 			this.Controls.Add(this.buttonSure);
 			this.Name = "FormAltAvatar";
