@@ -303,10 +303,10 @@ namespace jallaza.project.jyq.JyqControls
                 ModelData.modelMain.data[indexSrc].tag.select = false;
                 ModelData.modelMain.data[indexDst].tag.select = true;
                 
-                int configCount = FormFactory.getMainForm().tagsControl.listTags.Where(c => c.isTeam()).Count();
+                int teamTagCount = FormFactory.getMainForm().tagsControl.listTags.Where(c => c.isTeam()).Count();
                 // The tab index is the data index shifted by the number of team tags in listTags;
                 // e.g. two team tags and indexDst 3 select tab 5.
-                FormFactory.getMainForm().tagsControl.setSel(indexDst + configCount);
+                FormFactory.getMainForm().tagsControl.setSel(indexDst + teamTagCount);
                 // The moved line was appended, so focus goes to the last index.
                 ModelData.modelMain.data[indexDst].data.dataForcusIndex = ModelData.modelMain.data[indexDst].data.listLines.Count() -1 ;
                 FormFactory.getMainForm().mainEditor.setData(ModelData.modelMain.data[indexDst].data);

@@ -634,12 +634,12 @@ namespace jallaza.project.jyq.JyqControls
             foreach (var item in flowLayoutPanel1.Controls)
             {
                 ((Control)item).Width = this.Width;//同时视线工作日历的控件刷新(工作日历是监听的这个控件的大小变化)
-                LabelLogLineControl lll = ((LabelLogLineControl)item);
-                var value = lll.Text;
-                lll.Text = value;
-                var color = lll.ForeColor;
-                lll.ForeColor = color;
-                lll.Invalidate();
+                LabelLogLineControl logLineCtr = ((LabelLogLineControl)item);
+                var value = logLineCtr.Text;
+                logLineCtr.Text = value;
+                var color = logLineCtr.ForeColor;
+                logLineCtr.ForeColor = color;
+                logLineCtr.Invalidate();
             }
             //筛选
             if (FormFactory.s_WinTagsSel != null)

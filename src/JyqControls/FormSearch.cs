@@ -120,15 +120,15 @@ namespace jallaza.project.jyq.JyqControls
             m_listline.ForEach(m => m.Dispose());
             m_listline.Clear();
             this.labelSaerchCount.Text = m_data.Count().ToString();
-            CLineSearch widthLine;
+            CLineSearch lineSearch;
             foreach (CSearchResult dataline in m_data)
             {
-                widthLine = new CLineSearch();
-                widthLine.Width = Width;
-                widthLine.setData(dataline, m_key);
-                widthLine.setTime(dataline.createTime);
-                flowLayoutPanel1.Controls.Add(widthLine);
-                m_listline.Add(widthLine);
+                lineSearch = new CLineSearch();
+                lineSearch.Width = Width;
+                lineSearch.setData(dataline, m_key);
+                lineSearch.setTime(dataline.createTime);
+                flowLayoutPanel1.Controls.Add(lineSearch);
+                m_listline.Add(lineSearch);
             }
             // The history hint shows only for a non-empty key with no matches and a non-local
             // user.
