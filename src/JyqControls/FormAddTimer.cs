@@ -263,9 +263,7 @@ namespace jallaza.project.jyq.JyqControls
             // A timer is built only when the start field has text; otherwise it stays null, which
             // clears the reminder or moves the line without one.
             if (!string.IsNullOrEmpty(dtCtrStart.Text) ) {
-                DateTime dt = dtCtrStart.Dt;
                 cRetMainContentTimer = new CRetMainContentTimer();
-                string strReal = string.Empty;
                 cRetMainContentTimer.remindDateType = radioGregorian.Checked ? 0 : 1;
                 int repeatInterval;
                 // Non-numeric interval text falls back to 1.
@@ -280,7 +278,6 @@ namespace jallaza.project.jyq.JyqControls
                 // An empty end field leaves remindEndTime unset.
                 if (!string.IsNullOrEmpty(dtCtrEnd.Text))
                 {
-                    DateTime dtEnd = dtCtrEnd.Dt;
                     cRetMainContentTimer.remindEndTime = dtCtrEnd.Dt.ToString();
                 }
             }

@@ -361,8 +361,7 @@ namespace jallaza.project.jyq.JyqControls {
       if (flowLayoutPanel1.Controls.Count > 0) {
         if (bStart) {
           var first = flowLayoutPanel1.Controls[0];
-          System.Drawing.Point pXY = first.Location;
-          int nCurrY = pXY.Y;
+          int nCurrY = first.Location.Y;
           if (nCurrY + first.Height < -1 * flowLayoutPanel1.Height / 2) {
             flowLayoutPanel1.VerticalScroll.Value -= first.Height;
             lineRet = first as GroupLogLineControl;

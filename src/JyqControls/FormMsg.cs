@@ -60,7 +60,7 @@ namespace jallaza.project.jyq.JyqControls
             }
 
             // Only a host implementing IMsgCallBack is told, and it receives the message text.
-            if (typeof(IMsgCallBack).IsAssignableFrom(((Control)Parent).GetType()))
+            if (typeof(IMsgCallBack).IsAssignableFrom(Parent.GetType()))
             {
                 IMsgCallBack imcb = (IMsgCallBack)Parent;
 
