@@ -64,7 +64,7 @@ namespace jallaza.project.jyq.JyqControls
 			m_BackgroundWorker.RunWorkerAsync();
 		}
 		
-		private static CRetData<CRetSysNotice> strT;
+		private static CRetData<CRetSysNotice> s_cRetSysNotice;
 
 		#region >> BackgroundWorker
 		/// <summary>
@@ -72,7 +72,7 @@ namespace jallaza.project.jyq.JyqControls
 		/// </summary>
 		private static void DoWork(object sender, DoWorkEventArgs e)
 		{
-			strT = CServFun.getSysNotice();
+			s_cRetSysNotice = CServFun.getSysNotice();
 		}
 		/// <summary>
 		/// Runs on the thread that called start(). The Forms timer and the dialog need that to be
@@ -81,12 +81,12 @@ namespace jallaza.project.jyq.JyqControls
 		private static void CompletedWork(object sender, RunWorkerCompletedEventArgs e)
 		{
 			// Before step 1, polls every 600 ms and shows the notice when the step becomes 1.
-			if(FormFactory.s_nDialogStep < 1)
+			if(FormFactory.s_nDialogStep < (ulong)EDialog.EDialog_progress)
 			{
 				System.Windows.Forms.Timer myTimer = new System.Windows.Forms.Timer();
 
 				myTimer.Tick += (object sender1, EventArgs e1) => {
-					if(FormFactory.s_nDialogStep == 1)
+					if(FormFactory.s_nDialogStep == (ulong)EDialog.EDialog_progress)
 					{
 						myTimer.Dispose();
 						showDia();
@@ -108,12 +108,12 @@ namespace jallaza.project.jyq.JyqControls
 		
 		private static void showDia()
 		{
-			if(strT != null && strT.isSucc() && !string.IsNullOrEmpty(strT.data.notice))
+			if(s_cRetSysNotice != null && s_cRetSysNotice.isSucc() && !string.IsNullOrEmpty(s_cRetSysNotice.data.notice))
 			{
 				MainForm mainForm = FormFactory.getMainForm();
 				
 				FormSysNotice form = new FormSysNotice();
-				form.setData(strT.data.notice, strT.data.noticeUrl);
+				form.setData(s_cRetSysNotice.data.notice, s_cRetSysNotice.data.noticeUrl);
 
 				// Centred over panelCenter, shifted 5 px right and 25 px down. Panel 600x400 with
 				// a 300x200 form gives (155, 125).
