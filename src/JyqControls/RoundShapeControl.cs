@@ -507,8 +507,7 @@ namespace jallaza.project.jyq.JyqControls
 				if (reg.IsMatch(inputEmail.Text))
 				{
 					string strjson = string.Empty;
-					bn<string, string> bn = new bn<string, string>(inputSuggest.Text, inputEmail.Text);
-					strjson = CSerialize.jsonObjToString(bn);
+					strjson = CSerialize.jsonObjToString(new { content = inputSuggest.Text, email = inputEmail.Text });
 					List<string> listRet = CHttp.HttpPostToServer("/user/feedback", strjson, 0);
 					CRetData<CRetResult> retData = CRetData<CRetResult>.getData(listRet);
 					// Only code 200 counts as success. Any other code shows the server's msg text
