@@ -19,7 +19,7 @@ namespace jallaza.project.jyq.JyqControls
         protected shadowFlag m_shadowFlag;
         protected T m_ctrChild;
         protected Control m_ctrParent;
-        private CMouseHookcs m_mouseHook = new CMouseHookcs();
+        private CMouseHook m_mouseHook = new CMouseHook();
 
         public CFormMenu(shadowFlag flag)
         {

@@ -34,7 +34,7 @@ namespace jallaza.project.jyq.JyqControls
             s_indexSynicForce = listData.Count() - 2;
         }
 
-        private CMouseHookcs mouseHookcs = new CMouseHookcs();
+        private CMouseHook mouseHook = new CMouseHook();
         public List<CToolBarItem> listCtr = new List<CToolBarItem>();
         public ToolsSubControl()
         {

@@ -8,7 +8,7 @@ namespace jallaza.project.jyq.JyqControls
     /// pointer's screen position. There is no low-level Windows mouse hook under Mono, so the
     /// presses are read from the message loop; presses in other programs are not seen.
     /// </summary>
-    public class CMouseHookcs : IMessageFilter
+    public class CMouseHook : IMessageFilter
     {
         private const int WM_LBUTTONDOWN = 0x0201;
         private const int WM_RBUTTONDOWN = 0x0204;
