@@ -25,7 +25,7 @@ namespace jallaza.project.jyq.JyqControls
         /// </summary>
         private int m_nSel;
         private Color m_colorSel;
-        private Action<EnType> go;
+        private Action<EnType> m_eveSelChanged;
 
         #region 构  析
         public TabBarControl()
@@ -123,9 +123,9 @@ namespace jallaza.project.jyq.JyqControls
                         return;
                     }
                     m_nSel = n;
-                    if (go != null)
+                    if (m_eveSelChanged != null)
                     {
-                        go(m_data[m_nSel].Item1);
+                        m_eveSelChanged(m_data[m_nSel].Item1);
                     }
 
                     Invalidate();
@@ -145,9 +145,9 @@ namespace jallaza.project.jyq.JyqControls
             if (m_nSel != n)
             {
                 m_nSel = n;
-                if (go != null)
+                if (m_eveSelChanged != null)
                 {
-                    go(m_data[m_nSel].Item1);
+                    m_eveSelChanged(m_data[m_nSel].Item1);
                 }
                 Invalidate();
             }
@@ -165,11 +165,11 @@ namespace jallaza.project.jyq.JyqControls
         {
             add
             {
-                go = (Action<EnType>)Delegate.Combine(go, value);
+                m_eveSelChanged = (Action<EnType>)Delegate.Combine(m_eveSelChanged, value);
             }
             remove
             {
-                go = (Action<EnType>)Delegate.Remove(go, value);
+                m_eveSelChanged = (Action<EnType>)Delegate.Remove(m_eveSelChanged, value);
             }
         }
         #endregion
