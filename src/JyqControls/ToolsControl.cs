@@ -571,9 +571,9 @@ namespace jallaza.project.jyq.JyqControls
                 if (FormFactory.s_GroupControl.m_GroupCompControl != null)
                 {
                     FormFactory.s_GroupControl.m_GroupCompControl.Hide();
-                    GroupCompControl tempLog = FormFactory.s_GroupControl.m_GroupCompControl;
+                    GroupCompControl tempComp = FormFactory.s_GroupControl.m_GroupCompControl;
                     FormFactory.s_GroupControl.m_GroupCompControl = null;
-                    tempLog.Dispose();
+                    tempComp.Dispose();
                 }
             }
             // The group log file is deleted along with the in-memory log. The team list is then
