@@ -53,8 +53,7 @@ namespace jallaza.project.jyq.JyqControls
             // Sorting changes the stored list in place.
             listSelIndex.Sort();
 			List<int> list = listSelIndex.ConvertAll<int>(m => m + 1);
-			string mm = string.Join(",",list);
-			return mm;
+			return string.Join(",",list);
         }
 
 		/// <summary>
