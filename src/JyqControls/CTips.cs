@@ -1,7 +1,6 @@
 using jallaza.project.jyq.Tools;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 namespace jallaza.project.jyq.JyqControls
