@@ -268,9 +268,9 @@ namespace jallaza.project.jyq.JyqControls
                 // gives column 2, row 0.
                 RectangleF rectSel = new RectangleF
                     (m_padding.Left + ((sel + startWeek - 1) % 7) * x,
-                    (float)(m_padding.Top + cal.m_nTitleHeight + c_nWeekHeight + c_nLineHeight * ((sel + startWeek - 1) / 7)),
-                    (float)x,
-                    (float)c_nLineHeight);
+                    m_padding.Top + cal.m_nTitleHeight + c_nWeekHeight + c_nLineHeight * ((sel + startWeek - 1) / 7),
+                    x,
+                    c_nLineHeight);
                 g.FillRectangle(
                     new SolidBrush(cal.colorSel),
                     rectSel);

@@ -76,7 +76,7 @@ namespace jallaza.project.jyq.JyqControls
                 X += size.Width;
             }
             using (Brush brushText = new SolidBrush(ForeColor))
-                g.DrawString(Text, Font, brushText,(PointF)new Point(X, (int)(Size.Height - sizeText.Height) / 2));
+                g.DrawString(Text, Font, brushText,new Point(X, (int)(Size.Height - sizeText.Height) / 2));
 
             // The 3-pixel underline along the bottom edge spans the text width plus the icon's
             // unscaled width.

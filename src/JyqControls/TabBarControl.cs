@@ -75,7 +75,7 @@ namespace jallaza.project.jyq.JyqControls
                 // The text starts half the spare space into its slot, plus 2. The next step moves
                 // the rest of the way, so the next slot begins where this one ends.
                 using (Brush brush = new SolidBrush(c))
-                    g.DrawString(m_data[i].Item2, this.Font, brush, (float)(nL + 2), (float)nT, StringFormat.GenericTypographic);
+                    g.DrawString(m_data[i].Item2, this.Font, brush, nL + 2, nT, StringFormat.GenericTypographic);
 
                 // 下一个字符位置，还剩一半
                 nL += wid + m_listWid[i] - (wid / 2);
