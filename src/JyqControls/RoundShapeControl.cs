@@ -506,8 +506,7 @@ namespace jallaza.project.jyq.JyqControls
 			if (!String.IsNullOrEmpty(inputEmail.Text)) {
 				if (reg.IsMatch(inputEmail.Text))
 				{
-					string strjson = string.Empty;
-					strjson = CSerialize.jsonObjToString(new { content = inputSuggest.Text, email = inputEmail.Text });
+					string strjson = CSerialize.jsonObjToString(new { content = inputSuggest.Text, email = inputEmail.Text });
 					List<string> listRet = CHttp.HttpPostToServer("/user/feedback", strjson, 0);
 					CRetData<CRetResult> retData = CRetData<CRetResult>.getData(listRet);
 					// Only code 200 counts as success. Any other code shows the server's msg text
