@@ -223,21 +223,19 @@ namespace jallaza.project.jyq.JyqControls.group
         {
             get
             {
-                string val = m_textBox.Text;
-                return val;
+                return m_textBox.Text;
             }
             set
             {
-                string val = value;
-                m_textBox.Text = val;
+                m_textBox.Text = value;
                 altHeightByText();
-                m_textLostFocus = val;
+                m_textLostFocus = value;
 
-                m_bPreEmpty = string.IsNullOrEmpty(val);
+                m_bPreEmpty = string.IsNullOrEmpty(value);
 
                 GroupEditorControl main = (GroupEditorControl)Parent;
                 // 设置id之前加个判断，当前的内容大于1行的时候才有数据，不能设置id
-                bool bHasData = main != null && main.data != null && IndexInParent > 0 && IndexInParent < main.data.Count() && string.IsNullOrEmpty(val);
+                bool bHasData = main != null && main.data != null && IndexInParent > 0 && IndexInParent < main.data.Count() && string.IsNullOrEmpty(value);
                 if (bHasData)
                 {
                     // A saved item emptied here is deleted on the server before it takes a new id.
