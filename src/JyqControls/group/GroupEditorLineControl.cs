@@ -456,17 +456,17 @@ namespace jallaza.project.jyq.JyqControls.group
 
             // A row with no parent, such as the spare row the list measures with, has no data to
             // count and skips the cap.
-            GroupEditorControl editorline = (GroupEditorControl)Parent;
+            GroupEditorControl editor = (GroupEditorControl)Parent;
 
             // The cap is checked only when a line goes from empty to non-empty. Editing a line
             // that already has content, or filling a row from data, is never blocked by it.
-            if (m_bPreEmpty && !m_bFilling && editorline != null)
+            if (m_bPreEmpty && !m_bFilling && editor != null)
             {
                 // 总共多少有效数据
                 int nCountValid = 0;
-                for (int i = 0; i < editorline.data.Count(); i++)
+                for (int i = 0; i < editor.data.Count(); i++)
                 {
-                    CRetTeamAltContentItemDetail detail = editorline.data[i];
+                    CRetTeamAltContentItemDetail detail = editor.data[i];
                     // The current row is left out of the count, so the limit counts other
                     // non-empty entries. With 500 of them already, typing into an empty row clears
                     // it again.
@@ -486,10 +486,10 @@ namespace jallaza.project.jyq.JyqControls.group
                 }
             }
 
-            if (editorline != null)
+            if (editor != null)
             {
                 // 检查是否需要调整容器大小
-                if (!m_bFilling && IndexInParent >= 0 && IndexInParent < editorline.data.Count())
+                if (!m_bFilling && IndexInParent >= 0 && IndexInParent < editor.data.Count())
                 {
                     // 获取日志所占行数
                     int nLineCount = m_textBox.GetLineFromCharIndex(m_textBox.TextLength) + 1;
@@ -501,9 +501,9 @@ namespace jallaza.project.jyq.JyqControls.group
                     nItemY += m_textBox.Location.Y;
                     nItemY += this.Location.Y;
                     //判断当前条目是否在滚动条范围内，如果不在，则就不执行Update，避免卡顿
-                    if (editorline.assureYShow(nItemY))
+                    if (editor.assureYShow(nItemY))
                     {
-                        editorline.resizeComponents();
+                        editor.resizeComponents();
                     }
                 }
 
@@ -511,14 +511,14 @@ namespace jallaza.project.jyq.JyqControls.group
                 int nRow = m_textBox.GetLineFromCharIndex(m_textBox.TextLength);
                 if (altHeightByText())
                 {
-                    editorline.resizeComponents();
+                    editor.resizeComponents();
                 }
                 // 赋值到容器的content
                 if (!m_bFilling && IndexInParent >= 0)
                 {
-                    if (IndexInParent < editorline.data.Count())
+                    if (IndexInParent < editor.data.Count())
                     {
-                        editorline.data[IndexInParent].content = Text;
+                        editor.data[IndexInParent].content = Text;
                     }
                     else
                     {
@@ -530,14 +530,14 @@ namespace jallaza.project.jyq.JyqControls.group
                         if (!string.IsNullOrEmpty(m_textBox.Text))
                         {
                             // 不能跳过行
-                            while (IndexInParent - editorline.data.Count() > 0)
+                            while (IndexInParent - editor.data.Count() > 0)
                             {
-                                editorline.data.Add(new CRetTeamAltContentItemDetail());
+                                editor.data.Add(new CRetTeamAltContentItemDetail());
                             }
 
                             // The new entry carries the current user's avatar, so the row shows
                             // its author before the server returns one.
-                            editorline.data.Add(new CRetTeamAltContentItemDetail()
+                            editor.data.Add(new CRetTeamAltContentItemDetail()
                             {
                                 content = m_textBox.Text,
                                 updateUserAvatar = ModelData.userConf.cRetUserInfo.avatar
@@ -546,16 +546,16 @@ namespace jallaza.project.jyq.JyqControls.group
                         }
                         if (bNeedSave)
                         {
-                            editorline.setEndEmptyLineData();
+                            editor.setEndEmptyLineData();
                         }
                     }
                     // When the row is past the end of the data and still empty, nothing was added,
                     // so this index is out of range.
-                    ModelData.modelGroupData.addAltId(editorline.data[IndexInParent].cId);
+                    ModelData.modelGroupData.addAltId(editor.data[IndexInParent].cId);
                     // 空行有了内容，拉取上一行
                     if (m_bPreEmpty && !string.IsNullOrEmpty(m_textBox.Text))
                     {
-                        addAltIdLineUp(editorline);
+                        addAltIdLineUp(editor);
                     }
                 }
             }
