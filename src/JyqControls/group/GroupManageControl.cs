@@ -140,8 +140,8 @@ namespace jallaza.project.jyq.JyqControls.group {
             this.panel1.Width = this.Width;
             labelLine.Width = this.Width - 10;
             this.groupManageLineControl1.Width = this.Width;
-            foreach (GroupManageLineControl var in m_listLines) {
-                var.Width = this.Width;
+            foreach (GroupManageLineControl line in m_listLines) {
+                line.Width = this.Width;
             }
         }
 
