@@ -48,8 +48,8 @@ namespace jallaza.project.jyq.JyqControls.group
         {
             m_listData = list;
 
-            var m = 6;
-            var curY = m;
+            var margin = 6;
+            var curY = margin;
             for (var i = 0; i < m_listData.Count; i++)
             {
                 if (i >= m_listCtrs.Count())
@@ -69,10 +69,10 @@ namespace jallaza.project.jyq.JyqControls.group
             {
                 m_listCtrs[i].Hide();
             }
-            cLabelAddTeam.Location = new Point(cLabelAddTeam.Location.X, curY + m);
+            cLabelAddTeam.Location = new Point(cLabelAddTeam.Location.X, curY + margin);
             // Create takes Add's row so both buttons stay level.
             cLabelCreateTeam.Location = new Point(cLabelCreateTeam.Location.X, cLabelAddTeam.Location.Y);
-            Height = cLabelAddTeam.Location.Y + cLabelAddTeam.Height + m;
+            Height = cLabelAddTeam.Location.Y + cLabelAddTeam.Height + margin;
         }
 
         /// <summary>
