@@ -31,7 +31,7 @@ namespace jallaza.project.jyq.JyqControls.group
     /// </summary>
     public static CFormMenu<GroupEditorLineLogControl> updateGroupEditorLineLogControl()
     {
-      var _m = getGroupEditorLineLogControl();
+      var _form = getGroupEditorLineLogControl();
       var _teamId = FormFactory.s_GroupControl.m_data.teamId;
       
 
@@ -51,10 +51,10 @@ namespace jallaza.project.jyq.JyqControls.group
       _item.datas = _item.datas.Distinct(new ModelLogSave.ModelLogSaveCIdComparer()).ToList();
 
 
-      _m.ctrChild().setData(_item.datas.ConvertAll(m => m.toDtoGroupLineLog()));
+      _form.ctrChild().setData(_item.datas.ConvertAll(m => m.toDtoGroupLineLog()));
 
-      _m.Invalidate();
-      return _m;
+      _form.Invalidate();
+      return _form;
 
     }
 
