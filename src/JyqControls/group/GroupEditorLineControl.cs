@@ -1369,7 +1369,7 @@ namespace jallaza.project.jyq.JyqControls.group
                 data.status = 1;
                 GroupEditorControl ctr = (GroupEditorControl)Parent;
                 ModelData.modelGroupData.getListAltCur().Add(data.cId);
-                ModelData.modelGroupData.saveToFile(); ;
+                ModelData.modelGroupData.saveToFile();
                 ctr.itemsAltered();
             }
         }
