@@ -52,8 +52,8 @@ namespace jallaza.project.jyq
         #region Win32
 
         private const int WM_HOTKEY = 0x0312;
-        private const int SWP_TOPMOST = -1;
-        private const int SWP_NOTOPMOST = -2;
+        private const int HWND_TOPMOST = -1;
+        private const int HWND_NOTOPMOST = -2;
         private const int SWP_NOSIZE = 0x0001;
         private const int SWP_NOMOVE = 0x0002;
 
@@ -225,8 +225,8 @@ namespace jallaza.project.jyq
         /// </summary>
         public void setTopWin(bool val)
         {
-            int code = val ? SWP_TOPMOST : SWP_NOTOPMOST;
-            SetWindowPos(this.Handle, code, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE);
+            int insertAfter = val ? HWND_TOPMOST : HWND_NOTOPMOST;
+            SetWindowPos(this.Handle, insertAfter, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE);
         }
 
         /// <summary>
