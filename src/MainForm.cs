@@ -1527,7 +1527,7 @@ namespace jallaza.project.jyq
         private const int LevelMenuAdd_mw = 1285;
         private const int updatUserInfoDialog_mw = 1286;
         private const int UpdateSettingReally_mw = 1287;
-        private const int m_ConnectStae = 1288;
+        private const int ConnectState_mw = 1288;
         private const int UpdateOutdate_mw = 1289;
         private const int InvalidateLine_mw = 1290;
         private const int InvalidateAllLine_mw = 1291;
@@ -1724,7 +1724,7 @@ namespace jallaza.project.jyq
                         break;
                     }
 
-                case m_ConnectStae:
+                case ConnectState_mw:
                     {
                         toolsCtr.setConn();
                         break;
