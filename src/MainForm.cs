@@ -569,11 +569,11 @@ namespace jallaza.project.jyq
             {
                 //设置光标
                 {//这里是编辑框上方3个像素
-                    Point ppp = MousePosition;
+                    Point pMouse = MousePosition;
 
                     Rectangle recttop = RectangleToScreen(new Rectangle(Point.Empty, new Size(mainEditor.Size.Width - 5, 3)));
 
-                    if(recttop.Contains(ppp))
+                    if(recttop.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeNS;
                         return;
@@ -690,26 +690,26 @@ namespace jallaza.project.jyq
             {
                 //设置光标
                 {//这里是编辑框下方和右方边缘
-                    Point ppp = MousePosition;
+                    Point pMouse = MousePosition;
 
                     // Hot zones are placed relative to the editor: a 3 px band along its bottom, a
                     // 6 px band centred on its right edge, and a 6×6 square at the bottom-right
                     // corner. The bands stop short of the corner, so the zones do not overlap.
-                    Rectangle rectleft = RectangleToScreen(new Rectangle(pointCenter+new Size(0,mainEditor.Height-3), new Size(mainEditor.Size.Width-5, 3)));
+                    Rectangle rectbottom = RectangleToScreen(new Rectangle(pointCenter+new Size(0,mainEditor.Height-3), new Size(mainEditor.Size.Width-5, 3)));
                     Rectangle rectright = RectangleToScreen(new Rectangle(pointCenter+new Size(mainEditor.Width-3,0), new Size(6, mainEditor.Height-5)));
-                    Rectangle rectbottom = RectangleToScreen(new Rectangle(pointCenter + new Size(mainEditor.Width - 3, mainEditor.Height - 3), new Size(6, 6)));
+                    Rectangle rectcorner = RectangleToScreen(new Rectangle(pointCenter + new Size(mainEditor.Width - 3, mainEditor.Height - 3), new Size(6, 6)));
 
-                    if (rectleft.Contains(ppp))
+                    if (rectbottom.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeNS;
                         return;
                     }
-                    if(rectright.Contains(ppp))
+                    if(rectright.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeWE;
                         return;
                     }
-                    if(rectbottom.Contains(ppp))
+                    if(rectcorner.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeNWSE;
                         return;
@@ -984,16 +984,16 @@ namespace jallaza.project.jyq
             Rectangle rectScreenBound = Screen.GetBounds(this);
             Rectangle rectAndWin = Rectangle.Intersect(rectScreenBound, new Rectangle(Location, Size));
             //有些主控无法重绘，强制重绘
-            Point newWidAndHeightPix = Location;
-            if (newWidAndHeightPix.Y > pCurWinLoc.Y)//向下需要重绘，并且之前的要保留
+            Point pNewWinLoc = Location;
+            if (pNewWinLoc.Y > pCurWinLoc.Y)//向下需要重绘，并且之前的要保留
             {
                 this.Invalidate(new Rectangle(PointToClient(rectAndWin.Location), new Size(this.Width, Location.Y - pCurWinLoc.Y)), true);
             }
-            else if (newWidAndHeightPix.X > pCurWinLoc.X && rectScreenBound.X > pCurWinLoc.X)//向左边重绘，并且之前的要保留
+            else if (pNewWinLoc.X > pCurWinLoc.X && rectScreenBound.X > pCurWinLoc.X)//向左边重绘，并且之前的要保留
             {
                 this.Invalidate(new Rectangle(PointToClient(rectAndWin.Location), new Size(Location.X - pCurWinLoc.X, this.Height)), true);
             }
-            else if (newWidAndHeightPix.X < pCurWinLoc.X && rectScreenBound.X + rectScreenBound.Width < pCurWinLoc.X + this.Width)//向右边重绘，并且之前的要保留
+            else if (pNewWinLoc.X < pCurWinLoc.X && rectScreenBound.X + rectScreenBound.Width < pCurWinLoc.X + this.Width)//向右边重绘，并且之前的要保留
             {
                 this.Invalidate(new Rectangle(PointToClient(rectAndWin.Location + new Size(rectAndWin.Width - (pCurWinLoc.X - Location.X), 0)),
                     new Size(pCurWinLoc.X - Location.X, this.Height)), true);
@@ -1476,10 +1476,10 @@ namespace jallaza.project.jyq
         /// </summary>
         private void ctr_Deactivate(Object sender, EventArgs arg)
         {
-            IntPtr ptest = MainForm.GetForegroundWindow();
+            IntPtr hForeground = MainForm.GetForegroundWindow();
             if (FormFactory.s_nDialogStep >= (ulong)EDialog.EDialog_progress)
             {
-                if (ptest == new IntPtr(0) || ptest == this.Handle)
+                if (hForeground == new IntPtr(0) || hForeground == this.Handle)
                 {
                     m_bInvaidOutScreen = false;
                 }
