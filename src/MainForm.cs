@@ -468,7 +468,7 @@ namespace jallaza.project.jyq
             }
         }
 
-        public double dis(Point p,Point p2)
+        public double distance(Point p,Point p2)
         {
             return Math.Sqrt((double)(Math.Abs(p.X - p2.X)*Math.Abs(p.X - p2.X)+Math.Abs(p.Y - p2.Y)*Math.Abs(p.Y - p2.Y)));
         }
@@ -483,7 +483,7 @@ namespace jallaza.project.jyq
 
             if (e.Button == MouseButtons.Left && topMouseDownInMoveRect)
             {
-                if (dis(MousePosition, mouseDownPos) > 3)
+                if (distance(MousePosition, mouseDownPos) > 3)
                 {
                     m_bMoving = true;
                     this.Cursor = Cursors.SizeAll;
