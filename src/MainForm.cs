@@ -470,7 +470,7 @@ namespace jallaza.project.jyq
 
         public double distance(Point p,Point p2)
         {
-            return Math.Sqrt((double)(Math.Abs(p.X - p2.X)*Math.Abs(p.X - p2.X)+Math.Abs(p.Y - p2.Y)*Math.Abs(p.Y - p2.Y)));
+            return Math.Sqrt(Math.Abs(p.X - p2.X)*Math.Abs(p.X - p2.X)+Math.Abs(p.Y - p2.Y)*Math.Abs(p.Y - p2.Y));
         }
 
         /// <summary>
@@ -1243,8 +1243,7 @@ namespace jallaza.project.jyq
                         (item.Bounds.X + item.Bounds.Width) : MaxPoint.X;
                 }
             }
-            Rectangle rectScreen = Rectangle.FromLTRB(MinPoint.X, MinPoint.Y, MaxPoint.X, MaxPoint.Y);
-            return rectScreen;
+            return Rectangle.FromLTRB(MinPoint.X, MinPoint.Y, MaxPoint.X, MaxPoint.Y);
         }
 
         public void panelCenter_MouseEnter(object sender, EventArgs e)
