@@ -27,7 +27,7 @@ namespace jallaza.project.jyq
         /// <summary>
         /// 所有分类名称的总字数上限
         /// </summary>
-        const int sc_nCharMax = 25;
+        public const int sc_nCharMax = 25;
         static bool s_bTagChanged = false;
 
         TagEditor m_tagEditor;

@@ -502,13 +502,13 @@ namespace jallaza.project.jyq
                 nTotalCharCount += m.tag.text.Count();
             }
             // The limit is 25 characters in total across all personal category names.
-            if (nTotalCharCount >= 25)
+            if (nTotalCharCount >= TagControl.sc_nCharMax)
             {
                 FormFactory.showMsg(FormFactory.getMainForm(), "标签字数不能超过25个！", null, 0, false);
                 return;
             }
             //动态创建组件
-            int nCharLeft = 25;
+            int nCharLeft = TagControl.sc_nCharMax;
             // With no tags yet, the full 25-character allowance is offered.
             if (listTags.Count > 0)
             {
