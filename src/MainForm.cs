@@ -1519,35 +1519,35 @@ namespace jallaza.project.jyq
         /// messages; for example 1281 is WM_USER + 257. Senders must use the same numbers. WParam
         /// and LParam arrive in processMsg as indexClass and indexItem.
         /// </summary>
-        private const int Download_mw = 1281;
-        private const int Upload_mw = 1282;
-        private const int UpDownload_mw = 1283;
-        private const int UpdateItem_mw = 1284;
-        private const int LevelMenuAdd_mw = 1285;
-        private const int updatUserInfoDialog_mw = 1286;
-        private const int UpdateSettingReally_mw = 1287;
-        private const int ConnectState_mw = 1288;
-        private const int UpdateOutdate_mw = 1289;
-        private const int InvalidateLine_mw = 1290;
-        private const int InvalidateAllLine_mw = 1291;
-        private const int ItemsAltered_mw = 1292;
-        private const int ReminderAltered_mw = 1293;
-        private const int HyperlinkDistinguish_mw = 1295;
-        private const int Logout_mw = 1299;
-        private const int UpdateReminders_mw = 1300;
-        private const int AlterBackColor_mw = 1310;
-        private const int WindowTop_mw = 1311;
-        private const int AutoStart_mw = 1312;
-        private const int WifiAlarm_mw = 1313;
-        private const int WifiListUpdate_mw = 1314;
-        private const int DesktopKeep_mw = 1315;
-        private const int ItemsAlteredOther_mw = 1316;
-        private const int AutoLanding_mw = 1317;
-        private const int GroupInvalidateAllLine_mw = 1340;
-        private const int GroupUpdateTitle_mw = 1341;
-        private const int GroupUpdateOnline_mw = 1342;
-        private const int GroupHide_mw = 1343;
-        private const int GroupLogUpdate_mw = 1344;
+        public const int Download_mw = 1281;
+        public const int Upload_mw = 1282;
+        public const int UpDownload_mw = 1283;
+        public const int UpdateItem_mw = 1284;
+        public const int LevelMenuAdd_mw = 1285;
+        public const int updatUserInfoDialog_mw = 1286;
+        public const int UpdateSettingReally_mw = 1287;
+        public const int ConnectState_mw = 1288;
+        public const int UpdateOutdate_mw = 1289;
+        public const int InvalidateLine_mw = 1290;
+        public const int InvalidateAllLine_mw = 1291;
+        public const int ItemsAltered_mw = 1292;
+        public const int ReminderAltered_mw = 1293;
+        public const int HyperlinkDistinguish_mw = 1295;
+        public const int Logout_mw = 1299;
+        public const int UpdateReminders_mw = 1300;
+        public const int AlterBackColor_mw = 1310;
+        public const int WindowTop_mw = 1311;
+        public const int AutoStart_mw = 1312;
+        public const int WifiAlarm_mw = 1313;
+        public const int WifiListUpdate_mw = 1314;
+        public const int DesktopKeep_mw = 1315;
+        public const int ItemsAlteredOther_mw = 1316;
+        public const int AutoLanding_mw = 1317;
+        public const int GroupInvalidateAllLine_mw = 1340;
+        public const int GroupUpdateTitle_mw = 1341;
+        public const int GroupUpdateOnline_mw = 1342;
+        public const int GroupHide_mw = 1343;
+        public const int GroupLogUpdate_mw = 1344;
 
         /// <summary>
         /// Custom messages from other threads arrive here, not in WndProc. WParam and LParam are

@@ -623,7 +623,7 @@ namespace jallaza.project.jyq
                     if (nAutoSel != -1)
                     {
                         //向主线程发送消息，重新选中新的节点
-                        CWin32Msg.sendMsgToMainTread(1284, 0, 0);
+                        CWin32Msg.sendMsgToMainTread(MainForm.UpdateItem_mw, 0, 0);
                     }
                     // The deleted id is queued so the save can drop the category as well as its
                     // lines.
