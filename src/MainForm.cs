@@ -52,8 +52,8 @@ namespace jallaza.project.jyq
         #region Win32
 
         private const int WM_HOTKEY = 0x0312;
-        private const int SWP_TOPMOST = -1;
-        private const int SWP_NOTOPMOST = -2;
+        private const int HWND_TOPMOST = -1;
+        private const int HWND_NOTOPMOST = -2;
         private const int SWP_NOSIZE = 0x0001;
         private const int SWP_NOMOVE = 0x0002;
 
@@ -225,8 +225,8 @@ namespace jallaza.project.jyq
         /// </summary>
         public void setTopWin(bool val)
         {
-            int code = val ? SWP_TOPMOST : SWP_NOTOPMOST;
-            SetWindowPos(this.Handle, code, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE);
+            int insertAfter = val ? HWND_TOPMOST : HWND_NOTOPMOST;
+            SetWindowPos(this.Handle, insertAfter, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE);
         }
 
         /// <summary>
@@ -468,9 +468,9 @@ namespace jallaza.project.jyq
             }
         }
 
-        public double dis(Point p,Point p2)
+        public double distance(Point p,Point p2)
         {
-            return Math.Sqrt((double)(Math.Abs(p.X - p2.X)*Math.Abs(p.X - p2.X)+Math.Abs(p.Y - p2.Y)*Math.Abs(p.Y - p2.Y)));
+            return Math.Sqrt(Math.Abs(p.X - p2.X)*Math.Abs(p.X - p2.X)+Math.Abs(p.Y - p2.Y)*Math.Abs(p.Y - p2.Y));
         }
 
         /// <summary>
@@ -483,7 +483,7 @@ namespace jallaza.project.jyq
 
             if (e.Button == MouseButtons.Left && topMouseDownInMoveRect)
             {
-                if (dis(MousePosition, mouseDownPos) > 3)
+                if (distance(MousePosition, mouseDownPos) > 3)
                 {
                     m_bMoving = true;
                     this.Cursor = Cursors.SizeAll;
@@ -569,11 +569,11 @@ namespace jallaza.project.jyq
             {
                 //设置光标
                 {//这里是编辑框上方3个像素
-                    Point ppp = MousePosition;
+                    Point pMouse = MousePosition;
 
                     Rectangle recttop = RectangleToScreen(new Rectangle(Point.Empty, new Size(mainEditor.Size.Width - 5, 3)));
 
-                    if(recttop.Contains(ppp))
+                    if(recttop.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeNS;
                         return;
@@ -690,26 +690,26 @@ namespace jallaza.project.jyq
             {
                 //设置光标
                 {//这里是编辑框下方和右方边缘
-                    Point ppp = MousePosition;
+                    Point pMouse = MousePosition;
 
                     // Hot zones are placed relative to the editor: a 3 px band along its bottom, a
                     // 6 px band centred on its right edge, and a 6×6 square at the bottom-right
                     // corner. The bands stop short of the corner, so the zones do not overlap.
-                    Rectangle rectleft = RectangleToScreen(new Rectangle(pointCenter+new Size(0,mainEditor.Height-3), new Size(mainEditor.Size.Width-5, 3)));
+                    Rectangle rectbottom = RectangleToScreen(new Rectangle(pointCenter+new Size(0,mainEditor.Height-3), new Size(mainEditor.Size.Width-5, 3)));
                     Rectangle rectright = RectangleToScreen(new Rectangle(pointCenter+new Size(mainEditor.Width-3,0), new Size(6, mainEditor.Height-5)));
-                    Rectangle rectbottom = RectangleToScreen(new Rectangle(pointCenter + new Size(mainEditor.Width - 3, mainEditor.Height - 3), new Size(6, 6)));
+                    Rectangle rectcorner = RectangleToScreen(new Rectangle(pointCenter + new Size(mainEditor.Width - 3, mainEditor.Height - 3), new Size(6, 6)));
 
-                    if (rectleft.Contains(ppp))
+                    if (rectbottom.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeNS;
                         return;
                     }
-                    if(rectright.Contains(ppp))
+                    if(rectright.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeWE;
                         return;
                     }
-                    if(rectbottom.Contains(ppp))
+                    if(rectcorner.Contains(pMouse))
                     {
                         Cursor = Cursors.SizeNWSE;
                         return;
@@ -984,16 +984,16 @@ namespace jallaza.project.jyq
             Rectangle rectScreenBound = Screen.GetBounds(this);
             Rectangle rectAndWin = Rectangle.Intersect(rectScreenBound, new Rectangle(Location, Size));
             //有些主控无法重绘，强制重绘
-            Point newWidAndHeightPix = Location;
-            if (newWidAndHeightPix.Y > pCurWinLoc.Y)//向下需要重绘，并且之前的要保留
+            Point pNewWinLoc = Location;
+            if (pNewWinLoc.Y > pCurWinLoc.Y)//向下需要重绘，并且之前的要保留
             {
                 this.Invalidate(new Rectangle(PointToClient(rectAndWin.Location), new Size(this.Width, Location.Y - pCurWinLoc.Y)), true);
             }
-            else if (newWidAndHeightPix.X > pCurWinLoc.X && rectScreenBound.X > pCurWinLoc.X)//向左边重绘，并且之前的要保留
+            else if (pNewWinLoc.X > pCurWinLoc.X && rectScreenBound.X > pCurWinLoc.X)//向左边重绘，并且之前的要保留
             {
                 this.Invalidate(new Rectangle(PointToClient(rectAndWin.Location), new Size(Location.X - pCurWinLoc.X, this.Height)), true);
             }
-            else if (newWidAndHeightPix.X < pCurWinLoc.X && rectScreenBound.X + rectScreenBound.Width < pCurWinLoc.X + this.Width)//向右边重绘，并且之前的要保留
+            else if (pNewWinLoc.X < pCurWinLoc.X && rectScreenBound.X + rectScreenBound.Width < pCurWinLoc.X + this.Width)//向右边重绘，并且之前的要保留
             {
                 this.Invalidate(new Rectangle(PointToClient(rectAndWin.Location + new Size(rectAndWin.Width - (pCurWinLoc.X - Location.X), 0)),
                     new Size(pCurWinLoc.X - Location.X, this.Height)), true);
@@ -1243,8 +1243,7 @@ namespace jallaza.project.jyq
                         (item.Bounds.X + item.Bounds.Width) : MaxPoint.X;
                 }
             }
-            Rectangle rectScreen = Rectangle.FromLTRB(MinPoint.X, MinPoint.Y, MaxPoint.X, MaxPoint.Y);
-            return rectScreen;
+            return Rectangle.FromLTRB(MinPoint.X, MinPoint.Y, MaxPoint.X, MaxPoint.Y);
         }
 
         public void panelCenter_MouseEnter(object sender, EventArgs e)
@@ -1476,10 +1475,10 @@ namespace jallaza.project.jyq
         /// </summary>
         private void ctr_Deactivate(Object sender, EventArgs arg)
         {
-            IntPtr ptest = MainForm.GetForegroundWindow();
+            IntPtr hForeground = MainForm.GetForegroundWindow();
             if (FormFactory.s_nDialogStep >= (ulong)EDialog.EDialog_progress)
             {
-                if (ptest == new IntPtr(0) || ptest == this.Handle)
+                if (hForeground == new IntPtr(0) || hForeground == this.Handle)
                 {
                     m_bInvaidOutScreen = false;
                 }
@@ -1520,35 +1519,35 @@ namespace jallaza.project.jyq
         /// messages; for example 1281 is WM_USER + 257. Senders must use the same numbers. WParam
         /// and LParam arrive in processMsg as indexClass and indexItem.
         /// </summary>
-        private const int Download_mw = 1281;
-        private const int Upload_mw = 1282;
-        private const int UpDownload_mw = 1283;
-        private const int UpdateItem_mw = 1284;
-        private const int LevelMenuAdd_mw = 1285;
-        private const int updatUserInfoDialog_mw = 1286;
-        private const int UpdateSettingReally_mw = 1287;
-        private const int m_ConnectStae = 1288;
-        private const int UpdateOutdate_mw = 1289;
-        private const int InvalidateLine_mw = 1290;
-        private const int InvalidateAllLine_mw = 1291;
-        private const int ItemsAltered_mw = 1292;
-        private const int ReminderAltered_mw = 1293;
-        private const int HyperlinkDistinguish_mw = 1295;
-        private const int Logout_mw = 1299;
-        private const int UpdateReminders_mw = 1300;
-        private const int AlterBackColor_mw = 1310;
-        private const int WindowTop_mw = 1311;
-        private const int AutoStart_mw = 1312;
-        private const int WifiAlarm_mw = 1313;
-        private const int WifiListUpdate_mw = 1314;
-        private const int DesktopKeep_mw = 1315;
-        private const int ItemsAlteredOther_mw = 1316;
-        private const int AutoLanding_mw = 1317;
-        private const int GroupInvalidateAllLine_mw = 1340;
-        private const int GroupUpdateTitle_mw = 1341;
-        private const int GroupUpdateOnline_mw = 1342;
-        private const int GroupHide_mw = 1343;
-        private const int GroupLogUpdate_mw = 1344;
+        public const int Download_mw = 1281;
+        public const int Upload_mw = 1282;
+        public const int UpDownload_mw = 1283;
+        public const int UpdateItem_mw = 1284;
+        public const int LevelMenuAdd_mw = 1285;
+        public const int updatUserInfoDialog_mw = 1286;
+        public const int UpdateSettingReally_mw = 1287;
+        public const int ConnectState_mw = 1288;
+        public const int UpdateOutdate_mw = 1289;
+        public const int InvalidateLine_mw = 1290;
+        public const int InvalidateAllLine_mw = 1291;
+        public const int ItemsAltered_mw = 1292;
+        public const int ReminderAltered_mw = 1293;
+        public const int HyperlinkDistinguish_mw = 1295;
+        public const int Logout_mw = 1299;
+        public const int UpdateReminders_mw = 1300;
+        public const int AlterBackColor_mw = 1310;
+        public const int WindowTop_mw = 1311;
+        public const int AutoStart_mw = 1312;
+        public const int WifiAlarm_mw = 1313;
+        public const int WifiListUpdate_mw = 1314;
+        public const int DesktopKeep_mw = 1315;
+        public const int ItemsAlteredOther_mw = 1316;
+        public const int AutoLanding_mw = 1317;
+        public const int GroupInvalidateAllLine_mw = 1340;
+        public const int GroupUpdateTitle_mw = 1341;
+        public const int GroupUpdateOnline_mw = 1342;
+        public const int GroupHide_mw = 1343;
+        public const int GroupLogUpdate_mw = 1344;
 
         /// <summary>
         /// Custom messages from other threads arrive here, not in WndProc. WParam and LParam are
@@ -1724,7 +1723,7 @@ namespace jallaza.project.jyq
                         break;
                     }
 
-                case m_ConnectStae:
+                case ConnectState_mw:
                     {
                         toolsCtr.setConn();
                         break;
