@@ -1516,7 +1516,7 @@ namespace jallaza.project.jyq
 
         /// <summary>
         /// Private message numbers, all above WM_USER (1024), so they cannot collide with system
-        /// messages; for example 1281 is WM_USER + 257. Senders must use the same numbers. WParam
+        /// messages; for example 1281 is WM_USER + 257. Senders post them by these names. WParam
         /// and LParam arrive in processMsg as indexClass and indexItem.
         /// </summary>
         public const int Download_mw = 1281;

@@ -335,7 +335,7 @@ namespace jallaza.project.jyq.Tests
             ModelData.modelGroupData.listData[0].detail.shortName = "研发";
 
             // The tag list again after a change to the teams, as the main window takes it.
-            form.processMsg(1285, 0, 0);
+            form.processMsg(MainForm.LevelMenuAdd_mw, 0, 0);
 
             Assert.Null(form.tagsControl.listTags[0].ContextMenuStrip);
             Assert.NotNull(form.tagsControl.listTags[1].ContextMenuStrip);

@@ -188,14 +188,14 @@ namespace jallaza.project.jyq.Bussiness
                     {
                         case NativeWifi.Wlan.WlanNotificationCodeAcm.ConnectionComplete:
                             wifiConn.profileName = connNotifyData.profileName;
-                            CWin32Msg.sendMsgToMainTread(1313, 1, 0);
+                            CWin32Msg.sendMsgToMainTread(MainForm.WifiAlarm_mw, 1, 0);
                             break;
                         case NativeWifi.Wlan.WlanNotificationCodeAcm.Disconnected:
                             // The profile is saved before it is cleared, so
                             // processWifiAlarm(false) can still match the network that was left.
                             wifiConnPre.profileName = wifiConn.profileName;
                             wifiConn.profileName = string.Empty;
-                            CWin32Msg.sendMsgToMainTread(1313, 0, 0);
+                            CWin32Msg.sendMsgToMainTread(MainForm.WifiAlarm_mw, 0, 0);
                             break;
                     }
                 }

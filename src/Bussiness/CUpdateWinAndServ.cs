@@ -26,7 +26,7 @@ namespace jallaza.project.jyq.Bussiness
                     // is the one shown.
                     if (lsData[iIdx].tag.select)
                     {
-                        CWin32Msg.sendMsgToMainTread(1291, 0, 0);
+                        CWin32Msg.sendMsgToMainTread(MainForm.InvalidateAllLine_mw, 0, 0);
                     }
                     CUpdateWinNoMain.removeByIds(new List<string>() { itemId });
                     if (FormFactory.s_FormLogDateLine != null && FormFactory.s_FormLogDateLine.m_CFormByTime != null)
@@ -59,7 +59,7 @@ namespace jallaza.project.jyq.Bussiness
                     dataLine.remindSetting.actionType = 3;
                     if (lsData[iIdx].tag.select)
                     {
-                        CWin32Msg.sendMsgToMainTread(1291, 0, 0);
+                        CWin32Msg.sendMsgToMainTread(MainForm.InvalidateAllLine_mw, 0, 0);
                     }
                     ModelData.modelMain.listAlterIds.Add(dataLine.id);
                     // Nothing is saved here; the editor's reminderAltered receives the change.

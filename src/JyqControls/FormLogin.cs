@@ -12,8 +12,6 @@ namespace jallaza.project.jyq.JyqControls
     /// </summary>
     public class FormLogin : CWinBase
     {
-        private const int AutoLanding_mw = 1317;
-
         private Label labelTitle;
         private CInput cInputName;
         private CInput cInputPwd;
@@ -84,7 +82,7 @@ namespace jallaza.project.jyq.JyqControls
                 labelState.Text = "正在自动登录...";
                 setEnable(false);
                 // Signed in from the main thread's message, once the window is up.
-                CWin32Msg.sendMsgToMainTread(AutoLanding_mw, 0, 0);
+                CWin32Msg.sendMsgToMainTread(MainForm.AutoLanding_mw, 0, 0);
             }
         }
 

@@ -14,8 +14,6 @@ namespace jallaza.project.jyq.JyqControls
     /// </summary>
     public class FormSetting : CWinBase
     {
-        private const int AutoStart_mw = 1312;
-
         /// <summary>
         /// Labels of the repeat intervals of important reminders, keyed by minutes.
         /// </summary>
@@ -209,7 +207,7 @@ namespace jallaza.project.jyq.JyqControls
             ModelData.setting.autoStart = checkAutoStart.Checked;
             saveSetting();
             // The main window changes the start-up entry and takes the value back if it fails.
-            CWin32Msg.sendMsgToMainTread(AutoStart_mw, 0, 0);
+            CWin32Msg.sendMsgToMainTread(MainForm.AutoStart_mw, 0, 0);
         }
 
         private void checkHyperlink_CheckedChanged(object sender, EventArgs e)

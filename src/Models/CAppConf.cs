@@ -235,7 +235,7 @@ namespace jallaza.project.jyq.Models
                 // thread so the sync time is refreshed.
                 if (!bConnOld && bConnOld != bConn) {
                     //设置后动态更新同步时间
-                    CWin32Msg.sendMsgToMainTread(1283, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.UpDownload_mw, 0, 0);
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace jallaza.project.jyq.Models {
                         var modelLogSave = ModelData.modelLogSave;
                         if(modelLogSave != null && ModelData.appConf.isConnServ() && modelLogSave.combinServ(modelLogSave.teamIdS)) {
                             modelLogSave.setDataToFile(modelLogSave.teamIdS);
-                            CWin32Msg.sendMsgToMainTread(1344, 0, 0);
+                            CWin32Msg.sendMsgToMainTread(MainForm.GroupLogUpdate_mw, 0, 0);
                         }
                     } catch {
                     }

@@ -64,11 +64,11 @@ namespace jallaza.project.jyq.Models
                 setSettingToFile(setting, false);
                 if (FormFactory.IsInitedMainForm())
                 {
-                    CWin32Msg.sendMsgToMainTread(1310, 0, 0);
-                    CWin32Msg.sendMsgToMainTread(1311, 0, 0);
-                    CWin32Msg.sendMsgToMainTread(1315, 0, 0);
-                    CWin32Msg.sendMsgToMainTread(1295, 0, 0);
-                    CWin32Msg.sendMsgToMainTread(1287, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.AlterBackColor_mw, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.WindowTop_mw, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.DesktopKeep_mw, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.HyperlinkDistinguish_mw, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.UpdateSettingReally_mw, 0, 0);
                 }
             }
         }

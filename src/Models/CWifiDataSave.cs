@@ -94,7 +94,7 @@ namespace jallaza.project.jyq.Models
             if (bSaveAndUpdateMainEditor)
             {
                 // 1284 is the message the main thread gets to refresh the editor.
-                CWin32Msg.sendMsgToMainTread(1284, 0, 0);
+                CWin32Msg.sendMsgToMainTread(MainForm.UpdateItem_mw, 0, 0);
                 ModelData.modelMain.saveDataToFile();
             }
 
@@ -138,7 +138,7 @@ namespace jallaza.project.jyq.Models
             }
             if (bSaveAndUpdateMainEditor)
             {
-                CWin32Msg.sendMsgToMainTread(1284, 0, 0);
+                CWin32Msg.sendMsgToMainTread(MainForm.UpdateItem_mw, 0, 0);
                 ModelData.modelMain.saveDataToFile();
             }
         }

@@ -194,7 +194,7 @@ namespace jallaza.project.jyq.Models
                             modelMain.updateSync(false);
                             // The reminders this sync queued reach the alarms once the window is
                             // rebuilt, as a later sync's do.
-                            CWin32Msg.sendMsgToMainTread(1300, 0, 0);
+                            CWin32Msg.sendMsgToMainTread(MainForm.UpdateReminders_mw, 0, 0);
                         }
                     }
                     else {

@@ -289,20 +289,20 @@ namespace jallaza.project.jyq.Models
                 bool bContent = cRetMain.syncContentResult != null && cRetMain.syncContentResult.datas != null && cRetMain.syncContentResult.datas.Count > 0;
                 if (bClass || bContent)
                 {
-                    CWin32Msg.sendMsgToMainTread(1281, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.Download_mw, 0, 0);
                     if (bClass)
                     {
-                        CWin32Msg.sendMsgToMainTread(1285, 0, 0);
+                        CWin32Msg.sendMsgToMainTread(MainForm.LevelMenuAdd_mw, 0, 0);
                     }
-                    CWin32Msg.sendMsgToMainTread(1300, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.UpdateReminders_mw, 0, 0);
                 }
                 if (cRetMain.syncUserInfoResult != null && cRetMain.syncUserInfoResult.isChange)
                 {
-                    CWin32Msg.sendMsgToMainTread(1286, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.updatUserInfoDialog_mw, 0, 0);
                 }
                 if (cRetMain.syncUserWifiResult != null && cRetMain.syncUserWifiResult.datas != null && cRetMain.syncUserWifiResult.datas.Count > 0)
                 {
-                    CWin32Msg.sendMsgToMainTread(1314, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.WifiListUpdate_mw, 0, 0);
                 }
             }
         }

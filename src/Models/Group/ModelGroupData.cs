@@ -66,7 +66,7 @@ namespace jallaza.project.jyq.Models.Group
                     item.detail.userOnLineCount = teamVer.userOnLineCount;
                     if (item.detail.teamId == curTeamId)
                     {
-                        CWin32Msg.sendMsgToMainTread(1342, 0, 0);
+                        CWin32Msg.sendMsgToMainTread(MainForm.GroupUpdateOnline_mw, 0, 0);
                     }
                 }
                 if (item.detail.version == teamVer.teamVersion)
@@ -142,18 +142,18 @@ namespace jallaza.project.jyq.Models.Group
                 item.detail.userOnLineCount = teamVer.userOnLineCount;
                 if (item.detail.teamId == curTeamId)
                 {
-                    CWin32Msg.sendMsgToMainTread(1340, 0, 0);
-                    CWin32Msg.sendMsgToMainTread(1341, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.GroupInvalidateAllLine_mw, 0, 0);
+                    CWin32Msg.sendMsgToMainTread(MainForm.GroupUpdateTitle_mw, 0, 0);
                 }
             }
             m_index = listData.FindIndex(m => m.detail.teamId == curTeamId);
             if (curTeamId != -1 && m_index == -1)
             {
-                CWin32Msg.sendMsgToMainTread(1343, 0, 0);
+                CWin32Msg.sendMsgToMainTread(MainForm.GroupHide_mw, 0, 0);
             }
             if (bTags)
             {
-                CWin32Msg.sendMsgToMainTread(1285, 0, 0);
+                CWin32Msg.sendMsgToMainTread(MainForm.LevelMenuAdd_mw, 0, 0);
             }
             if (bSave)
             {

@@ -144,7 +144,7 @@ namespace jallaza.project.jyq.Models.Group {
                     // Only the team currently shown (m_index) notifies the main thread.
                     if(nIndex == ModelData.modelGroupData.m_index) {
                         if(bSucc) {
-                            CWin32Msg.sendMsgToMainTread(1340, 0, 0);
+                            CWin32Msg.sendMsgToMainTread(MainForm.GroupInvalidateAllLine_mw, 0, 0);
                         }
                     }
                 }
