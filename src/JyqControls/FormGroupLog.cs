@@ -281,7 +281,7 @@ namespace jallaza.project.jyq.JyqControls {
       if (!bStart) {
         LineTag loopTag;
 
-        while ((true)) {
+        while (true) {
           loopTag = new LineTag();
           if (flowLayoutPanel1.Controls.Count > 0) {
             var last = flowLayoutPanel1.Controls[flowLayoutPanel1.Controls.Count - 1];
@@ -313,7 +313,7 @@ namespace jallaza.project.jyq.JyqControls {
         }
       } else {
         LineTag loopTagFront;
-        while ((true)) {
+        while (true) {
           loopTagFront = new LineTag();
           if (flowLayoutPanel1.Controls.Count > 0) {
             var first = flowLayoutPanel1.Controls[0];

@@ -41,7 +41,7 @@ namespace jallaza.project.jyq.JyqControls
 		private void cLabelSure_Click(object sender, EventArgs e)
 		{
 			string strUserKey = ModelData.appConf.userKey;
-			string strUserId = ModelData.appConf.userId;;
+			string strUserId = ModelData.appConf.userId;
 			
 			// Local data is loaded with userId and userKey blank. They are restored before the
 			// upload calls, which must stay after the restore.

@@ -23,7 +23,7 @@ namespace jallaza.project.jyq.JyqControls
 			base.OnPaint(e);
 			Color c = Color.FromArgb(161, 161, 161);
 			Graphics g = e.Graphics;
-			Pen pen = new Pen(c, 2); ;
+			Pen pen = new Pen(c, 2);
 			g.DrawLine(pen, new Point(20, 0), new Point(20, Height));
 		}
 	}
