@@ -1,4 +1,5 @@
 using jallaza.project.jyq.Bussiness;
+using jallaza.project.jyq.JyqControls;
 using jallaza.project.jyq.Models;
 using jallaza.project.jyq.Models.Group;
 using System;
@@ -15,7 +16,7 @@ namespace jallaza.project.jyq.Controllers
         /// </summary>
         public void contentChaned(List<MainEditorControl.CItemAlter> data)
         {
-            IEnumerable<string> delIds = data.Where(m => m.type == 100).Select(m => m.id);
+            IEnumerable<string> delIds = data.Where(m => m.type == (int)OPTYPE.DELETE).Select(m => m.id);
             if (delIds != null && delIds.Count() > 0)
             {
                 CUpdateWinNoMain.removeByIds(delIds.ToList());
