@@ -154,7 +154,7 @@ namespace NotesServer
         }
 
         /// <summary>
-        /// The client's dd {teamId, version, notes} in, CRetUpload out. actionType 1 makes a note and
+        /// The client's body {teamId, version, notes} in, CRetUpload out. actionType 1 makes a note and
         /// gives a server id for its temporary one (clientId), 2 changes, 3 deletes; a status going to
         /// 1 completes the note. isChange tells whether the note was changed by this save. The whole
         /// save is one new team version.
