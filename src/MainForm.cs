@@ -849,7 +849,7 @@ namespace jallaza.project.jyq
         /// <summary>
         /// 触边动画
         /// </summary>
-        int s_animationStep = 20;
+        int m_animationStep = 20;
         int animationType = -1;
         /// <summary>
         /// Slides the top bar and tag bar. Type -1 moves them to 0, which shows them. Type 1 moves
@@ -868,7 +868,7 @@ namespace jallaza.project.jyq
                 // The step is pointCenter.Y * 100 / 20; for example 35 * 100 / 20 = 175. That is
                 // larger than the whole travel, so after clamping to 0..pointCenter.Y each slide
                 // finishes in one 15 ms tick.
-                anmtOffset = pointCenter.Y * 100 / s_animationStep;
+                anmtOffset = pointCenter.Y * 100 / m_animationStep;
                 int newtop = pCurTop.Y + anmtOffset * animationType;
                 newtop = newtop > pointCenter.Y ? pointCenter.Y : newtop;
                 newtop = newtop < 0 ? 0 : newtop;
@@ -876,7 +876,7 @@ namespace jallaza.project.jyq
             }
             if (animationType == -1 && pCurLeft.X > 0 || animationType == 1 && (pCurLeft.X < pointCenter.X && !m_bMoving))
             {
-                anmtOffset = pointCenter.X * 100 / s_animationStep;
+                anmtOffset = pointCenter.X * 100 / m_animationStep;
                 int newleft = pCurLeft.X + anmtOffset * animationType;
                 newleft = newleft > pointCenter.X ? pointCenter.X : newleft;
                 newleft = newleft < 0 ? 0 : newleft;
