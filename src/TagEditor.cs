@@ -32,7 +32,7 @@ namespace jallaza.project.jyq
             {
                 e.Handled = true;
                 CTips ctips = new CTips("标签只能输入汉字");
-                ctips.Location = this.Parent.Location + new Size(0, jallaza.project.jyq.TagsControl.m_TagsStartY);
+                ctips.Location = this.Parent.Location + new Size(0, TagsControl.m_TagsStartY);
                 ctlCommFun.showTips(FormFactory.getMainForm(), ctips, 0);
             }
 
