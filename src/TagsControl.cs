@@ -392,9 +392,9 @@ namespace jallaza.project.jyq
         /// </summary>
         protected override void OnControlAdded(ControlEventArgs e)
         {
-            Control ctr1 = e.Control;
-            ctr1.MouseLeave += new EventHandler(Tags_MouseLeave);
-            ctr1.MouseDown += new MouseEventHandler(Ctr_MouseDown);
+            Control ctr = e.Control;
+            ctr.MouseLeave += new EventHandler(Tags_MouseLeave);
+            ctr.MouseDown += new MouseEventHandler(Ctr_MouseDown);
             base.OnControlAdded(e);
         }
         public void Tags_MouseLeave(object sender, EventArgs e)
@@ -438,9 +438,9 @@ namespace jallaza.project.jyq
             }
 
             //刷新内部文字数据
-            ModelTagAndData data2 = ModelData.modelMain.data[iOri];
+            ModelTagAndData tagAndData = ModelData.modelMain.data[iOri];
             ModelData.modelMain.data[iOri] = ModelData.modelMain.data[iTar];
-            ModelData.modelMain.data[iTar] = data2;
+            ModelData.modelMain.data[iTar] = tagAndData;
         }
 
         public void moveToIndex(TagControl ori, int indexTar = -1)
@@ -469,9 +469,9 @@ namespace jallaza.project.jyq
             int nTeamCount = getGroupTagCount();
             // This uses the same team offset as setSel. The move is only valid when both the
             // source and the target are personal slots.
-            ModelTagAndData data2 = ModelData.modelMain.data[iOri - nTeamCount];
+            ModelTagAndData tagAndData = ModelData.modelMain.data[iOri - nTeamCount];
             ModelData.modelMain.data.RemoveAt(iOri - nTeamCount);
-            ModelData.modelMain.data.Insert(nIndexTar - nTeamCount,data2);
+            ModelData.modelMain.data.Insert(nIndexTar - nTeamCount,tagAndData);
         }
 
         public int getGroupTagCount()
