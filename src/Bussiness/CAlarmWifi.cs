@@ -85,14 +85,14 @@ namespace jallaza.project.jyq.Bussiness
             foreach (var item in ModelData.modelMain.data)
             {
                 var dat = item.data.listLines.Where(m => m.remindSetting != null && !string.IsNullOrEmpty(m.remindSetting.connectWifiIds) && m.remindSetting.actionType != 3).ToList();
-                foreach (var item2 in dat)
+                foreach (var dataLine in dat)
                 {
-                    var strs = item2.remindSetting.connectWifiIds.Split(',');
+                    var strs = dataLine.remindSetting.connectWifiIds.Split(',');
                     // Only the first id is checked for emptiness. An empty string splits to a
                     // single empty entry.
                     if(!string.IsNullOrEmpty(strs[0].Trim()))
                     {
-                        listdata.Add(new CRemindWifi(item2, item.tag.id, item.tag.text, strs.ToList()));
+                        listdata.Add(new CRemindWifi(dataLine, item.tag.id, item.tag.text, strs.ToList()));
                     }
                 }
             }
@@ -216,20 +216,20 @@ namespace jallaza.project.jyq.Bussiness
                 var listEvents = new List<CRemindEvent>();
                 var cWifi = ModelData.wifiData.data.Where(m => m.name == wifi.profileName).FirstOrDefault();
                 int connectWifiType = bConn?0:1;
-                var dat2 = listdata.Where(m => m.remindSetting.connectWifiType == connectWifiType && ((cWifi != null && m.listWifiIds.Contains(cWifi.wifiId)) 
+                var listMatched = listdata.Where(m => m.remindSetting.connectWifiType == connectWifiType && ((cWifi != null && m.listWifiIds.Contains(cWifi.wifiId)) 
                     || m.listWifiIds.Contains("0"))).ToList();
-                foreach (var item in dat2)
+                foreach (var item in listMatched)
                 {
                     bool bSend = false;
                     var tagAndData = ModelData.modelMain.data.Where(m => m.tag.id == item.idClass).FirstOrDefault();
                     if (tagAndData != null)
                     {
-                        var item2 = tagAndData.data.listLines.Where(m => m.id == item.id).FirstOrDefault();
-                        if (item2 != null && item2.remindSetting.remindWifiStatus == 0)
+                        var dataLine = tagAndData.data.listLines.Where(m => m.id == item.id).FirstOrDefault();
+                        if (dataLine != null && dataLine.remindSetting.remindWifiStatus == 0)
                         {
                             // A missing or unparsable last-fire time always allows sending.
                             // Otherwise the quiet period is wifiSilenceRemindInterval, in hours.
-                            if (!DateTime.TryParse(item2.remindSetting.remindWifiDateTime, out var dt)
+                            if (!DateTime.TryParse(dataLine.remindSetting.remindWifiDateTime, out var dt)
                                 || (DateTime.Now - dt).TotalHours > ModelData.setting.wifiSilenceRemindInterval)
                             {
                                 bSend = true;
@@ -299,9 +299,9 @@ namespace jallaza.project.jyq.Bussiness
                 dicTmpWifiIds[item.Key] = item.Value.Replace(tmpId, newId);
                 var strs = dicTmpWifiIds[item.Key].Split(',').ToList();
                 bool bContains = false;
-                foreach (var item3 in strs)
+                foreach (var wifiId in strs)
                 {
-                    if (CCommon.isTempId(item3))
+                    if (CCommon.isTempId(wifiId))
                     {
                         bContains = true;
                         break;
