@@ -70,8 +70,7 @@ namespace jallaza.project.jyq.Bussiness
                     if (dicFindFirst.ContainsKey(kvBeginEnd.Value))
                     {
                         //next while
-                        KeyValuePair<int, int> kvBeginEnd1 = new KeyValuePair<int, int>(kvBeginEnd.Value, dicFindFirst[kvBeginEnd.Value]);
-                        kvBeginEnd = kvBeginEnd1;
+                        kvBeginEnd = new KeyValuePair<int, int>(kvBeginEnd.Value, dicFindFirst[kvBeginEnd.Value]);
                     }
                     else
                     {
