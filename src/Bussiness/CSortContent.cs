@@ -88,17 +88,17 @@ namespace jallaza.project.jyq.Bussiness
                             }
                         }
                         if (getMin == int.MaxValue) { break; }
-                        KeyValuePair<int, int> kvBeginEnd1 = new KeyValuePair<int, int>(getMin, dicFindFirst[getMin]);
+                        KeyValuePair<int, int> kvNext = new KeyValuePair<int, int>(getMin, dicFindFirst[getMin]);
                         // Items up to and including that head keep their order, except pairs'
                         // second items, which their heads place.
-                        for (int i = kvBeginEnd.Value + 1; i <= kvBeginEnd1.Key; i++)
+                        for (int i = kvBeginEnd.Value + 1; i <= kvNext.Key; i++)
                         {
                             if (!dicFindFirst.Values.ToList().Contains(i) && !string.IsNullOrEmpty(listData[i].content))
                             { //添加间隔，未选中
                                 addItemAndSpaceToList(listNew, listData, i);
                             }
                         }
-                        kvBeginEnd = kvBeginEnd1;
+                        kvBeginEnd = kvNext;
                         //next while
                     }
                 }
