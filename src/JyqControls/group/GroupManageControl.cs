@@ -63,7 +63,7 @@ namespace jallaza.project.jyq.JyqControls.group {
             // The limit is checked only when turning the shortcut on. For example, 20 tag
             // characters plus a 6-character shortName gives 26, which is over 25, so the switch is
             // refused. Turning it off is never blocked.
-            if (team.isShowClass == 0 && ModelData.getTagChaCunt() + team.shortName.Length > 25) {
+            if (team.isShowClass == 0 && ModelData.getTagChaCunt() + team.shortName.Length > TagControl.sc_nCharMax) {
                 FormFactory.showMsg(this, "开启失败，分类总数不能超过25个字！", null, 0, false);
                 return;
             }
