@@ -146,18 +146,18 @@ namespace jallaza.project.jyq.Models
         {
             string strParam = string.Empty;
             List<string> retVal = CHttp.HttpGetToServer("/user/userInfo", strParam);
-            CRetData<CRetUserInfo> sysnoticeRet = CRetData<CRetUserInfo>.getData(retVal);
-            if (sysnoticeRet.data != null)
+            CRetData<CRetUserInfo> userInfoRet = CRetData<CRetUserInfo>.getData(retVal);
+            if (userInfoRet.data != null)
             {
-                ModelData.appConf.userId = sysnoticeRet.data.userId;
+                ModelData.appConf.userId = userInfoRet.data.userId;
                 // The avatar is fetched again only when the returned address is non-empty and
                 // differs from the one in userConf, which avoids downloading it on every call.
-                if (!string.IsNullOrEmpty(sysnoticeRet.data.avatar) && sysnoticeRet.data.avatar != ModelData.userConf.cRetUserInfo.avatar)
+                if (!string.IsNullOrEmpty(userInfoRet.data.avatar) && userInfoRet.data.avatar != ModelData.userConf.cRetUserInfo.avatar)
                 {
-                    CHttp.SaveImageFromWeb(sysnoticeRet.data.avatar, CSerialize.getPath(), "avatar");
+                    CHttp.SaveImageFromWeb(userInfoRet.data.avatar, CSerialize.getPath(), "avatar");
                 }
             }
-            return sysnoticeRet;
+            return userInfoRet;
         }
         public static CRetData<List<CRetTerminal>> getTerminal()
         {

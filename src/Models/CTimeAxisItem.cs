@@ -84,8 +84,8 @@ namespace jallaza.project.jyq.Models
         public static CTimeAxis getLastDataFromFile()
         {
             CTimeAxis instance = null;
-            string strFileName = CSerialize.readFoderlast("timeAxis");
-            instance = CSaveData<CTimeAxis>.getDataOnly(strFileName);
+            string strContent = CSerialize.readFoderlast("timeAxis");
+            instance = CSaveData<CTimeAxis>.getDataOnly(strContent);
             if (instance == null)
                 instance = new CTimeAxis();
             return instance;

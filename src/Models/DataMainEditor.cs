@@ -24,9 +24,9 @@ namespace jallaza.project.jyq.Models
         {
             dataIndex = 0;
             listLines = new List<DataLine>();
-            foreach (string file in list)
+            foreach (string text in list)
             {
-                listLines.Add(new DataLine() { text = file });
+                listLines.Add(new DataLine() { text = text });
             }
         }
         public void clear()

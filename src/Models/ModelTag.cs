@@ -62,10 +62,10 @@ namespace jallaza.project.jyq.Models
         private  Color getDefaultColor()
         {
             Color colorRes = Color.Empty;
-            List<string> tags = ModelData.getTagsBColor();
+            List<string> listTagsBColor = ModelData.getTagsBColor();
             foreach (var v in s_dicColors)
             {
-                if (!tags.Contains(v.Key))
+                if (!listTagsBColor.Contains(v.Key))
                 {
                     colorRes = v.Value;
                     break;
