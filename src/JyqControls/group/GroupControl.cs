@@ -371,12 +371,12 @@ namespace jallaza.project.jyq.JyqControls.group
             }
         }
 
-        public void goEditorLine(String nLine)
+        public void goEditorLine(String cId)
         {
             tabBarControl1.setSel(TabBarControl.EnType.content);
             // The editor page is created only by the content tab handler, so that tab is selected
             // before goLine is called.
-            m_GroupEditorControl.goLine(nLine);
+            m_GroupEditorControl.goLine(cId);
 
         }
     }
