@@ -59,29 +59,29 @@ namespace jallaza.project.jyq.Models.Group {
                     // is swapped for the server's cId.
                     if(cRetData.isSucc()) {
                         bSucc = true;
-                        foreach(var i in cRetData.data.notesResult) {
+                        foreach(var noteResult in cRetData.data.notesResult) {
                             int nIdex = -1;
-                            if(!string.IsNullOrEmpty(i.clientId)) {
+                            if(!string.IsNullOrEmpty(noteResult.clientId)) {
                                 nIdex = item.content.FindIndex(
                                     (m) => {
-                                        return m.cId == i.clientId;
+                                        return m.cId == noteResult.clientId;
                                     }
                                     );
                                 if(nIdex != -1) {
-                                    item.content[nIdex].cId = i.cId;
-                                    item.content[nIdex].createTime = i.updateTime;
+                                    item.content[nIdex].cId = noteResult.cId;
+                                    item.content[nIdex].createTime = noteResult.updateTime;
                                 }
-                                item.content.FindAll(m => m.nextId == i.clientId).ForEach(m => m.nextId = i.cId);
+                                item.content.FindAll(m => m.nextId == noteResult.clientId).ForEach(m => m.nextId = noteResult.cId);
                             } else {
                                 nIdex = item.content.FindIndex(
                                     (m) => {
-                                        return m.cId == i.cId;
+                                        return m.cId == noteResult.cId;
                                     }
                                     );
                             }
-                            if(nIdex != -1 && i.isSave) {
-                                if(i.isChange) {
-                                    item.content[nIdex].updateTime = i.updateTime;
+                            if(nIdex != -1 && noteResult.isSave) {
+                                if(noteResult.isChange) {
+                                    item.content[nIdex].updateTime = noteResult.updateTime;
                                     if(string.IsNullOrEmpty(item.content[nIdex].createTime)) {
                                         item.content[nIdex].createTime = item.content[nIdex].updateTime;
                                     }
@@ -90,26 +90,26 @@ namespace jallaza.project.jyq.Models.Group {
                                 }
                                 // Removal happens only after the server reports isSave, so an
                                 // unconfirmed delete stays in the local list and is sent again.
-                                if(deldIds.Contains(i.cId)) {
+                                if(deldIds.Contains(noteResult.cId)) {
                                     item.content.RemoveAt(nIdex);
                                 }
                             }
                             // Both the server cId and the clientId are cleared from the alter set,
                             // because a new item was queued under its client id before the server
                             // assigned one.
-                            if(cIdsUpdate.listAlterIds.Contains(i.cId)) {
-                                cIdsUpdate.listAlterIds.Remove(i.cId);
+                            if(cIdsUpdate.listAlterIds.Contains(noteResult.cId)) {
+                                cIdsUpdate.listAlterIds.Remove(noteResult.cId);
                             }
-                            if(cIdsUpdate.listAlterIds.Contains(i.clientId)) {
-                                cIdsUpdate.listAlterIds.Remove(i.clientId);
+                            if(cIdsUpdate.listAlterIds.Contains(noteResult.clientId)) {
+                                cIdsUpdate.listAlterIds.Remove(noteResult.clientId);
                             }
-                            if(cIdsUpdate.listDelIds.Contains(i.cId)) {
-                                cIdsUpdate.listDelIds.Remove(i.cId);
+                            if(cIdsUpdate.listDelIds.Contains(noteResult.cId)) {
+                                cIdsUpdate.listDelIds.Remove(noteResult.cId);
                             }
-                            if(cIdsUpdate.dicComplete.ContainsKey(i.cId)) {
-                                cIdsUpdate.dicComplete.Remove(i.cId);
+                            if(cIdsUpdate.dicComplete.ContainsKey(noteResult.cId)) {
+                                cIdsUpdate.dicComplete.Remove(noteResult.cId);
                             }
-                            int nFind = ModelData.modelGroupData.m_listAltAndDel.FindIndex((m) => { return m.cId == i.cId; });
+                            int nFind = ModelData.modelGroupData.m_listAltAndDel.FindIndex((m) => { return m.cId == noteResult.cId; });
                             if(nFind >= 0) {
                                 ModelData.modelGroupData.m_listAltAndDel.RemoveAt(nFind);
                             }
@@ -196,19 +196,19 @@ namespace jallaza.project.jyq.Models.Group {
                 }
             }
             listDel = new List<string>();
-            foreach(var i in cIdsUpdate.listDelIds) {
+            foreach(var delId in cIdsUpdate.listDelIds) {
                 // Temporary ids never reached the server, so they are not sent as deletes and not
                 // added to listDel.
-                if(!CCommon.isTempId(i)) {
-                    var itemInList = listRet.Where(m => m.cId == i).FirstOrDefault();
+                if(!CCommon.isTempId(delId)) {
+                    var itemInList = listRet.Where(m => m.cId == delId).FirstOrDefault();
                     if(itemInList == null) {
                         listRet.Add(new ModelGroupNoteUploadItem() {
-                            actionType = 3, cId = i
+                            actionType = 3, cId = delId
                         });
                     } else {
                         itemInList.actionType = 3;
                     }
-                    listDel.Add(i);
+                    listDel.Add(delId);
                 }
             }
 
