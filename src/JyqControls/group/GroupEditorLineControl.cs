@@ -508,7 +508,6 @@ namespace jallaza.project.jyq.JyqControls.group
                 }
 
                 //  检查是否单行，换行，超过1行以上
-                int nRow = m_textBox.GetLineFromCharIndex(m_textBox.TextLength);
                 if (altHeightByText())
                 {
                     editor.resizeComponents();
