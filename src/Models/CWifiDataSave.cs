@@ -23,7 +23,6 @@ namespace jallaza.project.jyq.Models
         private List<string> listDel;
         [DataMember]
         public List<string> listAlter;
-        static Converter<CWifiData, string> kl;
 
         /// <summary>
         /// Loads the local file and, when online, first pushes pending changes, then takes the
