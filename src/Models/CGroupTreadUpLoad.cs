@@ -67,7 +67,7 @@ namespace jallaza.project.jyq.Models {
                         if(!s_stop) {
                             Console.WriteLine("进入循环： " + s_start + "  s_minSecLeft: " + s_minSecLeft + " s_minSecInter:  " + s_minSecInter);
                             lock(s_objlock) {
-                                s_minSecLeft = CGroupTreadUpLoad.s_minSecInter;
+                                s_minSecLeft = s_minSecInter;
                             }
                             try {
                                 if(ModelData.modelGroupData.listData != null && ModelData.appConf != null) {
