@@ -447,9 +447,9 @@ namespace jallaza.project.jyq.JyqControls
                     lineTag = new LineTag();
                     if (flowLayoutPanel1.Controls.Count > 0)
                     {
-                        var lastCtr = flowLayoutPanel1.Controls[0];
-                        lineTag.index = ((LineTag)lastCtr.Tag).index - 1;
-                        height = lastCtr.Location.Y;
+                        var firstCtr = flowLayoutPanel1.Controls[0];
+                        lineTag.index = ((LineTag)firstCtr.Tag).index - 1;
+                        height = firstCtr.Location.Y;
                     }
                     if (height < flowLayoutPanel1.Height * -1 / 2)
                     {

@@ -365,9 +365,9 @@ namespace jallaza.project.jyq.JyqControls
                     LineTag tag = new LineTag();
                     if (flowLayoutPanel1.Controls.Count > 0)
                     {
-                        var ctrEnd = flowLayoutPanel1.Controls[0];
-                        tag.index = ((LineTag)ctrEnd.Tag).index - 1;
-                        y = ctrEnd.Location.Y;
+                        var ctrFirst = flowLayoutPanel1.Controls[0];
+                        tag.index = ((LineTag)ctrFirst.Tag).index - 1;
+                        y = ctrFirst.Location.Y;
                     }
                     //填充看不到一半的时候，开始填充
                     if (y < flowLayoutPanel1.Height * -1 / 2)
