@@ -12,7 +12,7 @@ namespace jallaza.project.jyq.JyqControls
     public partial class GroupCompControl : CWinBase
     {
         private List<string> m_listSelClassify;
-        private Dictionary<int, string> dicLogSearchType = new Dictionary<int,string>();
+        private Dictionary<int, string> dicMemberComp = new Dictionary<int,string>();
         private Dictionary<int, string> dicMember = new Dictionary<int, string>();
         /// <summary>
         /// -1 means no team is loaded yet, so the first time the control becomes visible
@@ -36,7 +36,7 @@ namespace jallaza.project.jyq.JyqControls
             public int index = 0;
         }
         private Point m_posWinTagsSel = new Point(6, 50);
-        private string m_actionSel = "0";
+        private string m_MemberCompSel = "0";
         private string m_MemberSel = "0";
         public GroupCompControl()
         {
@@ -131,17 +131,17 @@ namespace jallaza.project.jyq.JyqControls
         /// </summary>
         public void updataMemListComp()
         {
-            dicLogSearchType.Clear();
-            dicLogSearchType.Add(0, "全部完成者");
+            dicMemberComp.Clear();
+            dicMemberComp.Add(0, "全部完成者");
             if (ModelData.modelGroupData != null)
             {
                 var users = ModelData.modelGroupData.getUsers();
                 foreach (var user in users)
                 {
-                    dicLogSearchType.Add(user.userId, user.detail.userRealName);
+                    dicMemberComp.Add(user.userId, user.detail.userRealName);
                 }
             }
-            comboBox1.setData(dicLogSearchType);
+            comboBox1.setData(dicMemberComp);
         }
         
 
@@ -202,7 +202,7 @@ namespace jallaza.project.jyq.JyqControls
         public void clearCondition()
         {
             comboBox1.SelectedValue = 0;
-            m_actionSel = "0";
+            m_MemberCompSel = "0";
 
             cbMember.SelectedValue = 0;
             m_MemberSel = "0";
@@ -255,7 +255,7 @@ namespace jallaza.project.jyq.JyqControls
         }
         private void cbMemberCompChanged(string sel)
         {
-            m_actionSel = sel;
+            m_MemberCompSel = sel;
             ModelCompSave modelTime = new ModelCompSave(ModelData.modelCompSave);
             filterByInterface(ref modelTime);
             setData(modelTime);
@@ -280,7 +280,7 @@ namespace jallaza.project.jyq.JyqControls
                 // A line is hidden when a classify selection is active without show-all and
                 // excludes its classify, or when a completer is chosen and its actionType differs.
                 if ((m_listSelClassify != null && m_listSelClassify.Count() > 0 &&!m_listSelClassify.Contains(lineCtr.m_classifyid) && !buttonAll.isSelected()) ||
-                    (m_actionSel != "0" && m_actionSel != lineCtr.actionType.ToString()))
+                    (m_MemberCompSel != "0" && m_MemberCompSel != lineCtr.actionType.ToString()))
                 {
                     lineCtr.Hide();
                     continue;
@@ -520,9 +520,9 @@ namespace jallaza.project.jyq.JyqControls
             {
                 cTimeAxis.datas = cTimeAxis.datas.Where(m => m.createUserId.ToString() == m_MemberSel).ToList();
             }
-            if (m_actionSel != "0")
+            if (m_MemberCompSel != "0")
             {
-                cTimeAxis.datas = cTimeAxis.datas.Where(m => m.userId.ToString() == m_actionSel).ToList();
+                cTimeAxis.datas = cTimeAxis.datas.Where(m => m.userId.ToString() == m_MemberCompSel).ToList();
             }
         }
 
