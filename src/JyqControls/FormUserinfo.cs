@@ -163,10 +163,10 @@ namespace jallaza.project.jyq.JyqControls
         /// Unbinds a bound account; binds an unbound one once the user has signed in on the third
         /// party's page.
         /// </summary>
-        private void altThirdBind(int nOauthType, bool bBind)
+        private void altThirdBind(int nOauthType, bool bBound)
         {
             CRetData<CRetResult> cRetData;
-            if (bBind)
+            if (bBound)
             {
                 cRetData = CServFun.unBindThird(nOauthType);
             }
@@ -189,7 +189,7 @@ namespace jallaza.project.jyq.JyqControls
                 cRetData = CServFun.bindThird(nOauthType, cRetStatus.data.openId);
             }
             update(true);
-            FormFactory.showMsg(this, cRetData.isSucc() ? (bBind ? "解绑成功" : "绑定成功") : cRetData.msg);
+            FormFactory.showMsg(this, cRetData.isSucc() ? (bBound ? "解绑成功" : "绑定成功") : cRetData.msg);
         }
         #endregion
 
