@@ -24,7 +24,7 @@ namespace jallaza.project.jyq.JyqControls
             data = val;
         }
 
-        public bool idDataNull()
+        public bool isDataNull()
         {
             return data == null;
         }

@@ -213,7 +213,7 @@ namespace jallaza.project.jyq.JyqControls
                 foreach (TCTR ctr in listCtrLine)
                 {
                     hCurrentInc = hCurrentInc + ctr.Height;
-                    if (ctr.IndexInParent >= 0 && !ctr.idDataNull())
+                    if (ctr.IndexInParent >= 0 && !ctr.isDataNull())
                     {
                         hCalculate = hCurrentInc;
                         indexInParentCurrent = ctr.IndexInParent;
@@ -338,7 +338,7 @@ namespace jallaza.project.jyq.JyqControls
         {
             for (int i = 0; i < listCtrLine.Count(); i++)
             {
-                if (listCtrLine[i].idDataNull())
+                if (listCtrLine[i].isDataNull())
                 {
                     if (listCtrLine[i].IndexInParent < data.Count())
                     {
