@@ -189,8 +189,8 @@ namespace jallaza.project.jyq.JyqControls
                 Graphics g = CreateGraphics();
                 int nBegin = 0;
                 m_listText.Clear();
-                string alt = string.IsNullOrEmpty(value) ? string.Empty : value;
-                while (nBegin < alt.Length)
+                string text = string.IsNullOrEmpty(value) ? string.Empty : value;
+                while (nBegin < text.Length)
                 {
 
                     int characterCountOnThisLine;
@@ -198,11 +198,11 @@ namespace jallaza.project.jyq.JyqControls
                     // The measuring box is one text line high, so characterCountOnThisLine is how
                     // much fits on the current line. The box width matches the text column width
                     // used in OnPaint.
-                    g.MeasureString(alt.Substring(nBegin, alt.Length - nBegin), m_fontText, new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)Math.Ceiling(m_fontText.GetHeight()) + 1), StringFormat.GenericTypographic, out characterCountOnThisLine, out linesFilled);
+                    g.MeasureString(text.Substring(nBegin, text.Length - nBegin), m_fontText, new Size(Width - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right - m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right, (int)Math.Ceiling(m_fontText.GetHeight()) + 1), StringFormat.GenericTypographic, out characterCountOnThisLine, out linesFilled);
                     // A line too narrow for one character still takes one, so the wrap always ends.
                     if (characterCountOnThisLine < 1) characterCountOnThisLine = 1;
 
-                    m_listText.Add(alt.Substring(nBegin, characterCountOnThisLine));
+                    m_listText.Add(text.Substring(nBegin, characterCountOnThisLine));
 
                     nBegin += characterCountOnThisLine;
                 }
@@ -235,27 +235,27 @@ namespace jallaza.project.jyq.JyqControls
             m_id = cTimeAxisItem.cId;
             m_cTimeAxisItem = cTimeAxisItem;
             /*头像*/
-            string alt = cTimeAxisItem.userAvatar;
+            string sAvatarUrl = cTimeAxisItem.userAvatar;
             var userItem = ModelData.modelGroupData.getUserById(cTimeAxisItem.userId);
             // A known group user's current avatar takes precedence over the one stored in the log
             // entry.
-            if (userItem != null) alt = userItem.detail.userAvatar;
-            if (!string.IsNullOrEmpty(alt))
+            if (userItem != null) sAvatarUrl = userItem.detail.userAvatar;
+            if (!string.IsNullOrEmpty(sAvatarUrl))
             {
                 try
                 {
                     // Avatars are cached under the app data folder by the file name taken from the
                     // URL.
                     var picurl = CSerialize.getPath() + "/group/logo/";
-                    int nOff = alt.LastIndexOf("/");
+                    int nOff = sAvatarUrl.LastIndexOf("/");
                     if (nOff < 0)
-                        nOff = alt.LastIndexOf("\\");
+                        nOff = sAvatarUrl.LastIndexOf("\\");
                     var fileName = String.Empty;
                     // Only a separator after position 0 yields a file name. Otherwise no image is
                     // loaded and the default set in the constructor remains.
                     if (nOff > 0)
                     {
-                        fileName = alt.Substring(nOff + 1);
+                        fileName = sAvatarUrl.Substring(nOff + 1);
                         picurl += fileName;
                         if (!File.Exists(picurl))
                         {
@@ -264,7 +264,7 @@ namespace jallaza.project.jyq.JyqControls
                             {
                                 var fileName2 = fileName.Substring(0, nOff2);
                                 // Downloads are saved under the name without its extension.
-                                CHttp.SaveImageFromWeb(alt, CSerialize.getPath() + "/group/logo/", fileName2);
+                                CHttp.SaveImageFromWeb(sAvatarUrl, CSerialize.getPath() + "/group/logo/", fileName2);
                             }
                         }
                         // FromFile throws if the file is still missing. The catch below swallows
