@@ -280,13 +280,13 @@ namespace jallaza.project.jyq.JyqControls
 
             g.FillRectangle(new SolidBrush(GroupEditorLineControl.mc_backColorText), new Rectangle(m_padding.Left, m_padding.Top , this.Width - (m_padding.Left + m_padding.Right), Height - (m_padding.Top + m_padding.Bottom)));
             //组->完成人
-            int mnt_nY = EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top;
+            int nY = EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top;
             SolidBrush brush = new SolidBrush(fore);
-            int mnm_nCenterX = EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left;
-            g.DrawString("完成人:", m_fontDate, brush, mnm_nCenterX, mnt_nY + CWidgetScale.getScale(2));
-            mnm_nCenterX += date_with;//-》不靠右靠左
+            int nX = EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left;
+            g.DrawString("完成人:", m_fontDate, brush, nX, nY + CWidgetScale.getScale(2));
+            nX += date_with;//-》不靠右靠左
 
-            g.DrawString(m_cTimeAxisItem.userRealName, m_fontDate, brush, mnm_nCenterX, mnt_nY + CWidgetScale.getScale(2));
+            g.DrawString(m_cTimeAxisItem.userRealName, m_fontDate, brush, nX, nY + CWidgetScale.getScale(2));
 
             //完成
             SizeF size = g.MeasureString(ms_listType[m_actionType].Item1, m_fontDate);
@@ -294,9 +294,9 @@ namespace jallaza.project.jyq.JyqControls
             int wi = CWidgetScale.getScale(50);
             // The label box is fixed at a scaled x of 235 and width of 50. The text is centred by
             // (wi - wn) / 2, so for example a 30 pixel label starts 10 pixels in.
-            g.FillRectangle(new SolidBrush(ms_listType[m_actionType].Item2), CWidgetScale.getScale(235), mnt_nY - CWidgetScale.getScale(3), wi, CWidgetScale.getScale(18));
+            g.FillRectangle(new SolidBrush(ms_listType[m_actionType].Item2), CWidgetScale.getScale(235), nY - CWidgetScale.getScale(3), wi, CWidgetScale.getScale(18));
             SolidBrush brushWhite = new SolidBrush(Color.White);
-            g.DrawString(ms_listType[m_actionType].Item1, m_fontDate, brushWhite, CWidgetScale.getScale(235) + (wi - wn) / 2, mnt_nY + 2);
+            g.DrawString(ms_listType[m_actionType].Item1, m_fontDate, brushWhite, CWidgetScale.getScale(235) + (wi - wn) / 2, nY + 2);
             //内容区域
             Font wFontI = (m_actionType == 3) ? m_fontTextInvalid : m_fontText;
 
@@ -380,21 +380,21 @@ namespace jallaza.project.jyq.JyqControls
                         g.DrawLine(pen, pointLine + new Size(n, 0), new Point(Width - m_padding.Right - n, pointLine.Y));
 
                         //组创建人
-                        mnt_nY = Height - m_heightTimer;
-                        mnt_nY += CWidgetScale.getScale(5);
-                        mnm_nCenterX = EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left;
+                        nY = Height - m_heightTimer;
+                        nY += CWidgetScale.getScale(5);
+                        nX = EditorLineControl.m_padding.Left + m_leftEdgeWidth + CLineSearch.m_paddingText.Left;
 
-                        g.DrawString("建立人:", m_fontDate, brush,  mnm_nCenterX, mnt_nY + CWidgetScale.getScale(2));
-                        mnm_nCenterX += date_with;//-》不靠右靠左
+                        g.DrawString("建立人:", m_fontDate, brush,  nX, nY + CWidgetScale.getScale(2));
+                        nX += date_with;//-》不靠右靠左
 
-                        g.DrawString(m_cTimeAxisItem.createUserRealName, m_fontDate, brush, mnm_nCenterX, mnt_nY + CWidgetScale.getScale(2));
-                        mnm_nCenterX += CWidgetScale.getScale(54);
+                        g.DrawString(m_cTimeAxisItem.createUserRealName, m_fontDate, brush, nX, nY + CWidgetScale.getScale(2));
+                        nX += CWidgetScale.getScale(54);
                         //建立时间
-                        mnt_nY += CWidgetScale.getScale(2);
-                        g.DrawString("建立时间:", m_fontDate, brush, mnm_nCenterX, mnt_nY);
+                        nY += CWidgetScale.getScale(2);
+                        g.DrawString("建立时间:", m_fontDate, brush, nX, nY);
                         date_with = (int)Math.Ceiling(g.MeasureString("建立时间:", m_fontDate, 1000, StringFormat.GenericTypographic).Width);
-                        mnm_nCenterX += date_with;//-》不靠右靠左
-                        g.DrawString(CCommon.altDtFormate(m_cTimeAxisItem.createTime,  CCommon.EN_DateType.yMd), m_fontDate, brush, mnm_nCenterX + 3, mnt_nY);
+                        nX += date_with;//-》不靠右靠左
+                        g.DrawString(CCommon.altDtFormate(m_cTimeAxisItem.createTime,  CCommon.EN_DateType.yMd), m_fontDate, brush, nX + 3, nY);
                     }
                 }
             }
