@@ -524,8 +524,8 @@ namespace jallaza.project.jyq.JyqControls
             bool bFind = false;
             if (!string.IsNullOrEmpty(m_id))
             {
-                CRetTeamAltContentItemDetail editorLineControl = ModelData.modelGroupData.getEditorLine(m_id);
-                if (editorLineControl != null)
+                CRetTeamAltContentItemDetail editorLine = ModelData.modelGroupData.getEditorLine(m_id);
+                if (editorLine != null)
                 {
                     bFind = true;
                 }
