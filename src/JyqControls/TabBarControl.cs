@@ -38,12 +38,12 @@ namespace jallaza.project.jyq.JyqControls
             this.MouseDown += new MouseEventHandler(ctr_MouseDown);
             // 设置鼠标指针类型
             this.Cursor = Cursors.Hand;
-            List<Tuple<EnType, string>> l = new List<Tuple<EnType, string>>();
-            l.Add(Tuple.Create(EnType.content, "内容"));
-            l.Add(Tuple.Create(EnType.complete, "已完成"));
-            l.Add(Tuple.Create(EnType.log, "日志"));
-            l.Add(Tuple.Create(EnType.manage, "管理"));
-            setData(l);
+            List<Tuple<EnType, string>> listData = new List<Tuple<EnType, string>>();
+            listData.Add(Tuple.Create(EnType.content, "内容"));
+            listData.Add(Tuple.Create(EnType.complete, "已完成"));
+            listData.Add(Tuple.Create(EnType.log, "日志"));
+            listData.Add(Tuple.Create(EnType.manage, "管理"));
+            setData(listData);
         }
         #endregion
 
