@@ -162,9 +162,9 @@ namespace jallaza.project.jyq.JyqControls
 
             // 鼠标提示
             {
-                // lc and lns are paired by index and must keep the same length and order.
+                // listCtr and listText are paired by index and must keep the same length and order.
                 // buttonLock is not in this list; it gets its tip from m_toolTip in init().
-                List<Control> lc = new List<Control>()
+                List<Control> listCtr = new List<Control>()
                 {
                     logoControl,
                     m_toolItemMore,
@@ -180,7 +180,7 @@ namespace jallaza.project.jyq.JyqControls
                     buttonHelp,
                     buttonSyncForce
                 };
-                List<string> lns = new List<string>()
+                List<string> listText = new List<string>()
                 {
                     "提醒事项管理",
                     "更多功能",
@@ -197,10 +197,10 @@ namespace jallaza.project.jyq.JyqControls
                     "强制同步"
                 };
                 m_toolTip = new ToolTip();
-                for (int i = 0; i < lns.Count(); i++)
+                for (int i = 0; i < listText.Count(); i++)
                 {
                     m_listToolTip.Add(new ToolTip());
-                    m_listToolTip[i].SetToolTip(lc[i], lns[i]);
+                    m_listToolTip[i].SetToolTip(listCtr[i], listText[i]);
                 }
             }
 
