@@ -305,10 +305,10 @@ namespace jallaza.project.jyq.JyqControls
                 // free null slot.
                 for (int i = 0; i < listNotMatch.Count(); i++)
                 {
-                    int n1 = listCtrLine.FindIndex((m) => { return m == null; });
-                    listCtrLine[n1] = listNotMatch[i];
+                    int nFree = listCtrLine.FindIndex((m) => { return m == null; });
+                    listCtrLine[nFree] = listNotMatch[i];
 
-                    fillLineCtrByData(n1);
+                    fillLineCtrByData(nFree);
                 }
                 m_canResizeComponent = true;
             }
