@@ -191,9 +191,9 @@ namespace jallaza.project.jyq.JyqControls {
       assureDataLoadInCach();
     }
     public void filterAndSetData() {
-      ModelLogSave c = new ModelLogSave(ModelData.modelLogSave);
-      filterByInterface(ref c);
-      setData(c);
+      ModelLogSave cTimeAxis = new ModelLogSave(ModelData.modelLogSave);
+      filterByInterface(ref cTimeAxis);
+      setData(cTimeAxis);
     }
     public void initLogData(int teamId) {
       if (teamId != m_teamId || ModelData.modelLogSave == null) {
@@ -332,9 +332,9 @@ namespace jallaza.project.jyq.JyqControls {
               data = back.datas;
               listDataDes.Insert(0, System.Tuple.Create(back.index, nBack));
               for (int i = 0; i < flowLayoutPanel1.Controls.Count; i++) {
-                LineTag lag = flowLayoutPanel1.Controls[i].Tag as LineTag;
-                lag.index += nBack;
-                flowLayoutPanel1.Controls[i].Tag = lag;
+                LineTag tag = flowLayoutPanel1.Controls[i].Tag as LineTag;
+                tag.index += nBack;
+                flowLayoutPanel1.Controls[i].Tag = tag;
               }
               continue;
             }
