@@ -23,7 +23,6 @@ namespace jallaza.project.jyq.JyqControls
             Graphics graphics = e.Graphics;
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             graphics.Clear(this.BackColor);
-            Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
             // Text is drawn at (5, 5) to match the padding added in the constructor.
             graphics.DrawString(m_strTip, this.Font, new SolidBrush(this.ForeColor), new Point(5, 5));
         }

@@ -255,7 +255,6 @@ namespace jallaza.project.jyq.JyqControls
        
 
         void dateTime_MouseDown(object sender, EventArgs e) {
-            string showText = String.Empty;
         }
         void buttonSure_Click(object sender, EventArgs e)
         {

@@ -199,7 +199,6 @@ namespace jallaza.project.jyq.JyqControls
 
         void dateTime_MouseDown(object sender, EventArgs e)
         {
-            string strTitle = string.Empty;
         }
 
         void cbAnyWifi_CheckedChanged(object sender, EventArgs e)

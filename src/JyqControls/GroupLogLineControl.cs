@@ -364,10 +364,6 @@ namespace jallaza.project.jyq.JyqControls
 
             int nBeginH = EditorLineControl.m_padding.Top + CLineSearch.m_paddingText.Top;
 
-            int nX = this.Width;
-            int nCountW = nX - EditorLineControl.m_padding.Left - EditorLineControl.m_padding.Right -
-                m_leftEdgeWidth - CLineSearch.m_paddingText.Left - CLineSearch.m_paddingText.Right;
-
             // Action type 3 draws unhighlighted text in strikeout.
             Font fontText = m_actionType == 3 ? m_fontTextInvalid : m_fontText;
             int nOffLineLog = 0;

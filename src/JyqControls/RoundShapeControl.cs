@@ -423,7 +423,6 @@ namespace jallaza.project.jyq.JyqControls
 			// 缩放部分
 			Size size = CWidgetScale.getScaleSize(base.BackgroundImage.Size);
 			//背景
-			Rectangle rect = new Rectangle(0, 0, Width, Height);
 			g.DrawImage(base.BackgroundImage, new Rectangle((Width - size.Width) / 2, (Height - size.Height) / 2,
 				size.Width, size.Height));
 		}
