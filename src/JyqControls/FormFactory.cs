@@ -78,7 +78,7 @@ namespace jallaza.project.jyq.JyqControls
              // hides the login and reloads the app before showing.
              if (s_showLogin)
             {
-                if ((object)form != (object)s_FormLogin && typeof(T) != typeof(FormRegistor))
+                if (form != s_FormLogin && typeof(T) != typeof(FormRegistor))
                 {
                     s_FormLogin.Hide();
                     ToolsControl.reloadApp();
@@ -109,7 +109,7 @@ namespace jallaza.project.jyq.JyqControls
             form.m_panelContainer.Location = point;
             // The message panel is raised before the new view, then the view is raised above it,
             // and for regular views the message panel is hidden afterward.
-            if (s_CMsg != null && s_CMsg.Visible && (object)form != (object)s_FormLock)
+            if (s_CMsg != null && s_CMsg.Visible && form != s_FormLock)
             {
                 s_CMsg.BringToFront();
             }
@@ -129,7 +129,7 @@ namespace jallaza.project.jyq.JyqControls
             form.Show();
             // The lock screen and the group control never become the current view, so switching
             // views never hides them and they are not hidden as "current".
-            if ((object)form != (object)s_FormLock && (object)form != (object)s_GroupControl)
+            if (form != s_FormLock && form != s_GroupControl)
             {
                 if (s_CMsg != null)
                 {
@@ -137,7 +137,7 @@ namespace jallaza.project.jyq.JyqControls
                 }
                 // Only one regular view is kept visible: the previous current view is hidden when
                 // a different one is shown; showing the same view again keeps it.
-                if (s_curShow != null && (object)s_curShow != (object)form)
+                if (s_curShow != null && s_curShow != form)
                 {
                     s_curShow.Hide();
                 }
