@@ -106,9 +106,7 @@ namespace jallaza.project.jyq.JyqControls
 
         protected override void OnControlAdded(ControlEventArgs e)
         {
-            Control control = e.Control;
-
-            FormFactory.getMainForm().allowSizeChange(control);
+            FormFactory.getMainForm().allowSizeChange(e.Control);
 
             base.OnControlAdded(e);
 

@@ -68,8 +68,7 @@ namespace jallaza.project.jyq.JyqControls
 
         public static void showForm<T>(ref T form) where T : CWinBase, new()
         {
-            Point point = new Point(0, 0);
-            showForm<T>(ref form, point);
+            showForm<T>(ref form, new Point(0, 0));
         }
 
         public static void showForm<T>(ref T form, Point point) where T : CWinBase, new()

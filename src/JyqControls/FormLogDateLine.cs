@@ -70,8 +70,7 @@ namespace jallaza.project.jyq.JyqControls
             //数据初始化
             if (ModelData.timeAxis == null)
             {
-                CTimeAxis timeAxis = CTimeAxis.getLastDataFromFile();
-                ModelData.timeAxis = timeAxis;
+                ModelData.timeAxis = CTimeAxis.getLastDataFromFile();
             }
             setData(ModelData.timeAxis);
             //------------设置位置------------;

@@ -344,8 +344,7 @@ namespace jallaza.project.jyq.JyqControls
 
         void Ctr_OnControlAdded(object sender, ControlEventArgs e)
         {
-            var ctr = e.Control;
-            AddCtrDelgate(ctr);
+            AddCtrDelgate(e.Control);
         }
 
         void AddCtrDelgate(Control control)
