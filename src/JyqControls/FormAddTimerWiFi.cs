@@ -210,16 +210,16 @@ namespace jallaza.project.jyq.JyqControls
 
         void buttonSure_Click(object sender, EventArgs e)
         {
-            var f = (FormAddTimer)(this.Parent);
+            var form = (FormAddTimer)(this.Parent);
             CRetMainContentTimer cRet = getData();
             // An empty or blank id string removes the Wi-Fi trigger instead of saving one. "0" is
             // not empty, so "any" is saved.
             if (string.IsNullOrEmpty(cRet.connectWifiIds.Trim()))
             {
-                f.m_ctrLine.clearDateTimer();
+                form.m_ctrLine.clearDateTimer();
             }
             else
-                f.m_ctrLine.setDateTimer(cRet, true);
+                form.m_ctrLine.setDateTimer(cRet, true);
 
             // Reuses the cancel path to close the window.
             buttonDel_Click(null, null);
@@ -227,24 +227,24 @@ namespace jallaza.project.jyq.JyqControls
 
         void buttonDel_Click(object sender, EventArgs e)
         {
-            var f = (FormAddTimer)(this.Parent);
-            f.hideWindow();
+            var form = (FormAddTimer)(this.Parent);
+            form.hideWindow();
         }
 
         void cLabelAddWifi_Click(object sender, EventArgs e)
         {
-            var f = (FormAddTimer)(this.Parent);
+            var form = (FormAddTimer)(this.Parent);
             // Checked before showAddWifi, so the handlers are attached only on the call that
             // creates the window, never twice on reuse.
-            bool bCreate = f.m_FormAddWifi == null;
-            f.showAddWifi();
+            bool bCreate = form.m_FormAddWifi == null;
+            form.showAddWifi();
             if (bCreate)
             {
-                f.m_FormAddWifi.eventAddWifi += new Action<string, string>(addWifi);
-                f.m_FormAddWifi.eventClose += new Action(initSize);
+                form.m_FormAddWifi.eventAddWifi += new Action<string, string>(addWifi);
+                form.m_FormAddWifi.eventClose += new Action(initSize);
             }
             // Runs on every open to refresh the current-connection state.
-            f.m_FormAddWifi.init();
+            form.m_FormAddWifi.init();
         }
 
         /// <summary>
@@ -254,9 +254,9 @@ namespace jallaza.project.jyq.JyqControls
         void addWifi(string name, string wifi)
         {
             ModelData.wifiData.add(new CWifiData(name, wifi));
-            FormAddTimer f = (FormAddTimer)this.Parent;
+            FormAddTimer form = (FormAddTimer)this.Parent;
             init();
-            f.labelWifi_Click(null, null);
+            form.labelWifi_Click(null, null);
             ModelData.wifiData.save();
             init();
             this.Invalidate();
@@ -268,8 +268,8 @@ namespace jallaza.project.jyq.JyqControls
             // Height is recomputed right after the row is removed, so the parent's layout sees the
             // shorter list.
             calAndSetHeight();
-            FormAddTimer f = (FormAddTimer)(this.Parent);
-            f.labelWifi_Click(null, null);
+            FormAddTimer form = (FormAddTimer)(this.Parent);
+            form.labelWifi_Click(null, null);
             setButtonCanSel(false);
         }
 
@@ -303,8 +303,8 @@ namespace jallaza.project.jyq.JyqControls
         /// </summary>
         public void initSize()
         {
-            var f = (FormAddTimer)this.Parent;
-            f.labelWifi_Click(null, null);
+            var form = (FormAddTimer)this.Parent;
+            form.labelWifi_Click(null, null);
         }
 
         public void ctr_VisibleChanged(object sender, EventArgs arg)
