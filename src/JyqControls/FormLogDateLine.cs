@@ -70,8 +70,7 @@ namespace jallaza.project.jyq.JyqControls
             //数据初始化
             if (ModelData.timeAxis == null)
             {
-                CTimeAxis timeAxis = CTimeAxis.getLastDataFromFile();
-                ModelData.timeAxis = timeAxis;
+                ModelData.timeAxis = CTimeAxis.getLastDataFromFile();
             }
             setData(ModelData.timeAxis);
             //------------设置位置------------;
@@ -447,9 +446,9 @@ namespace jallaza.project.jyq.JyqControls
                     lineTag = new LineTag();
                     if (flowLayoutPanel1.Controls.Count > 0)
                     {
-                        var lastCtr = flowLayoutPanel1.Controls[0];
-                        lineTag.index = ((LineTag)lastCtr.Tag).index - 1;
-                        height = lastCtr.Location.Y;
+                        var firstCtr = flowLayoutPanel1.Controls[0];
+                        lineTag.index = ((LineTag)firstCtr.Tag).index - 1;
+                        height = firstCtr.Location.Y;
                     }
                     if (height < flowLayoutPanel1.Height * -1 / 2)
                     {
