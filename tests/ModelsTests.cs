@@ -436,6 +436,26 @@ namespace jallaza.project.jyq.Tests
         }
 
         [Fact]
+        public void AWifiAddedWhileARowIsTickedIsListedBesideIt()
+        {
+            ModelData.setting = new CSetting();
+            ModelData.wifiData = new CWifiDataSave();
+            var work = new CWifiData("work", "Office");
+            ModelData.wifiData.data.Add(work);
+            var view = new FormAddTimerWiFi();
+            // The reminder's Wi-Fi ticks its row, as on opening the clock again.
+            view.setData(work.wifiId, true);
+
+            // What addWifi does once the new entry is in the model.
+            var cafe = new CWifiData("cafe", "CafeNet");
+            ModelData.wifiData.data.Add(cafe);
+            view.updateWifiList();
+
+            view.setData(work.wifiId + "," + cafe.wifiId, true);
+            Assert.Equal(work.wifiId + "," + cafe.wifiId, view.getData().connectWifiIds);
+        }
+
+        [Fact]
         public void AlarmsTakeADeleteBeforeTheyStartAndWaitForAReminderAMonthAhead()
         {
             var model = new ModelMain();

@@ -155,7 +155,7 @@ namespace jallaza.project.jyq.JyqControls.window
         void ctr_CheckedChanged(object sender, EventArgs e)
         {
             List<CWifiData> listSel = new List<CWifiData>();
-            for (int i = 0; i < data.Count() && i < data.Count(); i++)
+            for (int i = 0; i < listLines.Count() && i < data.Count(); i++)
             {
                 if (listLines[i].cbName.Checked)
                     listSel.Add(data[i]);
